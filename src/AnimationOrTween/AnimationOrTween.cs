@@ -1,0 +1,27 @@
+namespace AnimationOrTween
+{
+    /// <summary>
+    /// Each numeric value follows the sign of the play direction: -1 is reverse, 0 is toggle and 1
+    /// is forward.
+    /// </summary>
+    public enum Direction
+    {
+        Reverse = -1,
+        Toggle = 0,
+        Forward = 1,
+    }
+
+    public enum DisableCondition
+    {
+        DisableAfterReverse = -1,
+        DoNotDisable = 0,
+        DisableAfterForward = 1,
+    }
+
+    public enum EnableCondition
+    {
+        DoNothing = 0,
+        EnableThenPlay = 1,
+        IgnoreDisabledState = 2,
+    }
+}

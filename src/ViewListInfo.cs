@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ViewListInfo : MonoBehaviour {
+
+	void Start() { }
+
+    void Update() { }
+
+	public void Init() { }
+
+    public void Reset() { }
+}

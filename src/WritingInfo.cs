@@ -1,0 +1,200 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Builds the article screen from its config, with image cells first and text cells after, all
+/// placed under tableRoot.
+/// </summary>
+public class WritingInfo : MonoBehaviour
+{
+    private EInfoType infoType;//like the image type
+
+    public string fileName = string.Empty;
+    private string ADPath = string.Empty;//file (folder add name)full path
+    public UISprite background;
+    public UITable tableRoot;
+    public GameObject error;
+
+    //static object folder
+    private Object prefabImage;
+    private Object prefabTxt;
+
+    public WritingConfig data;
+    private SoftManager manager;
+
+    private System.Collections.ArrayList prefabList = new System.Collections.ArrayList();
+
+    private bool loading = false;
+    private float timeCounter = 0f;
+    private float timeTick = 0.7f;
+
+    public void Init()
+    {
+        manager = SoftManager.Singleton();
+
+        if (prefabImage == null)
+        {
+            prefabImage = Resources.Load("Prefab/W_PrefabImage");
+        }
+
+        if (prefabTxt == null)
+        {
+            prefabTxt = Resources.Load("Prefab/W_PrefabTxt");
+        }
+    }
+
+    /// <summary>
+    /// While cells are loading, this polls every 0.7 seconds. The download pause is released once
+    /// no image cell is still loading with its placeholder showing.
+    /// </summary>
+    private void Update()
+    {
+        if (loading)
+        {
+            if (timeCounter < timeTick)
+            {
+                timeCounter += Time.deltaTime;
+            }
+            else
+            {
+                timeCounter = 0f;
+
+                WriteImage curImage;
+                bool noLoader = true;
+                string defaultName = SoftDefault.GetWhite().name;
+
+                for (int i = 0; i < prefabList.Count; i++)
+                {
+                    curImage = (prefabList[i] as GameObject).GetComponent<WriteImage>();
+
+                    if (curImage != null && curImage.loading && curImage.image.mainTexture.name.Equals(defaultName))
+                    {
+                        noLoader = false;
+                        break;
+                    }
+                }
+
+                if (noLoader)
+                {
+                    loading = false;
+                    manager.GetPause().CancelPause(PauseType.DownLoad);
+                }
+            }
+        }
+    }
+
+    public void ResetNull()
+    {
+        error.SetActive(false);
+
+        for (int i = 0; i < prefabList.Count; i++)
+        {
+            Destroy(prefabList[i] as GameObject);
+        }
+
+        prefabList.Clear();
+    }
+
+    public void LoadWriting()
+    {
+        // The article currently shown is not rebuilt.
+        if (fileName.Equals(SoftGlobal.curADName))
+        {
+            return;
+        }
+
+        //record
+        infoType = SoftGlobal.curADType;
+        fileName = SoftGlobal.curADName;
+        ADPath = "File/AD/" + fileName + "/" + fileName;
+
+        string saveFile = SoftPath.SaveDataPath + ADPath + ".txt";
+        // This pause stays until Update finds no image still loading and cancels it.
+        manager.GetPause().SetPause(PauseType.DownLoad);
+
+        // With a saved copy, the result goes straight to LoadTxtOver. Otherwise the config is
+        // fetched first and the text is downloaded after.
+        if (System.IO.File.Exists(saveFile))
+        {
+            manager.net.GetWriting(LoadTxtOver, ADPath, infoType, 1);
+            return;
+        }
+
+        manager.net.GetWriting(LoadWritingOver, ADPath, infoType, 0);
+    }
+
+    private void LoadWritingOver(string txt)
+    {
+        Debuger.Log("Load Writing config Over: " + txt);
+
+        // A reply shorter than 10 characters is taken as an error message and shown to the user.
+        if (txt.Length < 10)
+        {
+            ShowErrorWriting();
+            manager.GetWindowTips().ShowError(txt);
+
+            LoadTxtOver(string.Empty);
+            return;
+        }
+
+        StartCoroutine(manager.net.LoadTxt(LoadTxtOver, ADPath + ".txt"));
+    }
+
+    private void LoadTxtOver(string txt)
+    {
+        Debuger.Log("Load Writing Txt Over: " + txt);
+
+        if (txt.Length < 10)
+        {
+            ShowErrorWriting();
+            manager.GetWindowTips().ShowError(txt);
+            return;
+        }
+
+        NetWritingConfig net = ConfigLoader<NetWritingConfig>.Load(txt);
+        data = NetConvert.ToWritingConfig(net);
+        SoftGlobal.curADID = data.ID;
+
+        Show();
+    }
+
+    private void Show()
+    {
+        GameObject temp;
+
+        //images
+        for (int i = 0; i < data.images.Length; i++)
+        {
+            temp = Instantiate(prefabImage) as GameObject;
+            temp.transform.parent = tableRoot.transform;
+            temp.transform.localScale = Vector3.one;
+            temp.transform.localPosition = Vector3.zero;
+            // The two-digit index keeps alphabetical name order in line with the index, so
+            // "02_txt" comes before "10_image".
+            temp.name = data.images[i].index.ToString("d2") + "_image";
+            temp.GetComponent<WriteImage>().Init(ref data.images[i], i);
+            prefabList.Add(temp);
+        }
+
+        for (int i = 0; i < data.txts.Length; i++)
+        {
+            temp = Instantiate(prefabTxt) as GameObject;
+            temp.transform.parent = tableRoot.transform;
+            temp.transform.localScale = Vector3.one;
+            temp.transform.localPosition = Vector3.zero;
+            temp.name = data.txts[i].index.ToString("d2") + "_txt";
+            temp.GetComponent<WriteTxt>().Init(data.txts[i]);
+            prefabList.Add(temp);
+        }
+
+        // Starts the polling in Update and asks the table to lay out the cells after all of them
+        // have been added.
+        loading = true;
+        tableRoot.repositionNow = true;
+    }
+
+    private void ShowErrorWriting()
+    {
+        error.SetActive(true);
+    }
+}
