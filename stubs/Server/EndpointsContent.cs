@@ -1,0 +1,397 @@
+// Stand-in for the app's backend: activities, clubs, follows/memberships, albums, messages and goods.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace SoftServer
+{
+    public static partial class Endpoints
+    {
+        static void AddContent(Dictionary<string, Func<Req, string>> m)
+        {
+            m["showAllActivity"] = r => List(Store.Acts, a => a.actID);
+            m["showActivityByProvince"] = r => List(Store.Acts.Where(a => InProvince(a.actProvince, r.T("actProvince"))), a => a.actID);
+            m["activityTopAllGet"] = r => J(Store.Acts.OrderByDescending(a => a.actAttention).ThenByDescending(a => a.actID).Take(3).ToList());
+            m["userHobbyActShowByUserID"] = r => r.U == null ? "null" : List(Store.Acts.Where(a => Store.IsMember(r.U, 1, a.actID)), a => a.actID);
+            m["showActivityByActID"] = r => J(Store.FindAct(r.I("actID")));
+            m["addActivity"] = r => PostAct(r, true);
+            m["activityUpdate"] = r => PostAct(r, false);
+            m["activityDelete"] = DelAct;
+            m["userActivityAdd"] = r => Follow(r, Store.Acts.Find(a => a.actName == r.T("actName")), true);
+            m["userActivityDelete"] = r => Follow(r, Store.Acts.Find(a => a.actName == r.T("actName")), false);
+            m["userActivityShowAll"] = r => MemberList(1, Store.Acts.Find(a => a.actName == r.T("actName"))?.actID ?? -1, "userActivityExtra");
+
+            m["corporationShowAll"] = r => List(Store.Clubs, c => c.corID);
+            m["corporationShowByProvince"] = r => List(Store.Clubs.Where(c => InProvince(c.corProvince, r.T("corProvince"))), c => c.corID);
+            m["corporationTopAllGet"] = r => J(Store.Clubs.OrderByDescending(c => c.corMemberNum).ThenByDescending(c => c.corID).Take(3).ToList());
+            m["userHobbyCorShowByUserID"] = r => r.U == null ? "null" : List(Store.Clubs.Where(c => Store.IsMember(r.U, 2, c.corID)), c => c.corID);
+            m["corporationShowByCorID"] = r => Store.FindClub(r.I("corID")) == null ? "8" : J(Store.FindClub(r.I("corID")));
+            m["corporationAdd"] = r => PostClub(r, true);
+            m["corporationUpdate"] = r => PostClub(r, false);
+            m["corporationDelete"] = DelClub;
+            m["infoCorApplyAccept"] = JoinDecide;
+            m["userCorporationDelete"] = r => Leave(r, Store.Clubs.Find(c => c.corName == r.T("corName")));
+            m["userCorFormatShowAll"] = r => MemberList(2, Store.Clubs.Find(c => c.corName == r.T("corName"))?.corID ?? -1, "userCorporationExtra");
+
+            m["userHobbyUpdate"] = HobbyUpdate;
+            m["userDateFindByType"] = UsersByType;
+
+            m["activityImageShowAll"] = r => Album(r, 'a', "actID", "actImagePath");
+            m["corporationImageShowAll"] = r => Album(r, 'c', "corID", "corImagePath");
+            m["tradeImageShowAll"] = r => Album(r, 't', "traID", "traImagePath");
+            m["activityImageAdd"] = r => AlbumAdd(r, 'a', "actID", "actImagePath");
+            m["corporationImageAdd"] = r => AlbumAdd(r, 'c', "corID", "corImagePath");
+            m["tradeImageAdd"] = r => AlbumAdd(r, 't', "traID", "traImagePath");
+            m["activityImageDelete"] = r => AlbumDel(r, 'a', "actID", "actImagePath");
+            m["corporationImageDelete"] = r => AlbumDel(r, 'c', "corID", "corImagePath");
+            m["tradeImageDelete"] = r => AlbumDel(r, 't', "traID", "traImagePath");
+
+            m["infoAdd"] = InfoAdd;
+            m["infoShowAllByUserName"] = Center;
+            m["infoShowByInfoType"] = r => J(Store.Infos.Where(i => i.infoType == r.I("infoType") && i.infoFrom == r.T("infoFrom")).ToList());
+            m["infoGetUserChatList"] = r => Chat(r, 8);
+            m["infoGetUserActChatList"] = r => Chat(r, 7);
+            m["infoGetUserCorChatList"] = r => Chat(r, 6);
+            m["infoDelete"] = InfoDel;
+            m["infoAttentionAdd"] = r => Bump(Store.Infos.Find(i => i.infoID == r.I("infoID")), i => i.infoAttention++);
+            m["infoADDisShowByADName"] = r => J(Store.Infos.Where(i => i.infoType == 9 && i.infoFrom == r.T("ADName")).ToList());
+            m["InfoTradeDisShowByTraID"] = r => J(Store.Infos.Where(i => i.infoType == 10 && i.infoFrom == r.T("GoodsName")).ToList());
+
+            m["tradeShowByBlackMarket"] = r => J(Store.Trades.OrderByDescending(t => t.traID).ToList());
+            m["tradeShowInWBByCorName"] = r => J(Store.Trades.Where(t => t.traCor == r.T("corName")).OrderByDescending(t => t.traID).ToList());
+            m["tradeShowByTradeID"] = r => J(FindTrade(r));
+            m["tradeAdd"] = r => PostTrade(r, true);
+            m["tradeUpdate"] = r => PostTrade(r, false);
+            m["tradeStatusUpdate"] = TradeStatus;
+            m["tradeDelete"] = DelTrade;
+            m["tradeAttentionAdd"] = r => Bump(FindTrade(r), t => t.traAttention++);
+        }
+
+        // Activity and club lists answer "null" when empty: the client's list chain needs its placeholder then.
+        static string List<T>(IEnumerable<T> items, Func<T, int> id)
+        {
+            List<T> l = items.OrderByDescending(id).ToList();
+            return l.Count == 0 ? "null" : J(l);
+        }
+
+        // The filter arrives without "省" (or empty = everywhere); stored provinces may carry it.
+        static bool InProvince(string stored, string filter)
+        {
+            return filter == "" || (stored != "" && (stored.Contains(filter) || filter.Contains(stored)));
+        }
+
+        static string Bump<T>(T item, Action<T> act) where T : class
+        {
+            if (item == null) return "24";
+            act(item);
+            return "1";
+        }
+
+        static string PostAct(Req r, bool add)
+        {
+            User u = r.U;
+            if (u == null) return "20";
+            Act a = add ? new Act() : Store.FindAct(r.I("actID"));
+            if (a == null) return "4";
+            if (!add && !Owns(u, a.actHosterName)) return "20";
+            string name = (r.S("actName") ?? a.actName).Trim();
+            if (name == "") return "4";
+            if (Store.Acts.Exists(x => x != a && x.actName == name)) return "18";
+            if (!add) Store.RenameTopic(1, a.actName, name);
+            a.actName = name;
+            Fill(a, r, "actStartDate", "actEndDate", "actProvince", "actCity", "actLocation", "actTag", "actIntro", "actRecruit", "actContact");
+            a.actStatus = Num(r, "actStatus", 0, 4, a.actStatus);
+            a.actType = Num(r, "actType", 1, 8, a.actType);
+            a.actCover = Picture(r, "actCover", "act", a.actCover);
+            a.actPoster = Picture(r, "actPoster", "act", a.actPoster);
+            a.actCoordinate = Coord(r.S("actCoordinate"), a.actCoordinate);
+            if (add)
+            {
+                a.actHosterName = u.userName;
+                a.actID = Store.Next("act");
+                Store.Acts.Add(a);
+            }
+            return J(a);
+        }
+
+        static string DelAct(Req r)
+        {
+            Act a = Store.FindAct(r.I("actID"));
+            if (a == null) return "24";
+            if (!Owns(r.U, a.actHosterName)) return "20";
+            Store.Acts.Remove(a);
+            Store.Hobbies.RemoveAll(h => h.hobbyType == 1 && h.hobbyID == a.actID);
+            Store.Pics.RemoveAll(p => p.Kind == 'a' && p.Owner == a.actID);
+            return "1";
+        }
+
+        static string PostClub(Req r, bool add)
+        {
+            User u = r.U;
+            if (u == null) return "20";
+            Club c = add ? new Club() : Store.FindClub(r.I("corID"));
+            if (c == null) return "9";
+            if (!add && !Owns(u, c.corCreater)) return "20";
+            string name = (r.S("corName") ?? c.corName).Trim();
+            if (name == "" || Store.Clubs.Exists(x => x != c && x.corName == name)) return "9";
+            if (!add) Store.RenameTopic(2, c.corName, name);
+            c.corName = name;
+            Fill(c, r, "corArea", "corProvince", "corCity", "corLocation", "corTag", "corDeclare", "corIntro", "corCommander", "corAssistant", "corMinister", "corContact");
+            c.corType = Num(r, "corType", 0, 3, c.corType);
+            c.corATK = Num(r, "corATK", 0, int.MaxValue, c.corATK);
+            c.corFace = Picture(r, "corFace", "cor", c.corFace);
+            c.corCoordinate = Coord(r.S("corCoordinate"), c.corCoordinate);
+            if (add)
+            {
+                c.corCreater = u.userName;
+                c.corID = Store.Next("cor");
+                Store.Clubs.Add(c);
+                Store.Join(u, 2, c.corID, c.corName, 2);
+            }
+            return J(c);
+        }
+
+        static string DelClub(Req r)
+        {
+            Club c = Store.FindClub(r.I("corID"));
+            if (c == null) return "24";
+            if (!Owns(r.U, c.corCreater)) return "20";
+            Store.Clubs.Remove(c);
+            Store.Hobbies.RemoveAll(h => h.hobbyType == 2 && h.hobbyID == c.corID);
+            Store.Pics.RemoveAll(p => p.Kind == 'c' && p.Owner == c.corID);
+            return "1";
+        }
+
+        // infoStatus 1 = join/follow with words, 2 = without, 3 = leave; success is any reply longer than 10 characters.
+        static string HobbyUpdate(Req r)
+        {
+            User u = r.U;
+            if (u == null) return "20";
+            int type = r.I("hobbyType"), id = r.I("hobbyID"), status = r.I("infoStatus");
+            string fail = type == 1 ? "16" : "11";
+            Act a = type == 1 ? Store.FindAct(id) : null;
+            Club c = type == 2 ? Store.FindClub(id) : null;
+            if (a == null && c == null) return fail;
+            Hobby h = Store.Hobbies.Find(x => x.userID == u.userID && x.hobbyType == type && x.hobbyID == id);
+            if (status == 3)
+            {
+                if (h == null) return fail;
+                Store.Hobbies.Remove(h);
+                h.infoStatus = 3;
+                return J(h);
+            }
+            if (status != 1 && status != 2) return fail;
+            if (h == null && c != null && c.checkJoin && !Owns(u, c.corCreater)) return "23";
+            h = Store.Join(u, type, id, a != null ? a.actName : c.corName, status);
+            h.userWords = r.T("userWords");
+            h.userRoleID = Num(r, "userRoleID", 1, int.MaxValue, h.userRoleID);
+            h.userRoleName = Store.RoleName(h.userRoleID);
+            h.userLat = Real(r.S("userLat"));
+            h.userLon = Real(r.S("userLon"));
+            h.hobbyExtra = r.T("hobbyExtra");
+            return J(h);
+        }
+
+        static string Follow(Req r, Act a, bool on)
+        {
+            if (r.U == null) return "20";
+            if (a == null) return "16";
+            if (on) Store.Join(r.U, 1, a.actID, a.actName, 2);
+            else Store.Hobbies.RemoveAll(h => h.userID == r.U.userID && h.hobbyType == 1 && h.hobbyID == a.actID);
+            return "1";
+        }
+
+        static string Leave(Req r, Club c)
+        {
+            if (r.U == null) return "20";
+            if (c == null || Store.Hobbies.RemoveAll(h => h.userID == r.U.userID && h.hobbyType == 2 && h.hobbyID == c.corID) == 0) return "11";
+            return "1";
+        }
+
+        static string MemberList(int type, int id, string extraKey)
+        {
+            return J(Store.Members(type, id).Select(h => new Dictionary<string, object> { { "userID", h.userID }, { "userName", h.userName }, { extraKey, h.userWords } }).ToList());
+        }
+
+        // Members of (hobbyType, hobbyID) when an ID is given, otherwise every user; roleID > 0 keeps users of that career.
+        static string UsersByType(Req r)
+        {
+            int id = r.I("hobbyID"), role = r.I("roleID");
+            IEnumerable<User> users = id > 0 ? Store.Members(r.I("hobbyType"), id).Select(h => Store.Users.Find(u => u.userID == h.userID)) : Store.Users;
+            if (role > 0) users = users.Where(u => Store.RoleOf(u.userCareer) == role);
+            return J(users.Where(u => u != null).Select(u => new
+            {
+                userInfo = u,
+                userHobbies = Store.Hobbies.Where(h => h.userID == u.userID).ToList(),
+                userRoles = Store.RoleRecs.Where(x => x.userID == u.userID).ToList(),
+                userFriends = new object[0],
+                userMessages = new object[0],
+            }).ToList());
+        }
+
+        static bool MayEditAlbum(User u, char kind, int id)
+        {
+            if (kind == 'a') return Store.FindAct(id) != null && Owns(u, Store.FindAct(id).actHosterName);
+            if (kind == 'c') return Store.FindClub(id) != null && Owns(u, Store.FindClub(id).corCreater);
+            Trade t = Store.Trades.Find(x => x.traID == id);
+            return t != null && MayEditTrade(u, t);
+        }
+
+        static string Album(Req r, char kind, string idKey, string pathKey)
+        {
+            int id = r.I(idKey);
+            return J(Store.Pics.Where(p => p.Kind == kind && p.Owner == id).Select(p => new Dictionary<string, string> { { pathKey, p.Path } }).ToList());
+        }
+
+        static string AlbumAdd(Req r, char kind, string idKey, string pathKey)
+        {
+            int id = r.I(idKey);
+            if (!MayEditAlbum(r.U, kind, id)) return kind == 't' ? "25" : "20";
+            byte[] data;
+            if (!r.Files.TryGetValue(pathKey, out data) || data.Length == 0) return "24";
+            Store.Pics.Add(new Pic { Kind = kind, Owner = id, Path = Store.Upload(kind == 'a' ? "act" : kind == 'c' ? "cor" : "tra", data) });
+            return "1";
+        }
+
+        static string AlbumDel(Req r, char kind, string idKey, string pathKey)
+        {
+            int id = r.I(idKey);
+            if (!MayEditAlbum(r.U, kind, id)) return kind == 't' ? "25" : "20";
+            return Store.Pics.RemoveAll(p => p.Kind == kind && p.Owner == id && p.Path == r.T(pathKey)) > 0 ? "1" : "24";
+        }
+
+        // The sender is the token's user and the date the server's; post-bar posts may arrive as type 0.
+        static string InfoAdd(Req r)
+        {
+            User u = r.U;
+            if (u == null) return "20";
+            string from = r.T("infoFrom");
+            int type = r.I("infoType");
+            if (type == 0) type = Store.AD.ContainsValue(from) ? 9 : Store.Trades.Exists(t => t.traTitle == from) ? 10 : 0;
+            Info i = new Info { infoTopicID = r.I("infoTopicID"), infoReplyID = r.I("infoReplyID"), infoType = type, infoTitle = r.T("infoTitle"),
+                infoContent = r.T("infoContent"), infoReceiver = r.T("infoReceiver"), infoSender = u.userName, infoSenderFace = u.userFace,
+                infoFrom = from, extraNum = r.T("extraNum"), extraString = r.T("extraString"), infoDate = Store.Now() };
+            if (type == 2)
+            {
+                // A join request goes to the club's creator; its replyID stays unlike its own ID (a result has them equal).
+                Club c = Store.Clubs.Find(x => x.corName == from);
+                if (c == null) return "14";
+                if (Store.IsMember(u, 2, c.corID)) return "19";
+                if (Store.Infos.Exists(x => x.infoType == 2 && !x.Decided && x.infoReplyID != x.infoID && x.infoSender == u.userName && x.infoFrom == from)) return "26";
+                i.infoReceiver = c.corCreater;
+                i.infoTopicID = 0;
+                i.infoReplyID = 0;
+            }
+            i.infoID = Store.Next("info");
+            Store.Infos.Add(i);
+            return J(i);
+        }
+
+        static Info Head(Info i) { return i.infoTopicID > 0 ? Store.Infos.Find(x => x.infoID == i.infoTopicID) : null; }
+
+        // The message centre: what the user sent or received, threads the user started, chats of joined activities/clubs,
+        // join requests waiting for the user's decision and join results for the user (plus the heads of listed replies).
+        static string Center(Req r)
+        {
+            if (r.U == null) return "[]";
+            string me = r.U.userName;
+            HashSet<Info> set = new HashSet<Info>();
+            foreach (Info i in Store.Infos)
+            {
+                Info head = Head(i);
+                bool take;
+                if (i.infoType == 2) take = i.infoReceiver == me && (i.infoReplyID == i.infoID || !i.Decided);
+                else if (i.infoType == 6 || i.infoType == 7) take = i.infoSender == me || Store.Hobbies.Exists(h => h.userID == r.U.userID && h.hobbyType == (i.infoType == 7 ? 1 : 2) && h.hobbyName == i.infoFrom);
+                else take = i.infoSender == me || i.infoReceiver == me || (head != null && head.infoSender == me);
+                if (!take) continue;
+                set.Add(i);
+                if (head != null) set.Add(head);
+            }
+            return J(Store.Infos.Where(set.Contains).ToList());
+        }
+
+        // Chat lines from chatDate on (compared as text; "2000-00-00" = all): direct chats both ways, activity/club chats by name.
+        static string Chat(Req r, int type)
+        {
+            string s = r.T("infoSender"), v = r.T("infoReceiver"), from = r.T("infoFrom"), date = r.T("chatDate");
+            return J(Store.Infos.Where(i => i.infoType == type && string.CompareOrdinal(i.infoDate, date) >= 0
+                && (type == 8 ? (i.infoSender == s && i.infoReceiver == v) || (i.infoSender == v && i.infoReceiver == s) : i.infoFrom == from)).ToList());
+        }
+
+        static string InfoDel(Req r)
+        {
+            Info i = Store.Infos.Find(x => x.infoID == r.I("infoID"));
+            if (i == null || !(Owns(r.U, i.infoSender) || (i.infoType == 2 && Owns(r.U, i.infoReceiver)))) return "24";
+            Store.Infos.RemoveAll(x => x == i || x.infoTopicID == i.infoID);
+            return "1";
+        }
+
+        // Only the club's creator (or the master account) decides; the applicant gets a type-2 result whose replyID is its own ID.
+        static string JoinDecide(Req r)
+        {
+            User u = r.U;
+            Info a = Store.Infos.Find(x => x.infoID == r.I("infoID"));
+            if (u == null) return "20";
+            if (a == null || a.infoType != 2 || a.infoReplyID == a.infoID || a.Decided) return "14";
+            Club c = Store.Clubs.Find(x => x.corName == a.infoFrom);
+            if (c == null) return "8";
+            if (!Owns(u, c.corCreater)) return "20";
+            bool agree = r.I("infoCorApplyDecision") == 1;
+            User applicant = Store.UserByName(a.infoSender);
+            if (agree && applicant != null) Store.Join(applicant, 2, c.corID, c.corName, 2);
+            a.Decided = true;
+            Info res = new Info { infoID = Store.Next("info"), infoType = 2, infoSender = u.userName, infoSenderFace = u.userFace, infoReceiver = a.infoSender,
+                infoFrom = c.corName, infoTitle = a.infoTitle, infoContent = agree ? "同意" : "拒绝", infoDate = Store.Now() };
+            res.infoReplyID = res.infoID;
+            Store.Infos.Add(res);
+            return "1";
+        }
+
+        static Trade FindTrade(Req r) { return Store.Trades.Find(t => t.traID == r.I("traID")); }
+
+        static bool MayEditTrade(User u, Trade t)
+        {
+            Club c = Store.Clubs.Find(x => x.corName == t.traCor);
+            return Owns(u, t.traUser) || (c != null && Owns(u, c.corCreater));
+        }
+
+        static string PostTrade(Req r, bool add)
+        {
+            User u = r.U;
+            if (u == null) return "25";
+            Trade t = add ? new Trade { traUser = u.userName, traCor = r.T("traCor"), traDate = Store.Now() } : FindTrade(r);
+            if (t == null || (!add && !MayEditTrade(u, t))) return "25";
+            Fill(t, r, "traTitle", "traContent", "traContact");
+            string price = r.S("traPrice");
+            if (price != null) t.traPrice = price == "" ? "0" : price;
+            t.traType = Num(r, "traType", 1, 4, t.traType);
+            t.traStatus = Num(r, "traStatus", 0, 99, t.traStatus);
+            t.traCover = Picture(r, "traCover", "tra", t.traCover);
+            if (add)
+            {
+                t.traID = Store.Next("tra");
+                Store.Trades.Add(t);
+            }
+            return J(t);
+        }
+
+        // The review (status) belongs to the creator of the goods' club or the master account.
+        static string TradeStatus(Req r)
+        {
+            Trade t = FindTrade(r);
+            Club c = t == null ? null : Store.Clubs.Find(x => x.corName == t.traCor);
+            if (t == null || !(Owns(r.U, Store.Master) || (c != null && Owns(r.U, c.corCreater)))) return "25";
+            t.traStatus = Num(r, "traStatus", 0, 99, t.traStatus);
+            return "1";
+        }
+
+        static string DelTrade(Req r)
+        {
+            Trade t = FindTrade(r);
+            if (t == null || !MayEditTrade(r.U, t)) return "25";
+            Store.Trades.Remove(t);
+            Store.Pics.RemoveAll(p => p.Kind == 't' && p.Owner == t.traID);
+            return "1";
+        }
+    }
+}
