@@ -1,4 +1,3 @@
-using Common.DataMgr;
 using UnityEngine;
 
 /// <summary>

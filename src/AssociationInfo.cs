@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using Common.DataMgr;
-using NewNet;
 
 /// <summary>
 /// 社团 - Panel

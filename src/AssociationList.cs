@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Common.DataMgr;
 
 /// <summary>
 /// Club list panel. groupList holds 0 recommended, 1 all, 2 joined, and 3 the derived view (near,

@@ -169,7 +169,7 @@ public class ImageLoaderWT : MonoBehaviour {
         // avatar.
         if (txt.Length > 4)
         {
-            NetShortData data = NetShortData.Load(txt);
+            NetShortData data = ConfigLoader<NetShortData>.Load(txt);
             if (!string.IsNullOrEmpty(data.data)) {
                 imageType = EImageType.UserImage;
                 // Unity cannot start a coroutine on an inactive object. In that case nothing is

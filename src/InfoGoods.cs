@@ -313,7 +313,7 @@ public class InfoGoods : InfoBasePanel
 
             for (int i = 0; i < album_net.Length; i++)
             {
-                albumList.Add(album_net[i].ToAlbumData());
+                albumList.Add(NetConvert.ToAlbumData(album_net[i]));
             }
         }
 

@@ -387,7 +387,7 @@ public class InfoGoodsEditor : InfoBasePanel
 
             for (int i = 0; i < album_net.Length; i++)
             {
-                albumList.Add(album_net[i].ToAlbumData());
+                albumList.Add(NetConvert.ToAlbumData(album_net[i]));
             }
         }
         SetImage();

@@ -71,7 +71,7 @@ public class MessageBillboard : MonoBehaviour
     }
 
     //加载结果
-    public void UpdateBillboard(System.Action<int> act)
+    public void UpdateBillboard(System.Action<int> act = null)
     {
         this.onLoadDataOver = act;
         switch (this.infoType)

@@ -8,8 +8,8 @@ using cn.sharesdk.unity3d;
 
 public class NetWorkInterface : MonoBehaviour
 {
-    public static string URL_Base = "http://203.0.113.17:8080/sns/";
-    public static string URL_WT_Base = "http://images.example/";
+    public static string URL_Base = System.Environment.GetEnvironmentVariable("SOFT_URL_BASE") ?? "http://203.0.113.17:8080/sns/";
+    public static string URL_WT_Base = System.Environment.GetEnvironmentVariable("SOFT_URL_WT_BASE") ?? "http://images.example/";
     public static string URL_Notice = URL_Base + "noticeCurrentGet";
     public static string URL_Notice_Set = URL_Base + "noticeCurrentSet";
     public static string URL_Notice_Update = URL_Base + "noticeUpdate";

@@ -184,7 +184,7 @@ public class PanelBase : MonoBehaviour
 				{
 					// Scroll positions are reset only when no later window is stacked, so
 					// returning from a deeper window keeps them.
-					if(manager.GetPanelNode().next==WindowType.None)
+					if(manager.GetPanelNode().next==WindowType.Null)
 					{
 						dragPanelY[i].transform.localPosition=Vector3.zero;
 						dragPanelY[i].GetComponent<UIPanel>().clipOffset=Vector2.zero;

@@ -366,7 +366,7 @@ public class SoftGlobal
     /// it may sit under root. Example: content 300 high, offsetY 40 and min 400 gives 400 high, and
     /// width is 920 minus offsetX. Returns -1 when frame has no UISprite.
     /// </summary>
-    public static int ResetFrame(Transform frame, Transform root, int offsetY, int min, int offsetX = 0)
+    public static int ResetFrame(Transform frame, Transform root, int offsetY = 0, int min = 0, int offsetX = 0)
     {
         UISprite frameSprite = frame.GetComponent<UISprite>();
         if (frameSprite == null) return -1;

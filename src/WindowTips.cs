@@ -51,7 +51,7 @@ public class WindowTips : MonoBehaviour {
 	/// <summary>
 	/// Null type returns early and leaves the window, callbacks and state as they were.
 	/// </summary>
-	public void ShowTips(ENoticeType type, string text,Action<object> ok, Action<object> cancel)
+	public void ShowTips(ENoticeType type, string text,Action<object> ok, Action<object> cancel = null)
 	{
 		if(type==ENoticeType.Null)
 			return;

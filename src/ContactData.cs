@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ContactData
+{
+	public string title;
+	public string info;
+}

@@ -1,0 +1,6 @@
+public enum ESortType
+{
+    Lv,
+    Distance,
+    Liveness
+}

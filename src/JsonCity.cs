@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class JsonCity
+{
+	public string name;
+	public JsonCity[] sub;
+}

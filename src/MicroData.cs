@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class MicroData
+{
+	public int index;
+	public string data;
+}

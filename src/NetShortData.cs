@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class NetShortData
+{
+	public int type;
+	public string data;
+}

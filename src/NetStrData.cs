@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// A pair of texts; type holds a whole number as text.
+/// </summary>
+[Serializable]
+public class NetStrData
+{
+	public string type;
+	public string data;
+}

@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Login and register reply.
+/// </summary>
+[Serializable]
+public class NetUser
+{
+	public NetUserInfo user;
+	public NetUserAuth userAuth;
+}

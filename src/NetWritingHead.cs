@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class NetWritingHead
+{
+	public string ADActName;
+	public string ADCorName;
+	public string ADTraName;
+}

@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public class NewsData
+{
+	public int ID;
+	public string name;
+	public string creater;
+	public string content;
+	public string date;
+}

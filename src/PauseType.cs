@@ -1,0 +1,5 @@
+public enum PauseType
+{
+    Null,
+    DownLoad
+}
