@@ -62,6 +62,7 @@ public class GoodsBrief : MonoBehaviour
 
 	void Update ()
 	{
+		root.SetActive (SoftGlobal.InClip (gameObject));
 		if (SoftManager.Singleton ().curWindowType == WindowType.MarketBlack ||
 			SoftManager.Singleton ().curWindowType == WindowType.MarketWhite)
 		{

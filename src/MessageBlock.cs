@@ -189,6 +189,7 @@ public class MessageBlock : MonoBehaviour
     //计时
     void Update()
     {
+        root.SetActive(SoftGlobal.InClip(gameObject));
         if (timeCounter < timeTick)
         {
             timeCounter += Time.deltaTime;

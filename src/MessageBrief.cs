@@ -66,6 +66,7 @@ public class MessageBrief : MonoBehaviour
 
     void Update()
     {     
+        root.SetActive(SoftGlobal.InClip(gameObject));
         if (timeCounter < timeTick)
         {
             timeCounter += Time.deltaTime;

@@ -121,7 +121,7 @@ public class PanelBase : MonoBehaviour
 		isRunning=true;
 
 		transform.localPosition=SoftGlobal.ScreenOutRight;
-		SpringPosition.Begin(gameObject,Vector3.zero,12);
+		SpringPosition.Begin(gameObject,Vector3.zero,12).onFinished=OnPanelMoveOver;
 
 		ShowOtherPanelY(false);
 		for(int i=0;i<childPanel.Length;i++)

@@ -403,6 +403,13 @@ public class SoftGlobal
         return (int)frameSprite.localSize.y;
     }
 
+    // A row is shown while it lies in its scroll view's clip region.
+    public static bool InClip(GameObject row)
+    {
+        UIPanel panel = NGUITools.FindInParents<UIPanel>(row);
+        return panel == null || panel.IsVisible(row.transform.position);
+    }
+
     /// <summary>
     /// Parsing follows the current culture's date rules. Any parse failure is logged and returns
     /// false.
@@ -611,7 +618,7 @@ public class SoftGlobal
 
     private static void LoadMessage(int code)
     {
-        LoadingManager.LoadMessageData(ConnectServer, string.Empty, EInfoType.Null);
+        LoadingManager.LoadMessageData(ConnectServer, string.Empty, EInfoType.MessageBill);
     }
 
     /// <summary>
