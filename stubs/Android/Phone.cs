@@ -30,7 +30,7 @@ namespace UnityEngine
                 case "OpenIMLogin":
                     Answer("TaoBaoOpenIM", "LoginResult", Text(a[0]) == "null" ? "{\"result\":{\"code\":\"FAIL\",\"message\":\"Invalid Account !\"}}"
                         : "{\"result\":{\"code\":\"SUCCESS\",\"message\":\"login success\"}}"); break;
-                case "ShowYearDialog": Answer("DateReceiver", "OnDate", string.IsNullOrEmpty(Date) ? DateTime.Today.ToString("yyyy-MM-dd") : Date); break;
+                case "ShowYearDialog": { string d = string.IsNullOrEmpty(Date) ? DateTime.Today.ToString("yyyy-MM-dd") : Date; Show("year dialog: " + d); Answer("DateReceiver", "OnDate", d); } break;
                 case "SaveToClipboard": Clipboard = Text(a[0]); Show("clipboard: " + Clipboard); break;
                 case "Send": Show("SMS to " + Text(a[0]) + ": " + Text(a[1])); break;
                 case "ShowDialog": Show("dialog: " + Text(a[0]) + " [" + Text(a[1]) + "] [" + Text(a[2]) + "]"); break;

@@ -177,11 +177,13 @@ namespace SoftServer
             return u == null || u.userFace == "" ? "null" : J(new { type = 0, data = u.userFace });
         }
 
+        static string UserRole(User u, int roleID) { RoleRec rec = RoleRecOf(u, roleID); return rec == null ? "null" : J(rec); }
+
         // A user's record for a role is made at level 1 the first time it is asked for.
-        static string UserRole(User u, int roleID)
+        static RoleRec RoleRecOf(User u, int roleID)
         {
             Role role = Store.Roles.Find(x => x.ID == roleID);
-            if (u == null || role == null) return "null";
+            if (u == null || role == null) return null;
             RoleRec rec = Store.RoleRecs.Find(x => x.userID == u.userID && x.roleID == roleID);
             if (rec == null)
             {
@@ -192,7 +194,7 @@ namespace SoftServer
                 Store.RoleRecs.Add(rec);
             }
             rec.userName = u.userName;
-            return J(rec);
+            return rec;
         }
 
         static string NoticeGet(Req r)

@@ -213,13 +213,21 @@ namespace SoftServer
             return J(Store.Members(type, id).Select(h => new Dictionary<string, object> { { "userID", h.userID }, { "userName", h.userName }, { extraKey, h.userWords } }).ToList());
         }
 
-        // Members of (hobbyType, hobbyID) when an ID is given, otherwise every user; roleID > 0 keeps users of that career.
+        // dataType 0 = members of (hobbyType 1 activity / 2 club, hobbyID); the summon lists (the other users): 1 = nearest to
+        // the asking user first, 2 = highest level of their career first, 3 = those whose career is role roleID.
         static string UsersByType(Req r)
         {
-            int id = r.I("hobbyID"), role = r.I("roleID");
-            IEnumerable<User> users = id > 0 ? Store.Members(r.I("hobbyType"), id).Select(h => Store.Users.Find(u => u.userID == h.userID)) : Store.Users;
-            if (role > 0) users = users.Where(u => Store.RoleOf(u.userCareer) == role);
-            return J(users.Where(u => u != null).Select(u => new
+            int type = r.I("dataType"), me = r.I("userID");
+            User self = Store.Users.Find(u => u.userID == me);
+            IEnumerable<User> users = type == 0
+                ? Store.Members(r.I("hobbyType"), r.I("hobbyID")).Select(h => Store.Users.Find(u => u.userID == h.userID)).Where(u => u != null)
+                : Store.Users.Where(u => u != self);
+            if (type == 1) users = users.OrderBy(u => Distance(self, u));
+            else if (type == 2) users = users.OrderByDescending(u => RoleRecOf(u, Store.RoleOf(u.userCareer))?.roleLevel ?? 0);
+            else if (type == 3) users = users.Where(u => Store.RoleOf(u.userCareer) == r.I("roleID"));
+            List<User> list = users.ToList();
+            foreach (User u in list) RoleRecOf(u, Store.RoleOf(u.userCareer));
+            return J(list.Select(u => new
             {
                 userInfo = u,
                 userHobbies = Store.Hobbies.Where(h => h.userID == u.userID).ToList(),
@@ -227,6 +235,22 @@ namespace SoftServer
                 userFriends = new object[0],
                 userMessages = new object[0],
             }).ToList());
+        }
+
+        // Great-circle km between two users' "lat,lon"; unknown (missing or negative, as the client marks it) sort last.
+        static double Distance(User a, User b)
+        {
+            double[] p = LatLon(a?.userCoordinate), q = LatLon(b?.userCoordinate);
+            if (p == null || q == null) return double.MaxValue;
+            double k = Math.PI / 180, dLat = (q[0] - p[0]) * k, dLon = (q[1] - p[1]) * k;
+            double h = Math.Pow(Math.Sin(dLat / 2), 2) + Math.Cos(p[0] * k) * Math.Cos(q[0] * k) * Math.Pow(Math.Sin(dLon / 2), 2);
+            return 12742 * Math.Asin(Math.Min(1, Math.Sqrt(h)));
+        }
+
+        static double[] LatLon(string c)
+        {
+            string[] p = (c ?? "").Split(',');
+            return p.Length == 2 && p[0] != "" && p[1] != "" && Real(p[0]) >= 0 && Real(p[1]) >= 0 ? new[] { Real(p[0]), Real(p[1]) } : null;
         }
 
         static bool MayEditAlbum(User u, char kind, int id)
