@@ -15,6 +15,10 @@ public sealed class AppRun
 
 	public AppRun(ServerProcess server) { this.server = server; }
 
+	// Typed commands that sign in from the user centre once Main is up.
+	public static string Login(string mobile, string password) =>
+		"wait 4\ntap 0_Tab\ntap OnUserLogin\ntype ID " + mobile + "\ntype PW " + password + "\ntap OnLogin\nwait 1\n";
+
 	public string Run(string script, params string[] args)
 	{
 		var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };

@@ -31,6 +31,14 @@ public sealed class ServerProcess : IDisposable
 	public string Base => "http://127.0.0.1:" + Port + "/sns/";
 	public string WtBase => "http://127.0.0.1:" + Port + "/wt/";
 
+	// Test setup only: an account made on the server directly (the sign-in jobs make theirs through the start).
+	public string Register(string mobile, string password)
+	{
+		using var http = new System.Net.Http.HttpClient();
+		var form = new System.Net.Http.FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string> { ["userMobile"] = mobile, ["userPassword"] = password, ["userProvince"] = "" });
+		return http.PostAsync(Base + "register", form).Result.Content.ReadAsStringAsync().Result;
+	}
+
 	public void Dispose()
 	{
 		try { proc.Kill(true); } catch { }
