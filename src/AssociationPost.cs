@@ -142,9 +142,9 @@ public class AssociationPost : MonoBehaviour {
 		for (int i=0; i<SoftString.DefaultClub.KindDetail.Length; i++) {
 			PopupList_type.items.Add (SoftString.DefaultClub.KindDetail[i]);
 		}
-		// The kind list always starts at its first entry here, even in edit mode. SaveAssociation
+		// The kind list starts at the club's own type (the first entry for a new club). SaveAssociation
 		// reads data.type back from this selection.
-		PopupList_type.value=SoftString.DefaultClub.KindDetail [0];
+		PopupList_type.value=SoftString.DefaultClub.KindDetail [data.type];
 		label_area.text = data.area;
 		label_address [0].text = data.province;
 		label_address [1].text = data.city;
@@ -173,7 +173,7 @@ public class AssociationPost : MonoBehaviour {
 		// below.
 		for (int i=0; i<array.Length; i++) {
 			if(array[i].title.ToUpper().Equals("JOIN")){
-				data.checkJoin=array[i].info.Contains("true")?true:false;
+				data.checkJoin=array[i].info.ToUpper().Contains("TRUE")?true:false;
 				array[i].title=string.Empty;
 			}
 		}
@@ -302,7 +302,7 @@ public class AssociationPost : MonoBehaviour {
 		data.intro=input_info.value;
 		data.creater = SoftGlobal.userInfo.name;
 		//联系方式
-		data.contact = TextPrase.CombineContact (label_contact);
+		data.contact = TextPrase.CombineContact (label_contact)+(data.checkJoin?"[JOIN]TRUE[-]":string.Empty);
 	}
 
 	public void OnImage(){

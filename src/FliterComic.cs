@@ -29,8 +29,13 @@ public class FliterComic : FliterBase {
 
     public void OnComicFliter1() 
     {
-        manager.GetWindowTips().ShowToast(SoftString.DevelopIng);
-        OnCancel();
+        manager.GetWindowTips().ShowFliter(EGameProps.FliterChina, SelectProvinceOver);
+    }
+
+    private void SelectProvinceOver(object obj)
+    {
+        SoftGlobal.fliterProvince = (obj as MicroData).data;
+        manager.panelMain.m_comicList.PreMoveIn();
     }
 
     public void OnComicFliter2() 

@@ -147,13 +147,14 @@ public class InfoGoodsEditor : InfoBasePanel
         }
 
         ContactData[] contacts = TextPrase.PraseContact(data.contacts);
-        // Contact 0 is skipped. Each later contact fills a title/info label pair at (i-1)*2, for
-        // example contact 2 goes into labels 2 and 3. Titles already used are removed from the
-        // list of spare names.
-        for (int i = 1; i < contacts.Length; i++)
+        // A new item's default contacts begin with the ticket entry, which is skipped; a saved
+        // item's contacts are all kept. Each contact fills a title/info label pair from label 0 on.
+        // Titles already used are removed from the list of spare names.
+        int first = modifyType == 0 ? 1 : 0;
+        for (int i = first; i < contacts.Length; i++)
         {
-            label_contacts[(i - 1) * 2].text = contacts[i].title;
-            label_contacts[(i - 1) * 2 + 1].text = contacts[i].info;
+            label_contacts[(i - first) * 2].text = contacts[i].title;
+            label_contacts[(i - first) * 2 + 1].text = contacts[i].info;
 
             //去除list存在的字段
             if (list.Contains(contacts[i].title))
@@ -163,7 +164,7 @@ public class InfoGoodsEditor : InfoBasePanel
         }
         // The remaining label pairs get the next unused contact name and an empty value. This
         // needs at least as many spare names in OrderContact as there are empty pairs.
-        for (int i = (contacts.Length - 1) * 2; i < label_contacts.Length; i += 2)
+        for (int i = (contacts.Length - first) * 2; i < label_contacts.Length; i += 2)
         {
             label_contacts[i].text = list[0];
             label_contacts[i + 1].text = string.Empty;

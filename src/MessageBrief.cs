@@ -200,9 +200,9 @@ public class MessageBrief : MonoBehaviour
     void DelOver(int code)
     {
         manager.GetPause().CancelPause(PauseType.DownLoad);
-        // The toast appears for every result except code 1. Either way the message center is
+        // The toast appears when the delete succeeds (code 1). Either way the message center is
         // flagged for refresh and the panel closes.
-        if (code != 1)
+        if (code == 1)
         {
             manager.GetWindowTips().ShowToast(SoftString.PostOK);
         }

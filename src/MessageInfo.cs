@@ -353,8 +353,8 @@ public class MessageInfo : MonoBehaviour
 
         GameObject newBlock;
         int moveStep = 2, tempMove = moveStep, floor = 0;
-        // New blocks are stacked below the previous one with a 2-unit gap. For a block already
-        // shown, the running offset is taken from its position.
+        // New blocks are stacked below the previous one with a 2-unit gap. A block already shown
+        // gets its replies again (outside chats) and gives the running offset from its position.
         foreach (int key in info.Keys)
         {
             tempData = info[key][key];
@@ -394,6 +394,8 @@ public class MessageInfo : MonoBehaviour
             else
             {
                 block = GetBlockInfo(tempData.ID);
+                if (!MessageTool.IsChatType(data.type)) block.Init(tempData);
+                foreach (MessageData md in info[key].Values) if (md.ID != key && !block.IsReplyExist(md.ID)) block.AddReply(md);
                 floor++;
                 tempMove = (int)(-block.transform.localPosition.y + block.sprite_block.height);
             }

@@ -420,6 +420,7 @@ public class SoftManager : MonoBehaviour
             SoftGlobal.netError = 0;
 
             SetGuestUser();
+            ResetUpdateList();
             curWindowType = WindowType.UserLogin;
             return;
         }

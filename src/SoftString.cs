@@ -239,11 +239,11 @@ public class SoftString
 		/// <summary>
 		/// Each button bar holds exactly four slots; an empty string leaves that slot blank.
 		/// </summary>
-		public static string[] plamComic = { Summon, AllList , Null, Null};
-		public static string[] plamComic1 = { Summon, UserList , Null, Null};
+		public static string[] plamComic = { Summon, AllList , Create, Home};
+		public static string[] plamComic1 = { Summon, UserList , Create, Home};
 		
-		public static string[] plamClub	 = {  Summon, AllList , Null, Null};
-		public static string[] plamClub1 = { Summon, UserList , Null, Null};
+		public static string[] plamClub	 = {  Summon, AllList , Create, Home};
+		public static string[] plamClub1 = { Summon, UserList , Create, Home};
 		
 		public static string[] plamComicUser = {   Talk, Like, Null, Share};
 		public static string[] plamComicUser1 = {  Talk, UnLike, Null, Share};

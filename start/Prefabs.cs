@@ -141,7 +141,7 @@ public static partial class Program
 		p.sp_describe = Frame(t, "SecDescribe").GetComponent<UISprite>();
 		p.label_describe = Label(Sec(p.sp_describe.transform), "Describe");
 		p.sp_contact = Frame(t, "SecContact").GetComponent<UISprite>();
-		p.label_contacts = Enumerable.Range(0, 3).Select(k =>
+		p.label_contacts = Enumerable.Range(0, 6).Select(k => // one row a contact: the editor saves up to six
 			Wire(Label(Go(Sec(p.sp_contact.transform), k + "_Row"), (k + 1) + "_Contact").gameObject, p, "SaveContactToClipboard").GetComponent<UILabel>()).ToArray();
 		GameObject gallery = Go(g, "Gallery");
 		gallery.AddComponent<UIPanel>();
@@ -169,7 +169,8 @@ public static partial class Program
 		p.sp_describe = Frame(t, "SecDescribe").GetComponent<UISprite>();
 		p.label_describe = Field(Sec(p.sp_describe.transform), "Describe").label;
 		p.sp_contact = Frame(t, "SecContact").GetComponent<UISprite>();
-		p.label_contacts = Enumerable.Range(0, 4).Select(i => Field(Sec(p.sp_contact.transform), (i % 2 == 0 ? "ContactTitle" : "ContactInfo") + i / 2).label).ToArray();
+		// Six title/value pairs: a new goods item fills the pairs from contact 1 of the seven default contacts on (InfoGoodsEditor.cs:153).
+		p.label_contacts = Enumerable.Range(0, 12).Select(i => Field(Sec(p.sp_contact.transform), (i % 2 == 0 ? "ContactTitle" : "ContactInfo") + i / 2).label).ToArray();
 		// The thumbnail's button parses its parent's name.
 		p.ImageList = Enumerable.Range(0, 3).Select(i =>
 		{

@@ -84,7 +84,13 @@ public static partial class Program
 				if (!File.Exists(Phone.NextPicture)) Console.WriteLine("no such file: " + Phone.NextPicture + " (the picker will cancel)");
 				break;
 			case "show": Show(); break;
-			default: Console.WriteLine("unknown command: " + w[0] + " (tap, type, submit, esc, wait, picture, show)"); break;
+			case "cancel": cn.sharesdk.unity3d.ShareSDK.CancelNext = true; break; // the user backs out of the next third-party sign-in page
+			case "swipe": // a horizontal finger drag that comes to rest on page n of the current window
+				PanelBase sp = SoftManager.Singleton().curPanel;
+				NGUITools.FindInParents<UIScrollView>(sp.centerHorizontal.transform).Drag(new Vector2((sp.curPanelIndex - int.Parse(Need(w, 1))) * SoftGlobal.SoftWidth, 0));
+				break;
+			case "pull": { UIScrollView sv = Find(Need(w, 1)).GetComponentInParentOf<UIScrollView>(); sv.Drag(new Vector2(0, Math.Min(-250f, -300f - sv.transform.localPosition.y))); } break; // pull a list down past the refresh point (y < -250) and let go
+			default: Console.WriteLine("unknown command: " + w[0] + " (tap, type, submit, esc, wait, picture, show, swipe, pull)"); break;
 		}
 	}
 
@@ -115,7 +121,8 @@ public static partial class Program
 	{
 		SoftManager sm = SoftManager.Singleton();
 		if (sm == null) return 0;
-		if (g.GetComponentInParentOf<WindowTips>() != null) return 0;
+		WindowTips wt = g.GetComponentInParentOf<WindowTips>();
+		if (wt != null) return wt.window.transform.localPosition == SoftGlobal.ScreenOut && ("/" + PathOf(g.transform) + "/").Contains("/" + PathOf(wt.window.transform) + "/") ? 3 : 0; // the tip window off screen
 		PanelBase p = g.GetComponentInParentOf<PanelBase>();
 		if (p == null) return 2;
 		if (p != sm.curPanel) return 3;

@@ -19,7 +19,10 @@ public sealed class AppRun
 	public static string Login(string mobile, string password) =>
 		"wait 4\ntap 0_Tab\ntap OnUserLogin\ntype ID " + mobile + "\ntype PW " + password + "\ntap OnLogin\nwait 1\n";
 
-	public string Run(string script, params string[] args)
+	public string Run(string script, params string[] args) => Run(script, null, args);
+
+	// then: given each screen line once the script is typed, the commands to type next (a code the phone printed), or null.
+	public string Run(string script, Func<string, string> then, params string[] args)
 	{
 		var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
 		psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Start.dll"));
@@ -30,11 +33,26 @@ public sealed class AppRun
 		psi.StandardOutputEncoding = System.Text.Encoding.UTF8;
 		using var p = Process.Start(psi);
 		var err = p.StandardError.ReadToEndAsync();
-		var output = p.StandardOutput.ReadToEndAsync();
+		var output = new System.Text.StringBuilder();
+		var fed = new System.Threading.ManualResetEventSlim(then == null);
+		p.OutputDataReceived += (s, e) =>
+		{
+			if (e.Data == null) return;
+			lock (output)
+			{
+				output.AppendLine(e.Data);
+				string more = fed.IsSet ? null : then(e.Data);
+				if (more != null) { p.StandardInput.Write(more.Replace("\r", "")); fed.Set(); }
+			}
+		};
+		p.BeginOutputReadLine();
 		p.StandardInput.Write(script.Replace("\r", ""));
-		p.StandardInput.Close();
+		p.StandardInput.Flush();
+		fed.Wait(60000);
+		lock (output) { fed.Set(); p.StandardInput.Close(); }
 		Assert.True(p.WaitForExit(120000), "the start did not end");
+		p.WaitForExit();
 		Err = err.Result;
-		return output.Result;
+		lock (output) return output.ToString();
 	}
 }

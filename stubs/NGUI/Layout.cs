@@ -395,6 +395,7 @@ public class TweenPosition : UITweener
 		if (tp == null) tp = go.AddComponent<TweenPosition>();
 		tp.from = tp.value;
 		tp.to = pos;
+		tp.eventReceiver = null; tp.callWhenFinished = null; // a Begin drops the callback of an earlier tween
 		tp.Restart(duration);
 		return tp;
 	}

@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text.Json;
+using Xunit;
+
+// Albums, a club's market, goods, ad articles and sharing, run through the start as a user runs them.
+// Clubs and goods the user only finds are set up on the server directly, with the owner's token.
+public class MarketJobs : IClassFixture<ServerProcess>
+{
+	readonly ServerProcess server;
+	public MarketJobs(ServerProcess server) { this.server = server; }
+
+	string Post(string call, string token, params string[] kv)
+	{
+		var form = new Dictionary<string, string> { ["userToken"] = token };
+		for (int i = 0; i < kv.Length; i += 2) form[kv[i]] = kv[i + 1];
+		using var http = new HttpClient();
+		return http.PostAsync(server.Base + call, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+	}
+
+	string Account(string mobile) => JsonDocument.Parse(server.Register(mobile, "pw123")).RootElement.GetProperty("userAuth").GetProperty("userToken").GetString();
+
+	int ClubId(string club) => JsonDocument.Parse(Post("corporationShowAll", "", "userID", "0", "isFirst", "1", "userByName", "")).RootElement.EnumerateArray()
+		.First(c => c.GetProperty("corName").GetString() == club).GetProperty("corID").GetInt32();
+
+	// An account and a club it created; returns the token (the start signs in after, so it gets a newer one).
+	string ClubOf(string mobile, string club)
+	{
+		string token = Account(mobile);
+		Assert.Contains("\"corID\"", Post("corporationAdd", token, "corID", "0", "corName", club, "corType", "1", "corDeclare", "一起来画画吧朋友们"));
+		return token;
+	}
+
+	string Goods(string token, string club, string title, string type, string price) =>
+		Post("tradeAdd", token, "traID", "0", "traCor", club, "traType", type, "traTitle", title, "traPrice", price, "traContent", "d", "traContact", "[QQ]1[-]", "traStatus", "3");
+
+	static string Open(string mobile, string club) => AppRun.Login(mobile, "pw123") + "tap 2_Tab\nwait 1\ntap " + club + "\nwait 1\n";
+
+	[Fact]
+	public void AdArticleShowsItsTextAndPicturesAndTakesComments()
+	{
+		server.Register("13700000001", "pw123");
+		var app = new AppRun(server);
+		string o = app.Run(AppRun.Login("13700000001", "pw123") + "tap 1_Tab\nwait 1\ntap AD\nwait 2\nshow\nswipe 2\nwait 1\n" +
+			"tap OnQuickReply\nsubmit Reply\ntype Reply 好文章\nsubmit Reply\nwait 1\nshow\n");
+		string[] shows = o.Split("> show");
+		Assert.Contains("[window] Writing (PanelWriting, page 1)", shows[1]);
+		Assert.Contains("Text: 本周漫展推荐：同人创作市集，欢迎参加。", shows[1]);
+		Assert.DoesNotContain("[loading]", shows[1]);
+		Assert.NotEmpty(Directory.GetFiles(app.DataPath, "1.png", SearchOption.AllDirectories));
+		Assert.Contains("[toast] " + SoftString.LocalTips[1], o);
+		Assert.Contains("Title: comic01 的相关留言", shows[2]);
+		Assert.Contains("Content: 好文章", shows[2]);
+		Assert.Contains("1楼", shows[2]);
+		Assert.Contains("\"infoType\":9", Post("infoADDisShowByADName", "", "ADName", "comic01"));
+	}
+
+	[Fact]
+	public void GuestReadsTheClubAdButCannotComment()
+	{
+		string o = new AppRun(server).Run("wait 4\ntap 2_Tab\nwait 1\ntap AD\nwait 2\nshow\nswipe 2\nwait 1\ntype Reply hi\nsubmit Reply\n");
+		Assert.Contains("Text: 社团招新季：找到你的伙伴。", o);
+		Assert.Contains("[toast] " + SoftString.LocalTips[2], o);
+		Assert.Equal("[]", Post("infoADDisShowByADName", "", "ADName", "club01"));
+	}
+
+	[Fact]
+	public void ClubMarketListsItsGoodsAndRefreshesOnPull()
+	{
+		string token = ClubOf("13700000002", "画社B");
+		Goods(token, "画社B", "手办", "1", "12");
+		Goods(token, "画社B", "约稿", "2", "50");
+		Goods(token, "别社", "外面的", "1", "1");
+		// Another member posts while the market is on screen (the start's sign-in superseded the owner's token).
+		string other = Account("13700000012");
+		string o = new AppRun(server).Run(Open("13700000002", "画社B") + "tap 白市\nwait 1\nshow\n",
+			line => line.StartsWith("[window] MarketWhite") && Goods(other, "画社B", "画板", "4", "30").Contains("traID") ? "pull AD\nwait 1\nshow\n" : null);
+		string[] shows = o.Split("> show");
+		Assert.Contains("[113344]物品[-]手办", shows[1]);
+		Assert.Contains("[FFBBCC]服务[-]约稿", shows[1]);
+		Assert.Contains("Price: ￥50", shows[1]);
+		Assert.Contains("Address: ※画社B", shows[1]);
+		Assert.Contains("Check: 审", shows[1]);
+		Assert.DoesNotContain("外面的", shows[1]);
+		Assert.DoesNotContain("画板", shows[1]);
+		Assert.Contains("[window] MarketWhite", shows[2]);
+		Assert.Contains("其他[-]画板", shows[2]);
+	}
+
+	[Fact]
+	public void GoodsArePostedViewedEditedApprovedAndDeleted()
+	{
+		ClubOf("13700000003", "画社C");
+		// The editor's kind pop-up always starts on the first kind, so the edit makes it 物品 (InfoGoodsEditor.cs:140).
+		const string card = "tap [FFBBCC]服务[-]手办出售\nwait 1\n", edited = "tap [113344]物品[-]手办出售\nwait 1\n";
+		string o = new AppRun(server).Run(Open("13700000003", "画社C") + "tap 白市\nwait 1\ntap 发布\nwait 1\n" +
+			"tap 发布\ntype Title 手办出售\ntap 发布\ntype Describe 全新未拆封\ntype Price 88\ntype Type 服务接单\ntype ContactInfo0 weibo_me\ntap 发布\nwait 1\nshow\n" +
+			card + "show\ntap 1_Contact\ntap Editor\nwait 1\ntype Price 99\ntap 修改\nwait 1\nshow\n" +
+			edited + "tap Editor\nwait 1\ntap 审核\ntap 是\nwait 1\nshow\n" +
+			edited + "tap Editor\nwait 1\ntap 删除\ntap 是\nwait 1\nshow\n");
+		string[] shows = o.Split("> show");
+		Assert.Contains("[toast] " + SoftString.DefaultGoodsEditor.ErrorTitle, shows[0]);
+		Assert.Contains("[toast] " + SoftString.DefaultGoodsEditor.ErrorDescribe, shows[0]);
+		Assert.Contains("Price: ￥88", shows[1]);
+		Assert.Contains("Check: 审", shows[1]);
+		Assert.Contains("[window] GoodsInfo", shows[2]);
+		Assert.Contains("Describe: 全新未拆封", shows[2]);
+		Assert.Contains("[phone] clipboard: weibo_me", shows[2]);
+		Assert.Contains("Price: ￥99", shows[3]);
+		Assert.Contains("[tip] 提示: " + SoftString.AskCheck, shows[3]);
+		Assert.Contains("物品[-]手办出售", shows[4]);
+		Assert.DoesNotContain("Check:", shows[4]);
+		Assert.Contains("商品使用说明", shows[5]);
+		Assert.Contains(server.Log, l => l.Contains("/sns/tradeStatusUpdate -> 1"));
+		Assert.Equal("[]", Post("tradeShowInWBByCorName", "", "corName", "画社C"));
+	}
+
+	[Fact]
+	public void ClubMasterAddsViewsAndDeletesAlbumPictures()
+	{
+		ClubOf("13700000004", "画社D");
+		string png = Path.Combine(Directory.CreateTempSubdirectory("pic").FullName, "pic.png");
+		File.WriteAllBytes(png, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg=="));
+		string o = new AppRun(server).Run(Open("13700000004", "画社D") + "tap 0_Thumb\nwait 1\nshow\npicture " + png + "\ntap 添加\nwait 2\n" +
+			"tap 0_Thumb\nwait 1\ntap 000_image\ntap 删除\ntap 是\nwait 2\nshow\n");
+		string[] shows = o.Split("> show");
+		Assert.Contains("[window] ViewImage", shows[1]);
+		Assert.Contains("Claw1Button: 添加", shows[1]);
+		Assert.Matches(@"\[phone\] photo view: .*Upload/cor/\S+\.png", shows[1]);
+		Assert.Contains("[tip] 提示: " + SoftString.AskDel, shows[1]);
+		Assert.Contains("[window] ClubInfo", shows[2]);
+		Assert.Contains(server.Log, l => l.Contains("/sns/corporationImageAdd -> 1"));
+		Assert.Contains(server.Log, l => l.Contains("/sns/corporationImageDelete -> 1"));
+		Assert.Equal("[]", Post("corporationImageShowAll", "", "corID", ClubId("画社D").ToString()));
+	}
+
+	[Fact]
+	public void AMemberPostsAndEditsOwnGoodsButOnlyTheMasterApprovesOrAddsPictures()
+	{
+		ClubOf("13700000005", "画社E");
+		Assert.Contains("\"hobbyID\"", Post("userHobbyUpdate", Account("13700000015"), "hobbyType", "2", "hobbyID", ClubId("画社E").ToString(), "infoStatus", "2"));
+		string o = new AppRun(server).Run(Open("13700000015", "画社E") + "tap 0_Thumb\nwait 1\nshow\nesc\nwait 1\ntap 白市\nwait 1\ntap 发布\nwait 1\n" +
+			"type Title 会员货\ntype Describe 会员的货品\ntap 发布\nwait 1\ntap [113344]物品[-]会员货\nwait 1\ntap Editor\nwait 1\nshow\n");
+		string[] shows = o.Split("> show");
+		Assert.Contains("[window] ViewImage", shows[1]);
+		Assert.DoesNotContain("添加", shows[1]);
+		Assert.Contains("[window] GoodsEditor", shows[2]);
+		Assert.Contains("PlamButton: 修改", shows[2]);
+		Assert.Contains("Claw3Button: 删除", shows[2]);
+		Assert.DoesNotContain("审核", shows[2]);
+		Assert.Contains("\"traTitle\":\"会员货\"", Post("tradeShowInWBByCorName", "", "corName", "画社E"));
+	}
+
+	// No button in src reaches ShareMenu/ShareView (the paw's Share slot is empty): the start calls them on the ShareSDK object.
+	[Fact]
+	public void ShareMenuAndShareViewHandTheContentToTheSharePlugin()
+	{
+		var app = new AppRun(server);
+		string o = app.Run("wait 4\ntap ShareSDK ShareMenu\ntap ShareSDK ShareView\nwait 1\n");
+		Assert.Equal(2, o.Split("[share] this is a test string.").Length - 1);
+		Assert.Contains("share result :", app.Err);
+	}
+}
