@@ -90,7 +90,7 @@ public static partial class Program
 				NGUITools.FindInParents<UIScrollView>(sp.centerHorizontal.transform).Drag(new Vector2((sp.curPanelIndex - int.Parse(Need(w, 1))) * SoftGlobal.SoftWidth, 0));
 				break;
 			case "pull": { UIScrollView sv = Find(Need(w, 1)).GetComponentInParentOf<UIScrollView>(); sv.Drag(new Vector2(0, Math.Min(-250f, -300f - sv.transform.localPosition.y))); } break; // pull a list down past the refresh point (y < -250) and let go
-			default: Console.WriteLine("unknown command: " + w[0] + " (tap, type, submit, esc, wait, picture, show, swipe, pull)"); break;
+			default: Console.WriteLine("unknown command: " + w[0] + " (tap, type, submit, esc, wait, picture, cancel, show, swipe, pull)"); break;
 		}
 	}
 
