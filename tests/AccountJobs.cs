@@ -13,13 +13,7 @@ public class AccountJobs : IClassFixture<ServerProcess>
 	public AccountJobs(ServerProcess server) { this.server = server; }
 
 	// A call to the backend as another client would make it (setup, a second sign-in, reading back what it holds).
-	string Call(string call, params string[] fields)
-	{
-		var form = new Dictionary<string, string>();
-		for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
-		using var http = new HttpClient();
-		return http.PostAsync(server.Base + call, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
-	}
+	string Call(string call, params string[] fields) => server.Call(call, fields);
 
 	string SignIn(string mobile, string pw) => Call("login", "userMobile", mobile, "userPassword", pw, "userProvince", "");
 	static string Field(string json, string name)

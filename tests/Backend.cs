@@ -31,13 +31,17 @@ public sealed class ServerProcess : IDisposable
 	public string Base => "http://127.0.0.1:" + Port + "/sns/";
 	public string WtBase => "http://127.0.0.1:" + Port + "/wt/";
 
-	// Test setup only: an account made on the server directly (the sign-in jobs make theirs through the start).
-	public string Register(string mobile, string password)
+	// Test setup only: a form POST made to the server directly, fields given as name, value pairs.
+	public string Call(string call, params string[] fields)
 	{
+		var form = new System.Collections.Generic.Dictionary<string, string>();
+		for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
 		using var http = new System.Net.Http.HttpClient();
-		var form = new System.Net.Http.FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string> { ["userMobile"] = mobile, ["userPassword"] = password, ["userProvince"] = "" });
-		return http.PostAsync(Base + "register", form).Result.Content.ReadAsStringAsync().Result;
+		return http.PostAsync(Base + call, new System.Net.Http.FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
 	}
+
+	// Test setup only: an account made on the server directly (the sign-in jobs make theirs through the start).
+	public string Register(string mobile, string password) => Call("register", "userMobile", mobile, "userPassword", password, "userProvince", "");
 
 	public void Dispose()
 	{

@@ -12,13 +12,7 @@ public class EventJobs : IDisposable
 	public void Dispose() => server.Dispose();
 
 	// Setup only: a call made to the server directly, with the token of an account from server.Register.
-	string Call(string path, string token, params string[] kv)
-	{
-		var f = new Dictionary<string, string> { ["userToken"] = token };
-		for (int i = 0; i < kv.Length; i += 2) f[kv[i]] = kv[i + 1];
-		using var http = new HttpClient();
-		return http.PostAsync(server.Base + path, new FormUrlEncodedContent(f)).Result.Content.ReadAsStringAsync().Result;
-	}
+	string Call(string path, string token, params string[] kv) => server.Call(path, new[] { "userToken", token }.Concat(kv).ToArray());
 
 	(string token, string name) Account(string mobile)
 	{

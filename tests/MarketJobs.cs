@@ -13,13 +13,7 @@ public class MarketJobs : IClassFixture<ServerProcess>
 	readonly ServerProcess server;
 	public MarketJobs(ServerProcess server) { this.server = server; }
 
-	string Post(string call, string token, params string[] kv)
-	{
-		var form = new Dictionary<string, string> { ["userToken"] = token };
-		for (int i = 0; i < kv.Length; i += 2) form[kv[i]] = kv[i + 1];
-		using var http = new HttpClient();
-		return http.PostAsync(server.Base + call, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
-	}
+	string Post(string call, string token, params string[] kv) => server.Call(call, new[] { "userToken", token }.Concat(kv).ToArray());
 
 	string Account(string mobile) => JsonDocument.Parse(server.Register(mobile, "pw123")).RootElement.GetProperty("userAuth").GetProperty("userToken").GetString();
 

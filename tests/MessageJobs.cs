@@ -45,11 +45,7 @@ public sealed class MessageServer : IDisposable
 
 	public JsonElement Call(string call, string token, params string[] kv)
 	{
-		var form = new Dictionary<string, string>();
-		for (int i = 0; i < kv.Length; i += 2) form[kv[i]] = kv[i + 1];
-		if (token != null) form["userToken"] = token;
-		using var http = new HttpClient();
-		string reply = http.PostAsync(S.Base + call, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+		string reply = S.Call(call, token == null ? kv : kv.Concat(new[] { "userToken", token }).ToArray());
 		return JsonDocument.Parse(reply).RootElement.Clone();
 	}
 
