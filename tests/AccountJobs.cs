@@ -1,8 +1,5 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -12,10 +9,7 @@ public class AccountJobs : IClassFixture<ServerProcess>
 	readonly ServerProcess server;
 	public AccountJobs(ServerProcess server) { this.server = server; }
 
-	// A call to the backend as another client would make it (setup, a second sign-in, reading back what it holds).
-	string Call(string call, params string[] fields) => server.Call(call, fields);
-
-	string SignIn(string mobile, string pw) => Call("login", "userMobile", mobile, "userPassword", pw, "userProvince", "");
+	string SignIn(string mobile, string pw) => server.Call("login", "userMobile", mobile, "userPassword", pw, "userProvince", "");
 	static string Field(string json, string name)
 	{
 		Match m = Regex.Match(json, "\"" + name + "\":(?:\"([^\"]*)\"|([^,}]*))");
@@ -52,7 +46,7 @@ public class AccountJobs : IClassFixture<ServerProcess>
 	[Fact]
 	public void LoginFromTheUserCentre()
 	{
-		string name = Field(server.Register("13700000002", "pw2"), "userName");
+		string name = server.Register("13700000002", "pw2").Name;
 		string o = new AppRun(server).Run(Centre + "show\ntap OnUserLogin\ntype ID 12\ntap OnLogin\ntype ID 13700000002\ntype PW bad\ntap OnLogin\nwait 1\ntype PW pw2\ntap OnLogin\nwait 1\nshow\n");
 		Assert.Contains("[toast] " + SoftString.MobileNull, o);
 		Assert.Contains("[toast] " + SoftString.NetError[2], o);
@@ -70,13 +64,13 @@ public class AccountJobs : IClassFixture<ServerProcess>
 		Assert.Contains("[window] UserLogin", shows[1]);
 		Assert.DoesNotContain("[loading]", shows[1]);
 		Assert.Contains("[window] Main (PanelMain, page 0)", shows[2]);
-		Assert.Contains("Name: " + Field(Call("loginThird", "platformType", "6", "userIdenty", "10001", "userProvince", ""), "userName"), shows[2]);
+		Assert.Contains("Name: " + Field(server.Call("loginThird", "platformType", "6", "userIdenty", "10001", "userProvince", ""), "userName"), shows[2]);
 	}
 
 	[Fact]
 	public void LaunchAgainSignsInWithTheSavedConfig()
 	{
-		string name = Field(server.Register("13700000004", "pw4"), "userName");
+		string name = server.Register("13700000004", "pw4").Name;
 		var app = new AppRun(server);
 		app.Run(AppRun.Login("13700000004", "pw4"));
 		int logins = server.Log.Count(l => l.Contains("/sns/login ->"));
@@ -88,7 +82,7 @@ public class AccountJobs : IClassFixture<ServerProcess>
 	[Fact]
 	public void SignedOutElsewhereTurnsToGuestAtTheLogin()
 	{
-		string name = Field(server.Register("13700000005", "pw5"), "userName");
+		string name = server.Register("13700000005", "pw5").Name;
 		string o = new AppRun(server).Run(AppRun.Login("13700000005", "pw5") + "show\n",
 			line => line.StartsWith("[window]") && SignIn("13700000005", "pw5") != null ? "tap OnMessageCenter\nwait 1\nshow\nesc\nwait 1\nshow\n" : null);
 		Assert.Contains("[toast] " + SoftString.NetError[21], o);
@@ -111,9 +105,9 @@ public class AccountJobs : IClassFixture<ServerProcess>
 	[Fact]
 	public void LocationReachesTheServerAndGivesDistances()
 	{
-		string r = server.Register("13700000007", "pw7");
-		Call("addActivity", "userName", Field(r, "userName"), "userToken", Field(r, "userToken"), "actName", "Expo7", "actCoordinate", "23.2,113.3");
-		Call("corporationAdd", "userName", Field(r, "userName"), "userToken", Field(r, "userToken"), "corName", "Club7", "corCoordinate", "23.2,113.3");
+		string t = server.Register("13700000007", "pw7").Token;
+		server.Call("addActivity", "userToken", t, "actName", "Expo7", "actCoordinate", "23.2,113.3");
+		server.Call("corporationAdd", "userToken", t, "corName", "Club7", "corCoordinate", "23.2,113.3");
 		string o = new AppRun(server).Run(AppRun.Login("13700000007", "pw7") + "wait 121\ntap 1_Tab\nwait 1\nshow\ntap 2_Tab\nwait 1\nshow\n");
 		foreach (string page in o.Split("> show").Skip(1))
 			Assert.Matches(@": \d+(\.\d)?km\n", page);
@@ -124,9 +118,7 @@ public class AccountJobs : IClassFixture<ServerProcess>
 	public void ProfileEditIsSentWhenLeavingThePage()
 	{
 		server.Register("13700000008", "pw8");
-		string png = Path.Combine(Directory.CreateTempSubdirectory("face").FullName, "me.png");
-		File.WriteAllBytes(png, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg=="));
-		string o = new AppRun(server).Run(AppRun.Login("13700000008", "pw8") + "tap OnUserEdit\nwait 1\npicture " + png + "\ntap Icon\nwait 1\n"
+		string o = new AppRun(server).Run(AppRun.Login("13700000008", "pw8") + "tap OnUserEdit\nwait 1\npicture " + ServerProcess.Png() + "\ntap Icon\nwait 1\n"
 			+ "tap OnEditGender\ntap 百合\ntap OnEditCareer\ntap 表演\ntap Coser\ntap 确定\nwait 1\ntype Sign hi8\ntype Name 八号\ntap Back\nwait 1\nshow\n");
 		Assert.Contains("Name: 八号", o);
 		string u = SignIn("13700000008", "pw8");

@@ -16,7 +16,7 @@ public sealed class AppRun
 	public AppRun(ServerProcess server) { this.server = server; }
 
 	// Typed commands that sign in from the user centre once Main is up.
-	public static string Login(string mobile, string password) =>
+	public static string Login(string mobile, string password = "pw123") =>
 		"wait 4\ntap 0_Tab\ntap OnUserLogin\ntype ID " + mobile + "\ntype PW " + password + "\ntap OnLogin\nwait 1\n";
 
 	public string Run(string script, params string[] args) => Run(script, null, args);

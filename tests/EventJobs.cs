@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using Xunit;
 
 // The event ("comic") jobs through the start: list, publish, view, edit/delete, follow, members tab.
@@ -13,12 +12,6 @@ public class EventJobs : IDisposable
 
 	// Setup only: a call made to the server directly, with the token of an account from server.Register.
 	string Call(string path, string token, params string[] kv) => server.Call(path, new[] { "userToken", token }.Concat(kv).ToArray());
-
-	(string token, string name) Account(string mobile)
-	{
-		var j = LitJson.JsonMapper.ToObject(server.Register(mobile, "pw123"));
-		return ((string)j["userAuth"]["userToken"], (string)j["user"]["userName"]);
-	}
 
 	int Event(string token, string name, string province, string city, int type, string coord, params string[] more) =>
 		(int)LitJson.JsonMapper.ToObject(Call("addActivity", token, new[] { "actName", name, "actProvince", province, "actCity", city, "actType", type + "",
@@ -31,10 +24,9 @@ public class EventJobs : IDisposable
 	[Fact]
 	public void PublishFromThePawPostsTheEventAndListsIt()
 	{
-		server.Register("13800000201", "pw123");
-		string png = Path.Combine(Directory.CreateTempSubdirectory("ev").FullName, "p.png");
-		File.WriteAllBytes(png, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg=="));
-		string o = new AppRun(server).Run("wait 4\ntap 1_Tab\ntap 创建\n" + AppRun.Login("13800000201", "pw123").Substring(7) + "tap 1_Tab\ntap 创建\ntap 0_Type\ntap 1_State\ntap 发布\ntype Name 成都漫展P\n" +
+		server.Register("13800000201");
+		string png = ServerProcess.Png();
+		string o = new AppRun(server).Run("wait 4\ntap 1_Tab\ntap 创建\n" + AppRun.Login("13800000201").Substring(7) + "tap 1_Tab\ntap 创建\ntap 0_Type\ntap 1_State\ntap 发布\ntype Name 成都漫展P\n" +
 			"tap 开始时间\ntap 结束时间\ntap Province\ntap 四川省\ntap City\ntap 成都市\ntype Content 短介绍\ntap 发布\nwait 1\n" +
 			"type Content 这是一个足够长的活动介绍\npicture " + png + "\ntap Poster\npicture " + png + "\ntap Icon\ntype MainInfo 0755-1234\ntap 发布\nwait 3\nshow\n");
 		// A guest's paw does nothing; the placeholder name and a short intro are refused before anything is sent.
@@ -55,13 +47,13 @@ public class EventJobs : IDisposable
 	[Fact]
 	public void ListShowsTopAndProvinceAndFiltersAndFollowed()
 	{
-		var (t, _) = Account("13800000202");
+		var (t, _, _) = server.Register("13800000202");
 		Event(t, "广州漫展", "广东省", "广州市", 1, "23.13,113.26");
 		int tea = Event(t, "深圳茶会", "广东省", "深圳市", 3, "22.54,114.05");
 		Call("userHobbyUpdate", t, "hobbyType", "1", "hobbyID", tea + "", "infoStatus", "2");
 		Event(t, "成都漫展", "四川省", "成都市", 1, "30.66,104.06");
-		server.Register("13800000203", "pw123");
-		string[] s = new AppRun(server).Run(AppRun.Login("13800000203", "pw123") + "tap 1_Tab\nshow\ntap 导航\ntap OnComicFliter1\ntap 广东省\nwait 1\nshow\n" +
+		server.Register("13800000203");
+		string[] s = new AppRun(server).Run(AppRun.Login("13800000203") + "tap 1_Tab\nshow\ntap 导航\ntap OnComicFliter1\ntap 广东省\nwait 1\nshow\n" +
 			"tap 导航\ntap OnComicFliter3\nshow\ntap ChangeNear\nshow\ntap ChangeHot\nshow\ntap 我的\ntap 所有\nshow\n",
 			// An event posted meanwhile appears after a pull on the list (back from the followed view).
 			l => l.Contains("Title: " + SoftString.DefaultComic.ListLabel[2]) && Event(t, "东莞漫展", "广东省", "东莞市", 1, "23.02,113.75") > 0 ? "tap 我的\npull 最新动态\nwait 1\nshow\n" : null).Split("> show");
@@ -86,15 +78,13 @@ public class EventJobs : IDisposable
 	[Fact]
 	public void ViewShowsTheEventAndCopiesAndOpensContacts()
 	{
-		var (t, name) = Account("13800000204");
+		var (t, name, _) = server.Register("13800000204");
 		int id = Event(t, "佛山展", "四川省", "绵阳市", 2, "23.02,113.12", "actRecruit", "招募志愿者", "actContact", "[预售票]http://tix.test/fs[-][QQ]55667788[-]");
-		using (var http = new HttpClient())
-			http.PostAsync(server.Base + "activityImageAdd", new MultipartFormDataContent { { new StringContent(t), "userToken" }, { new StringContent(id + ""), "actID" },
-				{ new ByteArrayContent(new byte[] { 137, 80, 78, 71 }), "actImagePath", "a.png" } }).Wait();
+		server.Call("activityImageAdd", "userToken", t, "actID", id, "actImagePath", new byte[] { 137, 80, 78, 71 });
 		Call("userHobbyUpdate", t, "hobbyType", "1", "hobbyID", id + "", "infoStatus", "1", "userWords", "一起去吧");
 		Call("infoAdd", t, "infoType", "3", "infoFrom", "佛山展", "infoTitle", "集合时间", "infoContent", "九点集合");
-		server.Register("13800000205", "pw123");
-		string o = new AppRun(server).Run(AppRun.Login("13800000205", "pw123") + "tap 1_Tab\ntap 佛山展\nwait 2\nshow\n" +
+		server.Register("13800000205");
+		string o = new AppRun(server).Run(AppRun.Login("13800000205") + "tap 1_Tab\ntap 佛山展\nwait 2\nshow\n" +
 			"tap 1_Info SaveContactToClipboard\ntap Tickets OnTickets\ntap 是\ntap 0_Thumb\nwait 1\nshow\n");
 		string[] s = o.Split("> show");
 		foreach (string l in new[] { "Title: 佛山展", "DateS: 2026-12-20", "DateE: 2026-12-22", "Host: " + name, "Tickets: 预售票", "Content: 活动介绍文字活动介绍", "Recruit: 招募志愿者", "1_Info: 55667788", "0_Item: " + name + "  画师  一起去吧", "Claw1Button: 关注" })
@@ -110,9 +100,9 @@ public class EventJobs : IDisposable
 	[Fact]
 	public void OrganiserEditsThenDeletesTheEvent()
 	{
-		var (t, _) = Account("13800000206");
+		var (t, _, _) = server.Register("13800000206");
 		int id = Event(t, "我的展会E", "四川省", "成都市", 1, "30.66,104.06");
-		string o = new AppRun(server).Run(AppRun.Login("13800000206", "pw123") + "tap 1_Tab\ntap 我的展会E\nwait 2\ntap Editor\nwait 1\n" +
+		string o = new AppRun(server).Run(AppRun.Login("13800000206") + "tap 1_Tab\ntap 我的展会E\nwait 2\ntap Editor\nwait 1\n" +
 			"type Content 修改后的介绍文字内容\ntap 修改\nwait 2\ntap 我的展会E\nwait 2\nshow\ntap Editor\nwait 1\ntap 删除\ntap 是\nwait 2\nshow\n");
 		string[] s = o.Split("> show");
 		Assert.Contains("Content: 修改后的介绍文字内容", s[1]);
@@ -126,10 +116,10 @@ public class EventJobs : IDisposable
 	[Fact]
 	public void FollowSilentlyUnfollowAndFollowWithWords()
 	{
-		var (t, _) = Account("13800000207");
+		var (t, _, _) = server.Register("13800000207");
 		int id = Event(t, "关注展F", "四川省", "成都市", 1, "30.66,104.06");
-		var (_, me) = Account("13800000208");
-		string o = new AppRun(server).Run(AppRun.Login("13800000208", "pw123") + "tap 1_Tab\ntap 关注展F\nwait 2\ntap 关注\ntap OnPostSlient\nwait 2\nshow\n" +
+		var (_, me, _) = server.Register("13800000208");
+		string o = new AppRun(server).Run(AppRun.Login("13800000208") + "tap 1_Tab\ntap 关注展F\nwait 2\ntap 关注\ntap OnPostSlient\nwait 2\nshow\n" +
 			"tap 无视\ntap 是\nwait 2\nshow\ntap 关注\ntype Words 我也想去\ntap OnPostYue\nwait 2\nshow\n");
 		string[] s = o.Split("> show");
 		Assert.Contains("0_Item: " + me + "  画师\n", s[1]);
@@ -148,12 +138,12 @@ public class EventJobs : IDisposable
 	[Fact]
 	public void MembersTabDateAndUndateChangeTheState()
 	{
-		var (t, _) = Account("13800000209");
+		var (t, _, _) = server.Register("13800000209");
 		int id = Event(t, "成员展M", "四川省", "成都市", 1, "30.66,104.06");
 		Call("userHobbyUpdate", t, "hobbyType", "1", "hobbyID", id + "", "infoStatus", "1", "userWords", "主办在此");
-		var (mt, me) = Account("13800000210");
+		var (mt, me, _) = server.Register("13800000210");
 		Call("userHobbyUpdate", mt, "hobbyType", "1", "hobbyID", id + "", "infoStatus", "2", "userWords", "");
-		string[] s = new AppRun(server).Run(AppRun.Login("13800000210", "pw123") + "tap 1_Tab\ntap 成员展M\nwait 2\nswipe 0\nwait 1\nshow\n" +
+		string[] s = new AppRun(server).Run(AppRun.Login("13800000210") + "tap 1_Tab\ntap 成员展M\nwait 2\nswipe 0\nwait 1\nshow\n" +
 			"tap 约\ntype Words 约起来\ntap OnPostYue\nwait 2\nshow\ntap 不约\ntap 是\nwait 2\nshow\n").Split("> show");
 		Assert.Contains("[window] ComicInfo (PanelComicInfo, page 0)", s[1]);
 		Assert.Contains("主办在此", s[1]);

@@ -15,15 +15,13 @@ public class MarketJobs : IClassFixture<ServerProcess>
 
 	string Post(string call, string token, params string[] kv) => server.Call(call, new[] { "userToken", token }.Concat(kv).ToArray());
 
-	string Account(string mobile) => JsonDocument.Parse(server.Register(mobile, "pw123")).RootElement.GetProperty("userAuth").GetProperty("userToken").GetString();
-
 	int ClubId(string club) => JsonDocument.Parse(Post("corporationShowAll", "", "userID", "0", "isFirst", "1", "userByName", "")).RootElement.EnumerateArray()
 		.First(c => c.GetProperty("corName").GetString() == club).GetProperty("corID").GetInt32();
 
 	// An account and a club it created; returns the token (the start signs in after, so it gets a newer one).
 	string ClubOf(string mobile, string club)
 	{
-		string token = Account(mobile);
+		string token = server.Register(mobile).Token;
 		Assert.Contains("\"corID\"", Post("corporationAdd", token, "corID", "0", "corName", club, "corType", "1", "corDeclare", "一起来画画吧朋友们"));
 		return token;
 	}
@@ -31,14 +29,14 @@ public class MarketJobs : IClassFixture<ServerProcess>
 	string Goods(string token, string club, string title, string type, string price) =>
 		Post("tradeAdd", token, "traID", "0", "traCor", club, "traType", type, "traTitle", title, "traPrice", price, "traContent", "d", "traContact", "[QQ]1[-]", "traStatus", "3");
 
-	static string Open(string mobile, string club) => AppRun.Login(mobile, "pw123") + "tap 2_Tab\nwait 1\ntap " + club + "\nwait 1\n";
+	static string Open(string mobile, string club) => AppRun.Login(mobile) + "tap 2_Tab\nwait 1\ntap " + club + "\nwait 1\n";
 
 	[Fact]
 	public void AdArticleShowsItsTextAndPicturesAndTakesComments()
 	{
-		server.Register("13700000001", "pw123");
+		server.Register("13700000001");
 		var app = new AppRun(server);
-		string o = app.Run(AppRun.Login("13700000001", "pw123") + "tap 1_Tab\nwait 1\ntap AD\nwait 2\nshow\nswipe 2\nwait 1\n" +
+		string o = app.Run(AppRun.Login("13700000001") + "tap 1_Tab\nwait 1\ntap AD\nwait 2\nshow\nswipe 2\nwait 1\n" +
 			"tap OnQuickReply\nsubmit Reply\ntype Reply 好文章\nsubmit Reply\nwait 1\nshow\n");
 		string[] shows = o.Split("> show");
 		Assert.Contains("[window] Writing (PanelWriting, page 1)", shows[1]);
@@ -69,7 +67,7 @@ public class MarketJobs : IClassFixture<ServerProcess>
 		Goods(token, "画社B", "约稿", "2", "50");
 		Goods(token, "别社", "外面的", "1", "1");
 		// Another member posts while the market is on screen (the start's sign-in superseded the owner's token).
-		string other = Account("13700000012");
+		string other = server.Register("13700000012").Token;
 		string o = new AppRun(server).Run(Open("13700000002", "画社B") + "tap 白市\nwait 1\nshow\n",
 			line => line.StartsWith("[window] MarketWhite") && Goods(other, "画社B", "画板", "4", "30").Contains("traID") ? "pull AD\nwait 1\nshow\n" : null);
 		string[] shows = o.Split("> show");
@@ -116,9 +114,7 @@ public class MarketJobs : IClassFixture<ServerProcess>
 	public void ClubMasterAddsViewsAndDeletesAlbumPictures()
 	{
 		ClubOf("13700000004", "画社D");
-		string png = Path.Combine(Directory.CreateTempSubdirectory("pic").FullName, "pic.png");
-		File.WriteAllBytes(png, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg=="));
-		string o = new AppRun(server).Run(Open("13700000004", "画社D") + "tap 0_Thumb\nwait 1\nshow\npicture " + png + "\ntap 添加\nwait 2\n" +
+		string o = new AppRun(server).Run(Open("13700000004", "画社D") + "tap 0_Thumb\nwait 1\nshow\npicture " + ServerProcess.Png() + "\ntap 添加\nwait 2\n" +
 			"tap 0_Thumb\nwait 1\ntap 000_image\ntap 删除\ntap 是\nwait 2\nshow\n");
 		string[] shows = o.Split("> show");
 		Assert.Contains("[window] ViewImage", shows[1]);
@@ -135,7 +131,7 @@ public class MarketJobs : IClassFixture<ServerProcess>
 	public void AMemberPostsAndEditsOwnGoodsButOnlyTheMasterApprovesOrAddsPictures()
 	{
 		ClubOf("13700000005", "画社E");
-		Assert.Contains("\"hobbyID\"", Post("userHobbyUpdate", Account("13700000015"), "hobbyType", "2", "hobbyID", ClubId("画社E").ToString(), "infoStatus", "2"));
+		Assert.Contains("\"hobbyID\"", Post("userHobbyUpdate", server.Register("13700000015").Token, "hobbyType", "2", "hobbyID", ClubId("画社E").ToString(), "infoStatus", "2"));
 		string o = new AppRun(server).Run(Open("13700000015", "画社E") + "tap 0_Thumb\nwait 1\nshow\nesc\nwait 1\ntap 白市\nwait 1\ntap 发布\nwait 1\n" +
 			"type Title 会员货\ntype Describe 会员的货品\ntap 发布\nwait 1\ntap [113344]物品[-]会员货\nwait 1\ntap Editor\nwait 1\nshow\n");
 		string[] shows = o.Split("> show");

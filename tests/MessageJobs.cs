@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Text.Json;
 using Xunit;
 
@@ -14,7 +13,7 @@ public sealed class MessageServer : IDisposable
 
 	public MessageServer()
 	{
-		H = User("13700000001");
+		H = S.Register("13700000001");
 		ActID = Call("addActivity", H.Token, "actID", "0", "actName", "ExpoM", "actStatus", "0", "actType", "1", "actStartDate", "2026-12-20",
 			"actEndDate", "2026-12-21", "actProvince", "广东省", "actCity", "广州市", "actLocation", "x", "actIntro", "abcdefghij").GetProperty("actID").GetInt32();
 		Call("userInfoUpdate", H.Token, "userDeclare", "HostSign");
@@ -23,17 +22,10 @@ public sealed class MessageServer : IDisposable
 		Info(H.Token, 1, "ClubTopicH", "club host", "", "ClubM");
 	}
 
-	// Test setup on the server directly: an account signed in (a later sign-in through the start makes this token stale).
-	public (string Token, string Name, int ID) User(string mobile)
-	{
-		S.Register(mobile, "pw123");
-		JsonElement j = Call("login", null, "userMobile", mobile, "userPassword", "pw123", "userProvince", "");
-		return (j.GetProperty("userAuth").GetProperty("userToken").GetString(), j.GetProperty("user").GetProperty("userName").GetString(), j.GetProperty("user").GetProperty("userID").GetInt32());
-	}
-
+	// An account (a later sign-in through the start makes its token stale) that follows the event.
 	public (string Token, string Name, int ID) Follower(string mobile)
 	{
-		var u = User(mobile);
+		var u = S.Register(mobile);
 		Call("userActivityAdd", u.Token, "actName", "ExpoM");
 		return u;
 	}
@@ -45,8 +37,7 @@ public sealed class MessageServer : IDisposable
 
 	public JsonElement Call(string call, string token, params string[] kv)
 	{
-		string reply = S.Call(call, token == null ? kv : kv.Concat(new[] { "userToken", token }).ToArray());
-		return JsonDocument.Parse(reply).RootElement.Clone();
+		return JsonDocument.Parse(S.Call(call, token == null ? kv : kv.Concat(new[] { "userToken", token }).ToArray())).RootElement.Clone();
 	}
 
 	public void Dispose() => S.Dispose();
@@ -57,7 +48,7 @@ public class MessageJobs : IClassFixture<MessageServer>
 	readonly MessageServer m;
 	public MessageJobs(MessageServer m) { this.m = m; }
 
-	string Run(string mobile, string script) => new AppRun(m.S).Run((mobile == null ? "wait 4\n" : AppRun.Login(mobile, "pw123")) + script);
+	string Run(string mobile, string script) => new AppRun(m.S).Run((mobile == null ? "wait 4\n" : AppRun.Login(mobile)) + script);
 
 	const string Board = "tap 1_Tab\nwait 1\ntap ExpoM\nwait 1\ntap OnGetBillboard\nwait 1\n";
 	const string Block = "_MessageBlock(Clone)/Root/TableBlock/";
@@ -98,7 +89,7 @@ public class MessageJobs : IClassFixture<MessageServer>
 	public void MessageCentreFiltersOpensAndMasterDeletes()
 	{
 		var c = m.Follower("13700000021");
-		var d = m.User("13700000022");
+		var d = m.S.Register("13700000022");
 		m.Info(c.Token, 3, "NoticeC", "my notice");
 		m.Call("corporationAdd", c.Token, "corID", "0", "corName", "ClubC", "corType", "1", "corProvince", "广东省", "corIntro", "abcdefghij");
 		m.Info(d.Token, 8, "", "hi C", c.Name, "");
@@ -118,7 +109,7 @@ public class MessageJobs : IClassFixture<MessageServer>
 		Assert.Contains("[window] ComicInfo (PanelComicInfo, page 2)", s[5]);
 		Assert.Contains("Title: NoticeC", s[5]);
 
-		var master = m.User("13700000023");
+		var master = m.S.Register("13700000023");
 		m.Call("userNameUpdate", master.Token, "newUserName", SoftString.MasterName);
 		m.Info(master.Token, 3, "MasterT", "to delete");
 		o = Run("13700000023", "tap OnMessageCenter\nwait 1\ntap OnDel\nwait 1\n");
@@ -129,7 +120,7 @@ public class MessageJobs : IClassFixture<MessageServer>
 	[Fact]
 	public void AnotherUsersPageShowsTheirCard()
 	{
-		m.User("13700000041");
+		m.S.Register("13700000041");
 		string o = Run("13700000041", Board + "tap TopicH\nwait 1\ntap 000" + Block + "Face\nwait 1\nshow\n");
 		string s = o.Split("> show")[1];
 		Assert.Contains("[window] UserView", s);
@@ -141,7 +132,7 @@ public class MessageJobs : IClassFixture<MessageServer>
 	[Fact]
 	public void OneToOneChatOpensOnThePhone()
 	{
-		m.User("13700000051");
+		m.S.Register("13700000051");
 		string o = Run("13700000051", Board + "tap TopicH\nwait 1\ntap 000" + Block + "Face\nwait 1\ntap OnTalk\nwait 1\n");
 		Assert.Contains("[phone] chat with taobao" + m.H.ID, o);
 	}
@@ -158,9 +149,9 @@ public class MessageJobs : IClassFixture<MessageServer>
 	[Fact]
 	public void SummonListsNearbyUsersNearestFirst()
 	{
-		var me = m.User("13700000071");
-		var near = m.User("13700000072");
-		var far = m.User("13700000073");
+		var me = m.S.Register("13700000071");
+		var near = m.S.Register("13700000072");
+		var far = m.S.Register("13700000073");
 		m.Call("userInfoUpdate", me.Token, "userCoordinate", "23.13,113.26");
 		m.Call("userInfoUpdate", near.Token, "userCoordinate", "23.02,113.12");
 		m.Call("userInfoUpdate", far.Token, "userCoordinate", "39.9,116.4");

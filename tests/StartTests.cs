@@ -10,7 +10,7 @@ public class StartTests
 		using var server = new ServerProcess();
 		var app = new AppRun(server);
 		string notice = File.ReadAllLines(Path.Combine(System.AppContext.BaseDirectory, "Data", "Notice.txt")).Last().Substring("notText=".Length);
-		string o = app.Run("wait 2\nshow\nwait 2\nshow\nesc\nesc\n");
+		string o = app.Run("wait 2\nshow\nwait 2\nshow\nesc\nesc\nesc\nshow\n");
 		Assert.Contains("Version: 1.6.13", o);
 		string[] shows = o.Split("> show");
 		Assert.DoesNotContain("[scene Main]", shows[0]);
@@ -20,6 +20,9 @@ public class StartTests
 		Assert.Contains("[tip] 小贴士: " + notice, o);
 		Assert.DoesNotContain("[loading]", shows[2]);
 		Assert.Contains("[toast] " + SoftString.QuitRequest, o);
+		// The first Escape closes the notice; the quit ends the run before the last show is read.
+		Assert.EndsWith("[phone] SDK closed", o.TrimEnd());
+		Assert.Equal(3, shows.Length);
 		foreach (string call in new[] { "noticeCurrentGet", "adAllGet", "getAllRoleType" })
 			Assert.Contains(server.Log, l => l.Contains("/sns/" + call));
 	}
