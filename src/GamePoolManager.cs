@@ -14,7 +14,7 @@ public class GamePoolManager
 
 	public static GamePoolManager GetInstance()
 	{
-		if (instance == null || instance.root == null)
+		if (instance == null)
 		{
 			instance = new GamePoolManager();
 			instance.root = new GameObject("GamePoolManager").transform;
@@ -34,8 +34,6 @@ public class GamePoolManager
 		else
 		{
 			Object prefab = Resources.Load("Prefab/" + type);
-			if (prefab == null)
-				throw new System.Exception("No prefab Prefab/" + type);
 			obj = Object.Instantiate(prefab) as GameObject;
 			obj.transform.parent = root;
 		}
@@ -59,8 +57,6 @@ public class GamePoolManager
 			list = new Stack<GameObject>();
 			pool.Add(type, list);
 		}
-		if (list.Contains(obj))
-			return;
 		obj.SetActive(false);
 		obj.transform.parent = root;
 		list.Push(obj);

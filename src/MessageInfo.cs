@@ -375,17 +375,7 @@ public class MessageInfo : MonoBehaviour
                 block.Init(tempData);
                 blockList.Add(block);
 
-                foreach (MessageData md in info[key].Values)
-                {
-                    if (md.ID == key)
-                    {
-                        continue;
-                    }
-                    if (!block.IsReplyExist(md.ID))
-                    {
-                        block.AddReply(md);
-                    }
-                }
+                AddReplies(block, info[key], key);
 
                 floor++;
                 tempMove += block.sprite_block.height;
@@ -394,8 +384,11 @@ public class MessageInfo : MonoBehaviour
             else
             {
                 block = GetBlockInfo(tempData.ID);
-                if (!MessageTool.IsChatType(data.type)) block.Init(tempData);
-                foreach (MessageData md in info[key].Values) if (md.ID != key && !block.IsReplyExist(md.ID)) block.AddReply(md);
+                if (!MessageTool.IsChatType(data.type))
+                {
+                    block.Init(tempData);
+                }
+                AddReplies(block, info[key], key);
                 floor++;
                 tempMove = (int)(-block.transform.localPosition.y + block.sprite_block.height);
             }
@@ -407,6 +400,22 @@ public class MessageInfo : MonoBehaviour
         }
 
         AutoChatMove();
+    }
+
+    // Adds to the block the replies of its topic (key) that it does not show yet.
+    void AddReplies(MessageBlock block, Dictionary<int, MessageData> replies, int key)
+    {
+        foreach (MessageData md in replies.Values)
+        {
+            if (md.ID == key)
+            {
+                continue;
+            }
+            if (!block.IsReplyExist(md.ID))
+            {
+                block.AddReply(md);
+            }
+        }
     }
 
     // 返回楼层数。

@@ -1,12 +1,9 @@
 /// <summary>
-/// Seeds the random numbers once at start.
+/// Called once at start; nothing in the project draws random numbers.
 /// </summary>
 public static class RandomManager
 {
-	static System.Random random;
-
 	public static void Init()
 	{
-		random = new System.Random(System.Environment.TickCount);
 	}
 }

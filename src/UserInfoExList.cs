@@ -67,11 +67,9 @@ public class UserInfoExList : MonoBehaviour
         List<UserInfoEx> result = new List<UserInfoEx>();
         foreach (UserInfoEx ex in list)
         {
-            if (ex == null || ex.userInfo == null)
-                continue;
             if (selector.gender != 0 && ex.userInfo.gender != selector.gender)
                 continue;
-            string career = ex.userInfo.career ?? string.Empty;
+            string career = ex.userInfo.career;
             if (selector.roleType != 0 && SoftGlobal.GetRoleType(career) != selector.roleType)
                 continue;
             if (selector.roleIndex != 0 && SoftGlobal.GetRoleID(career) != selector.roleIndex)
@@ -155,8 +153,6 @@ public class UserInfoExList : MonoBehaviour
         int height = 0;
         foreach (UserInfoEx ex in list)
         {
-            if (ex == null || ex.userInfo == null)
-                continue;
             GameObject go = Instantiate(item) as GameObject;
             go.transform.parent = transform;
             go.transform.localScale = Vector3.one;
@@ -197,13 +193,11 @@ public class UserInfoExList : MonoBehaviour
 
     private string GetWords(UserInfoEx ex)
     {
-        if (ex.userHobbies == null)
-            return string.Empty;
         int hobbyType = listType == EInfoType.ComicMember ? 1 : 2;
         int hobbyID = listType == EInfoType.ComicMember ? SoftGlobal.curComic.ID : SoftGlobal.curClub.ID;
         foreach (UserHobby hobby in ex.userHobbies)
         {
-            if (hobby != null && hobby.hobbyID == hobbyID && hobby.hobbyType == hobbyType)
+            if (hobby.hobbyID == hobbyID && hobby.hobbyType == hobbyType)
                 return hobby.words;
         }
         return string.Empty;
@@ -212,12 +206,10 @@ public class UserInfoExList : MonoBehaviour
     // The level of the role named by the career, as UserExComparer sorts it.
     private string GetLevel(UserInfoEx ex)
     {
-        if (ex.userRoles == null)
-            return "0";
         int roleID = SoftGlobal.GetRoleID(ex.userInfo.career);
         foreach (RoleInfo role in ex.userRoles)
         {
-            if (role != null && role.roleID == roleID)
+            if (role.roleID == roleID)
                 return role.roleLevel.ToString();
         }
         return "0";

@@ -1,6 +1,6 @@
 // The start's scenes, built in code from the classes of src/: "Login" (SoftLogin), "Main" (SoftManager, its services and
 // 17 panels) and "NullScene". Object names the code parses ("<i>_..."), array lengths it indexes and the names the phone
-// answers to (GeoCodeReceiver, PhotoReceiver, TaoBaoOpenIM, DateReceiver, ShareSDK) follow ../shared/reference/scene.md.
+// answers to (GeoCodeReceiver, PhotoReceiver, TaoBaoOpenIM, DateReceiver, ShareSDK) are the ones src/ reads and calls.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -11,7 +11,6 @@ namespace UnityEngine
         public static string Location = Environment.GetEnvironmentVariable("PHONE_LOCATION") ?? "23.1291,113.2644,广东省,广州市,天河区";
         public static string Date = Environment.GetEnvironmentVariable("PHONE_DATE");
         public static string NextPicture;
-        public static string Clipboard = string.Empty;
 
         internal static object GetStatic(string className, string field)
         {
@@ -31,7 +30,7 @@ namespace UnityEngine
                     Answer("TaoBaoOpenIM", "LoginResult", Text(a[0]) == "null" ? "{\"result\":{\"code\":\"FAIL\",\"message\":\"Invalid Account !\"}}"
                         : "{\"result\":{\"code\":\"SUCCESS\",\"message\":\"login success\"}}"); break;
                 case "ShowYearDialog": { string d = string.IsNullOrEmpty(Date) ? DateTime.Today.ToString("yyyy-MM-dd") : Date; Show("year dialog: " + d); Answer("DateReceiver", "OnDate", d); } break;
-                case "SaveToClipboard": Clipboard = Text(a[0]); Show("clipboard: " + Clipboard); break;
+                case "SaveToClipboard": Show("clipboard: " + Text(a[0])); break;
                 case "Send": Show("SMS to " + Text(a[0]) + ": " + Text(a[1])); break;
                 case "ShowDialog": Show("dialog: " + Text(a[0]) + " [" + Text(a[1]) + "] [" + Text(a[2]) + "]"); break;
                 case "StartWebView": Show("web view: " + Text(a[0])); break;

@@ -83,16 +83,13 @@ public class UIButtonColor : UIWidgetContainer { }
 
 public class UIButton : UIButtonColor
 {
-	public static UIButton current;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
 	// A tap on the button (NGUI sends OnClick to the tapped object).
 	public virtual void OnClick()
 	{
 		if (!enabled) return;
-		UIButton prev = current;
-		current = this;
-		try { EventDelegate.Execute(onClick); } finally { current = prev; }
+		EventDelegate.Execute(onClick);
 	}
 }
 
@@ -105,7 +102,6 @@ public class UICamera : MonoBehaviour
 // The label shows value, or defaultText while value is empty. Setting value runs onChange; Submit() runs onSubmit.
 public class UIInput : MonoBehaviour
 {
-	public static UIInput current;
 	public UILabel label;
 	public bool selectAllTextOnFocus = true;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
@@ -135,21 +131,14 @@ public class UIInput : MonoBehaviour
 			if (mValue == value) return;
 			mValue = value;
 			UpdateLabel();
-			Fire(onChange);
+			EventDelegate.Execute(onChange);
 		}
 	}
 
-	// Ends editing as the Enter key does: runs onSubmit with UIInput.current set to this input.
-	public void Submit() { Fire(onSubmit); }
+	// Ends editing as the Enter key does: runs onSubmit.
+	public void Submit() { EventDelegate.Execute(onSubmit); }
 
 	void UpdateLabel() { if (label != null) label.text = mValue.Length > 0 ? mValue : mDefaultText; }
-
-	void Fire(List<EventDelegate> list)
-	{
-		UIInput prev = current;
-		current = this;
-		try { EventDelegate.Execute(list); } finally { current = prev; }
-	}
 }
 
 public class UIPopupList : UIWidgetContainer

@@ -137,12 +137,6 @@ public class UIScrollView : MonoBehaviour
 		}
 		MoveRelative(new Vector3(-dx, -dy, 0f));
 	}
-
-	public void ResetPosition()
-	{
-		currentMomentum = Vector3.zero;
-		SetDragAmount(0f, 0f, false);
-	}
 }
 
 // Centres a direct child in the scroll view above it at once, then calls onCenter with it.
@@ -222,14 +216,6 @@ public class UIWrapContent : MonoBehaviour
 		ResetChildPositions(list);
 	}
 
-	public void SortBasedOnScrollMovement()
-	{
-		List<Transform> list = Children();
-		bool h = Horizontal();
-		list.Sort((a, b) => h ? a.localPosition.x.CompareTo(b.localPosition.x) : b.localPosition.y.CompareTo(a.localPosition.y));
-		ResetChildPositions(list);
-	}
-
 	void ResetChildPositions(List<Transform> list)
 	{
 		bool h = Horizontal();
@@ -286,8 +272,6 @@ public class SpringPanel : MonoBehaviour { }
 public class SpringPosition : MonoBehaviour
 {
 	public delegate void OnFinished();
-	public static SpringPosition current;
-
 	public Vector3 target = Vector3.zero;
 	public float strength = 10f;
 	public GameObject eventReceiver;
@@ -303,14 +287,8 @@ public class SpringPosition : MonoBehaviour
 		if (dx * dx + dy * dy + dz * dz > 1f) { transform.localPosition = p; return; }
 		transform.localPosition = target;
 		enabled = false;
-		SpringPosition prev = current;
-		current = this;
-		try
-		{
-			if (onFinished != null) onFinished();
-			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished)) eventReceiver.SendMessage(callWhenFinished, SendMessageOptions.DontRequireReceiver);
-		}
-		finally { current = prev; }
+		if (onFinished != null) onFinished();
+		if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished)) eventReceiver.SendMessage(callWhenFinished, SendMessageOptions.DontRequireReceiver);
 	}
 
 	public static SpringPosition Begin(GameObject go, Vector3 pos, float strength)
@@ -324,51 +302,34 @@ public class SpringPosition : MonoBehaviour
 	}
 }
 
-// Runs tweenFactor from 0 to 1 (forward) or 1 to 0 (reverse) over duration seconds of game time, then turns itself off and
+// Runs its factor from 0 to 1 over duration seconds of game time, then turns itself off and
 // calls onFinished and eventReceiver.SendMessage(callWhenFinished).
 public abstract class UITweener : MonoBehaviour
 {
-	public static UITweener current;
-
 	public float duration = 1f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 	public GameObject eventReceiver;
 	public string callWhenFinished;
 	float mFactor;
-	bool mForward = true;
-
-	public float tweenFactor { get { return mFactor; } set { mFactor = Math.Min(1f, Math.Max(0f, value)); Sample(mFactor, false); } }
 
 	protected virtual void Update()
 	{
 		float step = duration > 0f ? Time.deltaTime / duration : 1f;
-		mFactor += mForward ? step : -step;
-		bool done = mForward ? mFactor >= 1f - 1e-5f : mFactor <= 1e-5f;
-		if (!done) { Sample(mFactor, false); return; }
-		mFactor = mForward ? 1f : 0f;
+		mFactor += step;
+		if (mFactor < 1f - 1e-5f) { Sample(mFactor, false); return; }
+		mFactor = 1f;
 		Sample(mFactor, true);
 		enabled = false;
-		UITweener prev = current;
-		current = this;
-		try
-		{
-			EventDelegate.Execute(onFinished);
-			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished)) eventReceiver.SendMessage(callWhenFinished, SendMessageOptions.DontRequireReceiver);
-		}
-		finally { current = prev; }
+		EventDelegate.Execute(onFinished);
+		if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished)) eventReceiver.SendMessage(callWhenFinished, SendMessageOptions.DontRequireReceiver);
 	}
 
-	public void Play(bool forward) { mForward = forward; enabled = true; }
-	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
-	public void ResetToBeginning() { mFactor = mForward ? 0f : 1f; Sample(mFactor, false); }
 	public void Sample(float factor, bool isFinished) { OnUpdate(factor, isFinished); }
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
 	protected void Restart(float duration)
 	{
 		this.duration = duration;
-		mForward = true;
 		mFactor = 0f;
 		enabled = true;
 		if (duration > 0f) return;

@@ -261,7 +261,6 @@ namespace UnityEngine
 		}
 		static int BE(byte[] b, int i) { return (b[i] << 24) | (b[i + 1] << 16) | (b[i + 2] << 8) | b[i + 3]; }
 		public byte[] EncodeToPNG() { return data; }
-		public void Apply() { }
 		public bool Resize(int width, int height) { this.width = width; this.height = height; return true; }
 	}
 
