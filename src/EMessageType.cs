@@ -1,6 +1,6 @@
 /// <summary>
 /// Kind of a message. The values 0 to 9 index SoftString.MessageKind and MessageColor; the server
-/// codes are mapped by NetConvert, not cast. AD and Goods are only reply kinds of the post bars.
+/// codes are mapped by NetConvert, not cast. AD and Goods are the post bars' names for ChatAD and ChatGoods.
 /// </summary>
 public enum EMessageType
 {
@@ -14,6 +14,6 @@ public enum EMessageType
     NoticeClub,
     Join,
     Sys,
-    AD,
-    Goods
+    AD = ChatAD,
+    Goods = ChatGoods
 }

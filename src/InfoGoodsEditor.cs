@@ -136,8 +136,8 @@ public class InfoGoodsEditor : InfoBasePanel
                 PopupList_type.items.Add(SoftString.DefaultGoodsEditor.Kind_selector[i]);
             }
         }
-        // The type popup always starts on selector entry 1, whatever the loaded type is.
-        PopupList_type.value = SoftString.DefaultGoodsEditor.Kind_selector[1];
+        // The type popup starts on the item's own type (物品 for a new item).
+        PopupList_type.value = SoftString.DefaultGoodsEditor.Kind_selector[(int)data.type];
         label_describe.text = data.describe;
 
         List<string> list = new List<string>();

@@ -250,7 +250,7 @@ public class InfoUserEdit : InfoBasePanel
             SoftGlobal.userInfo.declare = m_labelSign.text;
         }
 
-        if (!string.IsNullOrEmpty(this.roleName))
+        if (!SoftGlobal.userInfo.career.Equals(this.roleName))
         {
             SoftGlobal.userInfo.career = roleName;
             SoftGlobal.userInfo.grade = SoftGlobal.roleInfo.levelName;

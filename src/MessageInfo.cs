@@ -522,12 +522,12 @@ public class MessageInfo : MonoBehaviour
         replyData.extraNum = string.Empty;
         replyData.time = System.DateTime.Now.ToString("d");
 
-        if (data.type == EMessageType.Chat)
+        if (!bolckReply && data.type == EMessageType.Chat)
         {
             // 聊天型。若是自己发送的，回复发送目标。如果是别人，改发送人为自己。
             replyData.receiver = data.sender.Equals(SoftGlobal.userInfo.name) ? data.receiver : data.sender;
         }
-        else
+        else if (!bolckReply)
         {
             replyData.receiver = data.sender;
         }

@@ -116,6 +116,11 @@ public class PanelViewList : PanelBase
 	{
 		Debuger.Log("  Del Image Over   : "+txt);
 		manager.GetPause().CancelPause(PauseType.DownLoad);
+		if(SoftGlobal.curAlbumType==EInfoType.Comic){
+			manager.panelComicInfo.info.updateImage=true;
+		}else if(SoftGlobal.curAlbumType==EInfoType.Club){
+			manager.panelAssociationInfo.info.updateImage=true;
+		}
 
 		// Same reply check as on upload: short replies other than "1" are errors.
 		if(txt.Length<10){

@@ -573,6 +573,7 @@ public class SoftManager : MonoBehaviour
         SoftGlobal.SetUserConnect(ref SoftGlobal.config.connect, SoftDefault.defaultConnect);
         SoftGlobal.SetUserAuth(ref SoftGlobal.config.Auth, SoftDefault.defaultAuth);
         SoftGlobal.SaveToLocal<SoftConfig>("SoftConfig", SoftGlobal.config);
+        ResetList();
     }
 
     public void ResetList()

@@ -55,6 +55,7 @@ public class UserLogin : MonoBehaviour {
         }
         else {
             TaoBaoOpenIM.Singleton().Login();
+            manager.ResetList();
             manager.ResetUpdateList();
             manager.curWindowType = WindowType.Main;
         }

@@ -82,6 +82,7 @@ public class ViewImageInfo : MonoBehaviour {
         }
         else {
             picIndex = index;
+            curFileName = albumList[picIndex].ImagePath;
         }
 
         if (index >= albumList.Count - 1) {

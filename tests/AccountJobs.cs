@@ -90,10 +90,11 @@ public class AccountJobs : IClassFixture<ServerProcess>
 	{
 		string name = Field(server.Register("13700000005", "pw5"), "userName");
 		string o = new AppRun(server).Run(AppRun.Login("13700000005", "pw5") + "show\n",
-			line => line.StartsWith("[window]") && SignIn("13700000005", "pw5") != null ? "tap OnMessageCenter\nwait 1\nshow\nesc\nwait 1\nshow\n" : null);
+			line => line.StartsWith("[window]") && SignIn("13700000005", "pw5") != null ? "tap OnMessageCenter\nwait 1\nshow\nesc\nwait 1\nshow\ntap 2_Tab\nwait 1\nshow\n" : null);
 		Assert.Contains("[toast] " + SoftString.NetError[21], o);
-		Assert.Equal(new[] { "Main (PanelMain, page 0)", "UserLogin (PanelUserLogin, page 0)", "Main (PanelMain, page 0)" }, Windows(o));
-		Assert.DoesNotContain("Name: " + name, o.Split("> show").Last());
+		Assert.Equal(new[] { "Main (PanelMain, page 0)", "UserLogin (PanelUserLogin, page 0)", "Main (PanelMain, page 0)", "Main (PanelMain, page 2)" }, Windows(o));
+		Assert.DoesNotContain("Name: " + name, o.Split("> show")[3]);
+		Assert.Contains("Title: 热点推荐", o.Split("> show")[4]);
 	}
 
 	[Fact]
@@ -132,6 +133,7 @@ public class AccountJobs : IClassFixture<ServerProcess>
 		string u = SignIn("13700000008", "pw8");
 		Assert.Equal(("八号", "2", "Coser", "hi8"), (Field(u, "userName"), Field(u, "userSex"), Field(u, "userCareer"), Field(u, "userDeclare")));
 		Assert.EndsWith(".png", Field(u, "userFace"));
+		Assert.Contains("Career: 当前职业:初心者·Coser", new AppRun(server).Run(AppRun.Login("13700000008", "pw8") + "tap OnUserEdit\nwait 1\ntype Sign hi9\ntap Back\nwait 1\nshow\n"));
 	}
 
 	[Fact]

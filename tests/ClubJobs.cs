@@ -78,12 +78,13 @@ public class ClubJobs
 		var app = new AppRun(s);
 		// Pulling the list down reloads it: a club made meanwhile shows.
 		string guest = app.Run("wait 4\ntap 2_Tab\nshow\n", l => l.StartsWith("  Title: 最新动态") && Club(s, a, "新开社", 1, 1) > 0
-			? "pull Tip0\nwait 1\nshow\n" + Login("13600000003").Substring(7) + "esc\nesc\n" : null);
+			? "pull Tip0\nwait 1\nshow\n" + Login("13600000003").Substring(7) + "tap 2_Tab\nwait 1\nshow\nesc\nesc\n" : null);
 		string o = app.Run("wait 4\ntap 2_Tab\nshow\ntap 所有\nshow\ntap 导航\ntap OnClubFliter3\nshow\ntap ChangeHot\nshow\n");
 		Assert.Contains("Title: 热点推荐", Shown(guest, 1));
 		foreach (string n in new[] { "校园甲", "一般乙", "店家丙" }) Assert.Contains("Title: " + n, Shown(guest, 1));
 		Assert.DoesNotContain("新开社", Shown(guest, 1));
 		Assert.Contains("Title: 新开社", Shown(guest, 2));
+		Assert.Equal(new[] { "一般乙" }, Names(Shown(guest, 3)));
 		Assert.Contains("Title: " + SoftString.DefaultClub.ListLabel[2], Shown(o, 1));
 		Assert.Equal(new[] { "一般乙" }, Names(Shown(o, 1)));
 		Assert.Contains("Tip0: 50\n  Tip1: 2\n  Tip2: >99km", Shown(o, 1));

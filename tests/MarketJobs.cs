@@ -88,13 +88,12 @@ public class MarketJobs : IClassFixture<ServerProcess>
 	public void GoodsArePostedViewedEditedApprovedAndDeleted()
 	{
 		ClubOf("13700000003", "画社C");
-		// The editor's kind pop-up always starts on the first kind, so the edit makes it 物品 (InfoGoodsEditor.cs:140).
-		const string card = "tap [FFBBCC]服务[-]手办出售\nwait 1\n", edited = "tap [113344]物品[-]手办出售\nwait 1\n";
+		const string card = "tap [FFBBCC]服务[-]手办出售\nwait 1\n";
 		string o = new AppRun(server).Run(Open("13700000003", "画社C") + "tap 白市\nwait 1\ntap 发布\nwait 1\n" +
 			"tap 发布\ntype Title 手办出售\ntap 发布\ntype Describe 全新未拆封\ntype Price 88\ntype Type 服务接单\ntype ContactInfo0 weibo_me\ntap 发布\nwait 1\nshow\n" +
 			card + "show\ntap 1_Contact\ntap Editor\nwait 1\ntype Price 99\ntap 修改\nwait 1\nshow\n" +
-			edited + "tap Editor\nwait 1\ntap 审核\ntap 是\nwait 1\nshow\n" +
-			edited + "tap Editor\nwait 1\ntap 删除\ntap 是\nwait 1\nshow\n");
+			card + "tap Editor\nwait 1\ntap 审核\ntap 是\nwait 1\nshow\n" +
+			card + "tap Editor\nwait 1\ntap 删除\ntap 是\nwait 1\nshow\n");
 		string[] shows = o.Split("> show");
 		Assert.Contains("[toast] " + SoftString.DefaultGoodsEditor.ErrorTitle, shows[0]);
 		Assert.Contains("[toast] " + SoftString.DefaultGoodsEditor.ErrorDescribe, shows[0]);
@@ -105,7 +104,7 @@ public class MarketJobs : IClassFixture<ServerProcess>
 		Assert.Contains("[phone] clipboard: weibo_me", shows[2]);
 		Assert.Contains("Price: ￥99", shows[3]);
 		Assert.Contains("[tip] 提示: " + SoftString.AskCheck, shows[3]);
-		Assert.Contains("物品[-]手办出售", shows[4]);
+		Assert.Contains("服务[-]手办出售", shows[4]);
 		Assert.DoesNotContain("Check:", shows[4]);
 		Assert.Contains("商品使用说明", shows[5]);
 		Assert.Contains(server.Log, l => l.Contains("/sns/tradeStatusUpdate -> 1"));
@@ -119,16 +118,17 @@ public class MarketJobs : IClassFixture<ServerProcess>
 		string png = Path.Combine(Directory.CreateTempSubdirectory("pic").FullName, "pic.png");
 		File.WriteAllBytes(png, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg=="));
 		string o = new AppRun(server).Run(Open("13700000004", "画社D") + "tap 0_Thumb\nwait 1\nshow\npicture " + png + "\ntap 添加\nwait 2\n" +
-			"tap 0_Thumb\nwait 1\ntap 000_image\ntap 删除\ntap 是\nwait 2\nshow\n");
+			"tap 0_Thumb\nwait 1\npicture " + png + "\ntap 添加\nwait 2\ntap 1_Thumb\nwait 1\ntap 001_image\nswipe 0\nwait 1\ntap 删除\ntap 是\nwait 2\nshow\ntap 0_Thumb\nwait 1\nshow\n");
 		string[] shows = o.Split("> show");
 		Assert.Contains("[window] ViewImage", shows[1]);
 		Assert.Contains("Claw1Button: 添加", shows[1]);
-		Assert.Matches(@"\[phone\] photo view: .*Upload/cor/\S+\.png", shows[1]);
+		string second = System.Text.RegularExpressions.Regex.Match(shows[1], @"\[phone\] photo view: .*(Upload/cor/\S+\.png)").Groups[1].Value;
 		Assert.Contains("[tip] 提示: " + SoftString.AskDel, shows[1]);
 		Assert.Contains("[window] ClubInfo", shows[2]);
+		Assert.Contains("buttons: 000_image\n", shows[3]);
 		Assert.Contains(server.Log, l => l.Contains("/sns/corporationImageAdd -> 1"));
 		Assert.Contains(server.Log, l => l.Contains("/sns/corporationImageDelete -> 1"));
-		Assert.Equal("[]", Post("corporationImageShowAll", "", "corID", ClubId("画社D").ToString()));
+		Assert.Equal("[{\"corImagePath\":\"" + second + "\"}]", Post("corporationImageShowAll", "", "corID", ClubId("画社D").ToString()));
 	}
 
 	[Fact]

@@ -84,7 +84,7 @@ public class MessageJobs : IClassFixture<MessageServer>
 		int r1 = m.Board().Single(i => i.GetProperty("infoContent").GetString() == "r1").GetProperty("infoID").GetInt32();
 
 		o = Run("13700000012", Board + "tap TopicA1\nwait 1\ntap 001" + Block + "OnReply\ntype Reply rr\ntap OnDoReply\nwait 1\n" +
-			"tap 0_reply\ntype Reply rrr\ntap OnDoReply\nwait 1\nshow\ntap 1_reply/OnDelReply\nwait 1\nshow\n");
+			"tap 0_reply\ntype Reply rrr\ntap OnDoReply\nwait 1\nshow\ntap 1_reply/OnDelReply\nwait 1\nshow\ntap 0_reply\ntype Reply r4\ntap OnDoReply\nwait 1\n");
 		s = o.Split("> show");
 		Assert.Contains($"Text: {b.Name} 回复 {a.Name}: rr", s[1]);
 		Assert.Contains($"Text: {b.Name} 回复 {b.Name}: rrr", s[1]);
@@ -92,6 +92,7 @@ public class MessageJobs : IClassFixture<MessageServer>
 		var board = m.Board().ToDictionary(i => i.GetProperty("infoContent").GetString());
 		Assert.Equal(new[] { "hello board", "r1", $"{b.Name} 回复 {a.Name}: rr" }, board.Keys.Intersect(new[] { "hello board", "r1", "r2", "second", $"{b.Name} 回复 {a.Name}: rr", $"{b.Name} 回复 {b.Name}: rrr" }));
 		Assert.Equal(r1, board[$"{b.Name} 回复 {a.Name}: rr"].GetProperty("infoReplyID").GetInt32());
+		Assert.Equal(b.Name, board[$"{b.Name} 回复 {b.Name}: r4"].GetProperty("infoReceiver").GetString());
 	}
 
 	[Fact]

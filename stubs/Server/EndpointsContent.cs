@@ -284,14 +284,13 @@ namespace SoftServer
             return Store.Pics.RemoveAll(p => p.Kind == kind && p.Owner == id && p.Path == r.T(pathKey)) > 0 ? "1" : "24";
         }
 
-        // The sender is the token's user and the date the server's; post-bar posts may arrive as type 0.
+        // The sender is the token's user and the date the server's.
         static string InfoAdd(Req r)
         {
             User u = r.U;
             if (u == null) return "20";
             string from = r.T("infoFrom");
             int type = r.I("infoType");
-            if (type == 0) type = Store.AD.ContainsValue(from) ? 9 : Store.Trades.Exists(t => t.traTitle == from) ? 10 : 0;
             Info i = new Info { infoTopicID = r.I("infoTopicID"), infoReplyID = r.I("infoReplyID"), infoType = type, infoTitle = r.T("infoTitle"),
                 infoContent = r.T("infoContent"), infoReceiver = r.T("infoReceiver"), infoSender = u.userName, infoSenderFace = u.userFace,
                 infoFrom = from, extraNum = r.T("extraNum"), extraString = r.T("extraString"), infoDate = Store.Now() };
