@@ -102,7 +102,7 @@ public class ClubJobs
 		int id = Club(s, a, "视图社", 1, 77, "[QQ]12345[-][官网]http://club.example/[-]");
 		Assert.Equal("1", Post(s, "corporationImageAdd", ("userToken", a), ("corID", id), ("corImagePath", File.ReadAllBytes(Picture()))));
 		Post(s, "infoAdd", ("userToken", a), ("infoType", 1), ("infoFrom", "视图社"), ("infoTitle", "欢迎新人"), ("infoContent", "大家好"));
-		string o = new AppRun(s).Run(Login("13600000005") + "tap 2_Tab\ntap 视图社\nwait 2\nshow\ntap 0_Row/1_Info\ntap 1_Row/2_Info\ntap 是\n"
+		string o = new AppRun(s).Run(Login("13600000005") + "tap 2_Tab\ntap 所有\ntap 视图社\nwait 2\nshow\ntap 0_Row/1_Info\ntap 1_Row/2_Info\ntap 是\n"
 			+ "tap 0_Thumb\nwait 1\nshow\nesc\nwait 1\ntap OnGetBillboard\nwait 1\nshow\nswipe 0\nwait 1\nshow\n");
 		string info = Shown(o, 1);
 		foreach (string v in new[] { "Title: 视图社", "Type: 一般社团", "Member: 1", "Battle: 77", "Area: 成都", "Address: 四川省成都市", "Tag: 动漫        游戏",
@@ -146,7 +146,7 @@ public class ClubJobs
 		int open = Club(s, a, "开放社", 1, 1), check = Club(s, a, "审核社", 1, 1, "[QQ]1[-][JOIN]TRUE[-]");
 		s.Register("13600000008", "pw1");
 		int joined = 0;
-		string o = new AppRun(s).Run(Login("13600000008") + "tap 2_Tab\ntap 开放社\nwait 2\ntap 加入\ntype Words 你好\ntap OnPostYue\nwait 1\n",
+		string o = new AppRun(s).Run(Login("13600000008") + "tap 2_Tab\ntap 所有\ntap 开放社\nwait 2\ntap 加入\ntype Words 你好\ntap OnPostYue\nwait 1\n",
 			l => { if (!l.StartsWith("[phone] join conversation")) return null; joined = Members(s, open); return "tap Back\nwait 1\ntap 开放社\nwait 2\ntap 退出\ntap 是\nwait 1\n"
 				+ "tap Back\nwait 1\ntap 审核社\nwait 2\ntap 加入\ntype Info 请让我加入\ntap OnPost\nwait 1\n"; });
 		Assert.Equal(2, joined);
