@@ -49,12 +49,13 @@ public class ClubJobs
 		var app = new AppRun(s);
 		// Pulling the list down reloads it: a club made meanwhile shows.
 		string guest = app.Run("wait 4\ntap 2_Tab\nshow\n", l => l.StartsWith("  Title: 最新动态") && Club(s, a, "新开社", 1, 1) > 0
-			? "pull Tip0\nwait 1\nshow\n" + AppRun.Login("13600000003").Substring(7) + "esc\nesc\n" : null);
+			? "pull Tip0\nwait 1\nshow\n" + AppRun.Login("13600000003").Substring(7) + "tap 2_Tab\nwait 1\nshow\nesc\nesc\n" : null);
 		string o = app.Run("wait 4\ntap 2_Tab\nshow\ntap 所有\nshow\ntap 导航\ntap OnClubFliter3\nshow\ntap ChangeHot\nshow\n");
 		Assert.Contains("Title: 热点推荐", Shown(guest, 1));
 		foreach (string n in new[] { "校园甲", "一般乙", "店家丙" }) Assert.Contains("Title: " + n, Shown(guest, 1));
 		Assert.DoesNotContain("新开社", Shown(guest, 1));
 		Assert.Contains("Title: 新开社", Shown(guest, 2));
+		Assert.Equal(new[] { "一般乙" }, Names(Shown(guest, 3)));
 		Assert.Contains("Title: " + SoftString.DefaultClub.ListLabel[2], Shown(o, 1));
 		Assert.Equal(new[] { "一般乙" }, Names(Shown(o, 1)));
 		Assert.Contains("Tip0: 50\n  Tip1: 2\n  Tip2: >99km", Shown(o, 1));
@@ -72,7 +73,7 @@ public class ClubJobs
 		int id = Club(s, a, "视图社", 1, 77, "[QQ]12345[-][官网]http://club.example/[-]");
 		Assert.Equal("1", s.Call("corporationImageAdd", "userToken", a, "corID", id, "corImagePath", File.ReadAllBytes(ServerProcess.Png())));
 		s.Call("infoAdd", "userToken", a, "infoType", 1, "infoFrom", "视图社", "infoTitle", "欢迎新人", "infoContent", "大家好");
-		string o = new AppRun(s).Run(AppRun.Login("13600000005") + "tap 2_Tab\ntap 视图社\nwait 2\nshow\ntap 0_Row/1_Info\ntap 1_Row/2_Info\ntap 是\n"
+		string o = new AppRun(s).Run(AppRun.Login("13600000005") + "tap 2_Tab\ntap 所有\ntap 视图社\nwait 2\nshow\ntap 0_Row/1_Info\ntap 1_Row/2_Info\ntap 是\n"
 			+ "tap 0_Thumb\nwait 1\nshow\nesc\nwait 1\ntap OnGetBillboard\nwait 1\nshow\nswipe 0\nwait 1\nshow\n");
 		string info = Shown(o, 1);
 		foreach (string v in new[] { "Title: 视图社", "Type: 一般社团", "Member: 1", "Battle: 77", "Area: 成都", "Address: 四川省成都市", "Tag: 动漫        游戏",
@@ -117,7 +118,7 @@ public class ClubJobs
 		int open = Club(s, a, "开放社", 1, 1), check = Club(s, a, "审核社", 1, 1, "[QQ]1[-][JOIN]TRUE[-]");
 		s.Register("13600000008");
 		int joined = 0;
-		string o = new AppRun(s).Run(AppRun.Login("13600000008") + "tap 2_Tab\ntap 开放社\nwait 2\ntap 加入\ntype Words 你好\ntap OnPostYue\nwait 1\n",
+		string o = new AppRun(s).Run(AppRun.Login("13600000008") + "tap 2_Tab\ntap 所有\ntap 开放社\nwait 2\ntap 加入\ntype Words 你好\ntap OnPostYue\nwait 1\n",
 			l => { if (!l.StartsWith("[phone] join conversation")) return null; joined = Members(s, open); return "tap Back\nwait 1\ntap 开放社\nwait 2\ntap 退出\ntap 是\nwait 1\n"
 				+ "tap Back\nwait 1\ntap 审核社\nwait 2\ntap 加入\ntype Info 请让我加入\ntap OnPost\nwait 1\n"; });
 		Assert.Equal(2, joined);
