@@ -71,11 +71,8 @@ public class MarketJobs : IClassFixture<ServerProcess>
 		string o = new AppRun(server).Run(Open("13700000002", "画社B") + "tap 白市\nwait 1\nshow\n",
 			line => line.StartsWith("[window] MarketWhite") && Goods(other, "画社B", "画板", "4", "30").Contains("traID") ? "pull AD\nwait 1\nshow\n" : null);
 		string[] shows = o.Split("> show");
-		Assert.Contains("[113344]物品[-]手办", shows[1]);
-		Assert.Contains("[FFBBCC]服务[-]约稿", shows[1]);
-		Assert.Contains("Price: ￥50", shows[1]);
-		Assert.Contains("Address: ※画社B", shows[1]);
-		Assert.Contains("Check: 审", shows[1]);
+		foreach (string v in new[] { "[113344]物品[-]手办", "[FFBBCC]服务[-]约稿", "Price: ￥50", "Address: ※画社B", "Check: 审" })
+			Assert.Contains(v, shows[1]);
 		Assert.DoesNotContain("外面的", shows[1]);
 		Assert.DoesNotContain("画板", shows[1]);
 		Assert.Contains("[window] MarketWhite", shows[2]);
@@ -97,9 +94,8 @@ public class MarketJobs : IClassFixture<ServerProcess>
 		Assert.Contains("[toast] " + SoftString.DefaultGoodsEditor.ErrorDescribe, shows[0]);
 		Assert.Contains("Price: ￥88", shows[1]);
 		Assert.Contains("Check: 审", shows[1]);
-		Assert.Contains("[window] GoodsInfo", shows[2]);
-		Assert.Contains("Describe: 全新未拆封", shows[2]);
-		Assert.Contains("[phone] clipboard: weibo_me", shows[2]);
+		foreach (string v in new[] { "[window] GoodsInfo", "Describe: 全新未拆封", "[phone] clipboard: weibo_me" })
+			Assert.Contains(v, shows[2]);
 		Assert.Contains("Price: ￥99", shows[3]);
 		Assert.Contains("[tip] 提示: " + SoftString.AskCheck, shows[3]);
 		Assert.Contains("服务[-]手办出售", shows[4]);
@@ -138,9 +134,8 @@ public class MarketJobs : IClassFixture<ServerProcess>
 		string[] shows = o.Split("> show");
 		Assert.Contains("[window] ViewImage", shows[1]);
 		Assert.DoesNotContain("添加", shows[1]);
-		Assert.Contains("[window] GoodsEditor", shows[2]);
-		Assert.Contains("PlamButton: 修改", shows[2]);
-		Assert.Contains("Claw3Button: 删除", shows[2]);
+		foreach (string v in new[] { "[window] GoodsEditor", "PlamButton: 修改", "Claw3Button: 删除" })
+			Assert.Contains(v, shows[2]);
 		Assert.DoesNotContain("审核", shows[2]);
 		Assert.Contains("\"traTitle\":\"会员货\"", Post("tradeShowInWBByCorName", "", "corName", "画社E"));
 	}

@@ -62,9 +62,8 @@ public class MessageJobs : IClassFixture<MessageServer>
 			"type Tween/Title TopicA1\ntap OnPost\nwait 1\nshow\ntap TopicA1\nwait 1\ntap OnDoReply\ntype Reply r1\ntap OnDoReply\nwait 1\ntype Reply r2\ntap OnDoReply\nwait 1\n" +
 			"tap 002" + Block + "OnDel\nwait 1\nshow\nesc\nwait 1\ntap PlamButton\ntype Tween/Title TopicA2\ntype Info second\ntap OnPost\nwait 1\n" +
 			"tap TopicA2\nwait 1\ntap TableBlock/OnDel\nwait 1\nshow\n");
-		Assert.Contains("[toast] " + SoftString.DefaultMessage.ContentTooShort, o);
-		Assert.Contains("[toast] " + SoftString.DefaultMessage.TitleTooShort, o);
-		Assert.Contains("[toast] " + SoftString.LocalTips[1], o);
+		foreach (string toast in new[] { SoftString.DefaultMessage.ContentTooShort, SoftString.DefaultMessage.TitleTooShort, SoftString.LocalTips[1] })
+			Assert.Contains("[toast] " + toast, o);
 		string[] s = o.Split("> show");
 		Assert.Contains("Title: TopicA1", s[1]);
 		Assert.Contains("Content: r1", s[2]);
@@ -98,17 +97,11 @@ public class MessageJobs : IClassFixture<MessageServer>
 		string o = Run("13700000021", "tap OnMessageCenter\nwait 1\nshow\ntap OnFilterChat\nwait 1\nshow\ntap 0_MessageBriefChat(Clone)\nwait 1\nshow\n" +
 			"esc\nwait 1\ntap OnFilterNotice\nwait 1\ntap JoinD\nwait 1\nshow\nesc\nwait 1\ntap NoticeC\nwait 1\nshow\n");
 		string[] s = o.Split("> show");
-		Assert.Contains("Title: NoticeC", s[1]);
-		Assert.Contains("Title: JoinD", s[1]);
-		Assert.DoesNotContain("hi C", s[1]);
-		Assert.Contains("Content: 会话:hi C", s[2]);
-		Assert.DoesNotContain("NoticeC", s[2]);
-		Assert.Contains($"Title: 与{d.Name}的对话", s[3]);
-		Assert.Contains("Content: hi C", s[3]);
-		Assert.Contains("Content: let me in", s[4]);
-		Assert.Contains("agree", s[4]);
-		Assert.Contains("[window] ComicInfo (PanelComicInfo, page 2)", s[5]);
-		Assert.Contains("Title: NoticeC", s[5]);
+		Assert.True(s[1].Contains("Title: NoticeC") && s[1].Contains("Title: JoinD") && !s[1].Contains("hi C"), s[1]);
+		Assert.True(s[2].Contains("Content: 会话:hi C") && !s[2].Contains("NoticeC"), s[2]);
+		Assert.True(s[3].Contains($"Title: 与{d.Name}的对话") && s[3].Contains("Content: hi C"), s[3]);
+		Assert.True(s[4].Contains("Content: let me in") && s[4].Contains("agree"), s[4]);
+		Assert.True(s[5].Contains("[window] ComicInfo (PanelComicInfo, page 2)") && s[5].Contains("Title: NoticeC"), s[5]);
 
 		var master = m.S.Register("13700000023");
 		m.Call("userNameUpdate", master.Token, "newUserName", SoftString.MasterName);
