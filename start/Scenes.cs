@@ -12,7 +12,7 @@ public static partial class Program
 	static GameObject Go(GameObject parent, string name)
 	{
 		GameObject g = new GameObject(name);
-		if (parent != null) g.transform.parent = parent.transform;
+		if (parent != null) { g.transform.parent = parent.transform; g.transform.localScale = Vector3.one; } // as NGUITools.AddChild does
 		return g;
 	}
 
@@ -61,10 +61,12 @@ public static partial class Program
 	static Transform Frame(GameObject p, string sec) { return Sprite(Go(Go(p, sec), "Holder"), "Frame").transform; }
 	static GameObject Sec(Transform frame) { return frame.parent.parent.gameObject; }
 
-	// A scene is built under an inactive root and switched on at the end, so every Awake sees its fields set (as a loaded scene does).
+	// A scene is built under an inactive root and switched on at the end, so every Awake sees its fields set (as a loaded scene does);
+	// the root scales the layout as NGUI's UIRoot does, to 2 world units per screen height.
 	static GameObject Scene(string name)
 	{
 		GameObject r = new GameObject(name);
+		r.transform.localScale = Vector3.one * (2f / SoftGlobal.SoftHeight);
 		r.SetActive(false);
 		return r;
 	}

@@ -44,7 +44,7 @@ public class MarketJobs : IClassFixture<ServerProcess>
 		Assert.Contains("[window] Writing (PanelWriting, page 1)", shows[1]);
 		Assert.Contains("Text: 本周漫展推荐：同人创作市集，欢迎参加。", shows[1]);
 		Assert.DoesNotContain("[loading]", shows[1]);
-		Assert.NotEmpty(Directory.GetFiles(app.DataPath, "1.png", SearchOption.AllDirectories));
+		Assert.True(File.Exists(Path.Combine(app.DataPath, "File/AD/comic01/1.png")));
 		Assert.Contains("[toast] " + SoftString.LocalTips[1], o);
 		Assert.Contains("Title: comic01 的相关留言", shows[2]);
 		Assert.Contains("Content: 好文章", shows[2]);
