@@ -85,13 +85,19 @@ public static partial class Program
 				break;
 			case "show": Show(); break;
 			case "cancel": cn.sharesdk.unity3d.ShareSDK.CancelNext = true; break; // the user backs out of the next third-party sign-in page
-			case "swipe": // a horizontal finger drag that comes to rest on page n of the current window
-				PanelBase sp = SoftManager.Singleton().curPanel;
-				NGUITools.FindInParents<UIScrollView>(sp.centerHorizontal.transform).Drag(new Vector2((sp.curPanelIndex - int.Parse(Need(w, 1))) * SoftGlobal.SoftWidth, 0));
-				break;
-			case "pull": { UIScrollView sv = Find(Need(w, 1)).GetComponentInParentOf<UIScrollView>(); sv.Drag(new Vector2(0, Math.Min(-250f, -300f - sv.transform.localPosition.y))); } break; // pull a list down past the refresh point (y < -250) and let go
+			case "swipe": Touch(new Vector2((SoftManager.Singleton().curPanel.curPanelIndex - int.Parse(Need(w, 1))) * SoftGlobal.SoftWidth, 0)); break; // a horizontal finger drag that comes to rest on page n of the current window
+			case "pull": Touch(new Vector2(0, Math.Min(-250f, -300f - Find(Need(w, 1)).GetComponentInParentOf<UIScrollView>().transform.localPosition.y))); break; // pull a list down past the refresh point (y < -250) and let go
 			default: Console.WriteLine("unknown command: " + w[0] + " (tap, type, submit, esc, wait, picture, cancel, show, swipe, pull)"); break;
 		}
+	}
+
+	// A finger on the full-screen layer that takes the current window's drags (DragScrollAdaptor), as NGUI sends a touch to it.
+	static void Touch(Vector2 delta)
+	{
+		GameObject layer = SoftManager.Singleton().GetScrollAdaptor().gameObject;
+		layer.SendMessage("OnPress", true);
+		layer.SendMessage("OnDrag", delta);
+		layer.SendMessage("OnPress", false);
 	}
 
 	static string Need(string[] w, int i)

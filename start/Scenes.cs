@@ -183,21 +183,22 @@ public static partial class Program
 		Buttons(uv.gameObject, uv, "OnUserLogin", "OnUserEdit", "OnMessageCenter", "OnAdvise");
 		ComicList cl = pm.m_comicList = pm.childPanel[1].AddComponent<ComicList>();
 		cl.textureAD = Wire(Tex(cl.gameObject, "AD").gameObject, cl, "OnAD").GetComponent<UITexture>();
-		cl.tableList = new[] { ComicTable(cl.gameObject, "Top", 3), ComicTable(cl.gameObject, "All", 8) };
+		cl.tableList = new[] { ComicTable(cl.gameObject, "Top", 4), ComicTable(cl.gameObject, "All", 8) };
 		Buttons(cl.gameObject, cl, "ChangeNear", "ChangeHot", "ChangeNew");
 		AssociationList al = pm.m_associationList = pm.childPanel[2].AddComponent<AssociationList>();
 		al.textureAD = Wire(Tex(al.gameObject, "AD").gameObject, al, "OnAD").GetComponent<UITexture>();
-		al.tableList = new[] { ClubTable(al.gameObject, "Top", 3), ClubTable(al.gameObject, "All", 8) };
+		al.tableList = new[] { ClubTable(al.gameObject, "Top", 4), ClubTable(al.gameObject, "All", 8) };
 		Buttons(al.gameObject, al, "ChangeNear", "ChangeHot", "ChangeNew");
 
-		PanelComicInfo pci = m.panelComicInfo = Panel<PanelComicInfo>(root, "PanelComicInfo", true, "Member", "Info", "Board");
+		// The info page's scroll view is a child at the page's origin: the code scrolls it back there (PanelComicInfo.cs:84).
+		PanelComicInfo pci = m.panelComicInfo = Panel<PanelComicInfo>(root, "PanelComicInfo", true, "Member", "!Info", "Board");
 		pci.members = Members(pci.childPanel[0], EInfoType.ComicMember);
-		pci.info = ComicInfoPage(pci.childPanel[1]);
+		pci.info = ComicInfoPage(Page(pci.childPanel[1], "Scroll"));
 		pci.msgCenter = Board(pci.childPanel[2], EInfoType.ComicBillboard);
 
-		PanelAssociationInfo pai = m.panelAssociationInfo = Panel<PanelAssociationInfo>(root, "PanelAssociationInfo", true, "Member", "Info", "Board");
+		PanelAssociationInfo pai = m.panelAssociationInfo = Panel<PanelAssociationInfo>(root, "PanelAssociationInfo", true, "Member", "!Info", "Board");
 		pai.members = Members(pai.childPanel[0], EInfoType.ClubMember);
-		pai.info = ClubInfoPage(pai.childPanel[1]);
+		pai.info = ClubInfoPage(Page(pai.childPanel[1], "Scroll"));
 		pai.msgCenter = Board(pai.childPanel[2], EInfoType.ClubBillboard);
 
 		// Button names carry the number the handlers parse: publish types 0_..7_ (OrderComicType 1..8), states 0_..4_.

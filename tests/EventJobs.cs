@@ -56,6 +56,8 @@ public class EventJobs : IDisposable
 	public void ListShowsTopAndProvinceAndFiltersAndFollowed()
 	{
 		var (t, _) = Account("13800000202");
+		Event(t, "天河展", "广东省", "广州市", 1, "23.1291,113.2644"); // 广东省 holds 10, the nearest not in the top three
+		for (int i = 0; i < 7; i++) Event(t, "粤展" + i, "广东省", "汕头市", 1, "23.35,116.68");
 		Event(t, "广州漫展", "广东省", "广州市", 1, "23.13,113.26");
 		int tea = Event(t, "深圳茶会", "广东省", "深圳市", 3, "22.54,114.05");
 		Call("userHobbyUpdate", t, "hobbyType", "1", "hobbyID", tea + "", "infoStatus", "2");
@@ -69,13 +71,15 @@ public class EventJobs : IDisposable
 		Assert.Contains("Title: 广州漫展", After(s[1], "热点推荐"));
 		Assert.Contains("Distance: 0.5km", s[1]);
 		Assert.Equal("成都漫展", After(s[1], "最新动态").Split("Title: ")[1].Split('\n')[0]);
+		string top = After(s[2], "热点推荐").Split("最新动态")[0];
+		Assert.True(top.Split("Title: ")[1].StartsWith("天河展") && top.Contains("广州漫展"), top);
 		string all = After(s[2], "最新动态");
 		Assert.True(all.Contains("深圳茶会") && all.Contains("广州漫展") && !all.Contains("成都漫展"), all);
 		Assert.Contains("State: 茶会", all);
 		Assert.Contains("Date: 2026-12-20 持续3天", all);
 		Assert.Contains("Focus: 关注:0", all);
 		Assert.True(s[3].Contains("深圳茶会") && !s[3].Contains("广州漫展"), s[3]);
-		Assert.True(s[4].IndexOf("广州漫展") < s[4].IndexOf("深圳茶会") && s[4].IndexOf("广州漫展") > 0, s[4]);
+		Assert.True(s[4].IndexOf("广州漫展") < s[4].IndexOf("深圳茶会") && s[4].Split("Title: ")[2].StartsWith("天河展"), s[4]);
 		Assert.True(s[5].IndexOf("深圳茶会") < s[5].IndexOf("广州漫展") && s[5].Contains("Focus: 关注:1"), s[5]);
 		Assert.Contains("Title: " + SoftString.DefaultComic.ListLabel[2], s[6]);
 		Assert.Contains("Claw1Button: 我的", s[6]);
@@ -95,7 +99,7 @@ public class EventJobs : IDisposable
 		Call("infoAdd", t, "infoType", "3", "infoFrom", "佛山展", "infoTitle", "集合时间", "infoContent", "九点集合");
 		server.Register("13800000205", "pw123");
 		string o = new AppRun(server).Run(AppRun.Login("13800000205", "pw123") + "tap 1_Tab\ntap 佛山展\nwait 2\nshow\n" +
-			"tap 1_Info SaveContactToClipboard\ntap Tickets OnTickets\ntap 是\ntap 0_Thumb\nwait 1\nshow\n");
+			"tap 1_Row/1_Info SaveContactToClipboard\ntap Tickets OnTickets\ntap 是\ntap 0_Thumb\nwait 1\nshow\n");
 		string[] s = o.Split("> show");
 		foreach (string l in new[] { "Title: 佛山展", "DateS: 2026-12-20", "DateE: 2026-12-22", "Host: " + name, "Tickets: 预售票", "Content: 活动介绍文字活动介绍", "Recruit: 招募志愿者", "1_Info: 55667788", "0_Item: " + name + "  画师  一起去吧", "Claw1Button: 关注" })
 			Assert.Contains(l, s[1]);
@@ -154,7 +158,7 @@ public class EventJobs : IDisposable
 		var (mt, me) = Account("13800000210");
 		Call("userHobbyUpdate", mt, "hobbyType", "1", "hobbyID", id + "", "infoStatus", "2", "userWords", "");
 		string[] s = new AppRun(server).Run(AppRun.Login("13800000210", "pw123") + "tap 1_Tab\ntap 成员展M\nwait 2\nswipe 0\nwait 1\nshow\n" +
-			"tap 约\ntype Words 约起来\ntap OnPostYue\nwait 2\nshow\ntap 不约\ntap 是\nwait 2\nshow\n").Split("> show");
+			"tap 约\ntype Words 约起来\ntap OnPostYue\nwait 2\nshow\ntap 不约\ntap 是\nwait 2\nshow\n" + string.Concat("121020".Select(n => "swipe " + n + "\nshow\n"))).Split("> show");
 		Assert.Contains("[window] ComicInfo (PanelComicInfo, page 0)", s[1]);
 		Assert.Contains("主办在此", s[1]);
 		Assert.Contains("PlamButton: 约\n", s[1]);
@@ -162,5 +166,6 @@ public class EventJobs : IDisposable
 		Assert.Contains("PlamButton: 不约", s[2]);
 		Assert.Contains("PlamButton: 约\n", s[3]);
 		Assert.Contains("\"infoStatus\":2", Members(id).Substring(Members(id).IndexOf(me)));
+		Assert.Equal("121020", string.Concat(s.Skip(4).Select(x => x.Split("page ")[1][0]))); // from every page to every other
 	}
 }

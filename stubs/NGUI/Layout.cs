@@ -40,7 +40,7 @@ public class UIScrollView : MonoBehaviour
 	public bool restrictWithinPanel = true;
 	public Vector3 currentMomentum = Vector3.zero;
 	public OnDragNotification onDragFinished;
-	bool mDragged;
+	bool mPressed, mDragged;
 
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
 	public bool canMoveHorizontally { get { return movement != Movement.Vertical; } }
@@ -54,6 +54,11 @@ public class UIScrollView : MonoBehaviour
 		transform.localPosition = new Vector3(p.x + relative.x, p.y + relative.y, p.z + relative.z);
 		UIPanel pn = panel;
 		if (pn != null) pn.clipOffset = new Vector2(pn.clipOffset.x - relative.x, pn.clipOffset.y - relative.y);
+		if (!mPressed) return;
+		// A move during a touch is a drag; the wrapped lists of this view follow it (NGUI wraps them as the clip moves).
+		mDragged = true;
+		foreach (UIWrapContent w in GetComponentsInChildren<UIWrapContent>())
+			if (w.wrapEnable && NGUITools.FindInParents<UIScrollView>(w.transform) == this) w.WrapContent();
 	}
 
 	public void DisableSpring()
@@ -62,27 +67,18 @@ public class UIScrollView : MonoBehaviour
 		if (sp != null) sp.enabled = false;
 	}
 
-	// Press(true) starts a touch; Press(false) ends it: onDragFinished if it was dragged, then the content is pulled back into the panel.
+	// Press(true) starts a touch; Press(false) ends it: if it was dragged, onDragFinished, the content is pulled back into the panel
+	// and a UICenterOnChild below recentres; else the content is only pulled back.
 	public void Press(bool pressed)
 	{
+		mPressed = pressed;
 		if (pressed) { currentMomentum = Vector3.zero; DisableSpring(); return; }
-		if (mDragged)
-		{
-			mDragged = false;
-			if (onDragFinished != null) onDragFinished();
-		}
+		bool dragged = mDragged;
+		mDragged = false;
+		if (dragged && onDragFinished != null) onDragFinished();
 		if (restrictWithinPanel) RestrictWithinBounds(true);
-	}
-
-	// Host driver (a finger drag): moves the content by delta along the allowed axes, releases, and lets a UICenterOnChild below recenter.
-	public void Drag(Vector2 delta)
-	{
-		Press(true);
-		MoveRelative(new Vector3(canMoveHorizontally ? delta.x : 0f, canMoveVertically ? delta.y : 0f, 0f));
-		mDragged = true;
-		Press(false);
 		UICenterOnChild center = GetComponentInChildren<UICenterOnChild>();
-		if (center != null && NGUITools.FindInParents<UIScrollView>(center.transform) == this) center.Recenter();
+		if (dragged && center != null && NGUITools.FindInParents<UIScrollView>(center.transform) == this) center.Recenter();
 	}
 
 	bool ClipAndContent(out Vector4 clip, out Bounds b)
@@ -169,7 +165,7 @@ public class UICenterOnChild : MonoBehaviour
 		if (onCenter != null) onCenter(mCenteredObject);
 	}
 
-	// Centres the active child nearest to the middle of the clip region.
+	// Centres the active child nearest to the middle of the clip region along the scroll view's movement.
 	public void Recenter()
 	{
 		UIScrollView sv = NGUITools.FindInParents<UIScrollView>(transform);
@@ -183,15 +179,16 @@ public class UICenterOnChild : MonoBehaviour
 			Transform t = transform.GetChild(i);
 			if (!t.gameObject.activeSelf) continue;
 			Vector3 p = NGUIMath.Relative(sv.transform, t, Vector3.zero);
-			float d = (p.x - c.x) * (p.x - c.x) + (p.y - c.y) * (p.y - c.y);
+			float d = (sv.canMoveHorizontally ? (p.x - c.x) * (p.x - c.x) : 0f) + (sv.canMoveVertically ? (p.y - c.y) * (p.y - c.y) : 0f);
 			if (d < bestDist) { bestDist = d; best = t; }
 		}
 		if (best != null) CenterOn(best);
 	}
 }
 
-// Lays its children out itemSize apart (down, or right in a horizontal scroll view). While wrapEnable is on, children that
-// leave the clip region by more than half the pool's span jump to the other end and onInitializeItem rebinds them.
+// Lays its children out itemSize apart (down, or right in a horizontal scroll view), in name order from the first. While wrapEnable
+// is on, a drag of the scroll view above wraps it: children that leave the clip region by more than half the pool's span jump to
+// the other end and onInitializeItem rebinds them.
 public class UIWrapContent : MonoBehaviour
 {
 	public delegate void OnInitializeItem(GameObject go, int wrapIndex, int realIndex);
@@ -275,8 +272,6 @@ public class UIWrapContent : MonoBehaviour
 			}
 		}
 	}
-
-	void LateUpdate() { if (wrapEnable) WrapContent(); }
 }
 
 public class SpringPanel : MonoBehaviour { }
