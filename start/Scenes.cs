@@ -454,7 +454,7 @@ public static partial class Program
 		};
 		ap.input_declare = Field(t, "Declare");
 		ap.input_info = Field(t, "Info");
-		ap.label_tag = new UILabel[0];
+		ap.label_tag = Enumerable.Range(0, 6).Select(i => Field(t, "Tag" + i).label).ToArray(); // a new club's six default tags (TextPrase.DefaultTag)
 		ap.label_contact = Enumerable.Range(0, 6).Select(i => Field(t, (i % 2 == 0 ? "ContactTitle" : "ContactInfo") + i / 2).label).ToArray();
 		ap.frameInfo = Frame(t, "InfoSec");
 		return ap;

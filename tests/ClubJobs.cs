@@ -124,11 +124,12 @@ public class ClubJobs
 		using var s = new ServerProcess();
 		Club(s, Token(s, "13600000006"), "改社", 3, 9, "[QQ]1[-][JOIN]TRUE[-]");
 		string o = new AppRun(s).Run(Login("13600000006") + "tap 2_Tab\ntap 改社\nwait 2\ntap Editor\nwait 1\nshow\ntype Declare 新的宣言足够八个字\ntap 修改\nwait 2\nshow\n",
-			l => l.StartsWith("  Info: 新的宣言") ? "tap 改社\nwait 2\ntap Editor\nwait 1\ntap 删除\ntap 是\nwait 2\nshow\n" : null);
+			l => l.StartsWith("  Info: 新的宣言") ? "tap 改社\nwait 2\nshow\ntap Editor\nwait 1\ntap 删除\ntap 是\nwait 2\nshow\n" : null);
 		Assert.Contains("[window] ClubEditor", Shown(o, 1));
 		Assert.Contains("Claw3Button: 删除", Shown(o, 1));
 		Assert.Contains("[tip] 提示: " + SoftString.AskDel, o);
-		Assert.DoesNotContain("改社", Shown(o, 3));
+		Assert.Contains("Tag: 动漫", Shown(o, 3)); // the edit kept the tags
+		Assert.DoesNotContain("改社", Shown(o, 4));
 		Assert.Contains(s.Log, l => l.Contains("/sns/corporationDelete -> 1"));
 		Assert.DoesNotContain("改社", Clubs(s));
 		// What the edit sent: the new declaration, the type and the approval flag kept.
