@@ -48,7 +48,7 @@ public class EventJobs : IDisposable
 		Assert.Contains("Title: 成都漫展P", After(list, "最新动态"));
 		Assert.Contains("Address: 成都市-", list);
 		string held = Call("showAllActivity", "");
-		foreach (string s in new[] { "\"actName\":\"成都漫展P\"", "\"actProvince\":\"四川省\"", "\"actCity\":\"成都市\"", "\"actIntro\":\"这是一个足够长的活动介绍\"", "0755-1234", "\"actStatus\":1", "\"actType\":1", ".png\",\"actPoster\":\"Upload/" })
+		foreach (string s in new[] { "\"actName\":\"成都漫展P\"", "\"actProvince\":\"四川省\"", "\"actCity\":\"成都市\"", "\"actIntro\":\"这是一个足够长的活动介绍\"", "0755-1234", "\"actStatus\":1", "\"actType\":1", ".png\",\"actPoster\":\"Upload/", "\"actCoordinate\":\"30.66,104.07\"" })
 			Assert.Contains(s, held);
 	}
 

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -12,6 +13,8 @@ namespace UnityEngine
         public static string Date = Environment.GetEnvironmentVariable("PHONE_DATE");
         public static string NextPicture;
         public static string Clipboard = string.Empty;
+        // The geocoder's cities (those of StreamingAssets/CityJson.txt), one a line in Cities.txt beside this file: province city latitude longitude.
+        static readonly string[][] Cities = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Android", "Cities.txt")).Select(l => l.Split(' ')).ToArray();
 
         internal static object GetStatic(string className, string field)
         {
@@ -20,12 +23,11 @@ namespace UnityEngine
 
         internal static void Call(string className, string method, object[] a)
         {
-            string[] loc = Location.Split(',');
             switch (method)
             {
                 case "RequestLocation": Answer("GeoCodeReceiver", "GetLocation", Location); break;
-                case "SearchLatLng": Answer("GeoCodeReceiver", "GetCoordinate", Text(a[0]) + Text(a[1]) == string.Empty ? string.Empty : loc[0] + "," + loc[1]); break;
-                case "SearchAdress": Answer("GeoCodeReceiver", "GetAddress", string.Join(string.Empty, loc, 2, loc.Length - 2)); break;
+                case "SearchLatLng": { string[] c = Array.Find(Cities, r => (Text(a[0]) + Text(a[1])).StartsWith(r[0] + r[1])); Answer("GeoCodeReceiver", "GetCoordinate", c == null ? string.Empty : c[2] + "," + c[3]); } break; // the city's coordinates, "" when unknown
+                case "SearchAdress": { string[] c = Cities.OrderBy(r => Math.Pow(Num(r[2]) - Num(a[0]), 2) + Math.Pow(Num(r[3]) - Num(a[1]), 2)).First(); Answer("GeoCodeReceiver", "GetAddress", c[0] + c[1]); } break; // the nearest city
                 case "TakePhoto": TakePhoto(Text(a[0])); break;
                 case "OpenIMLogin":
                     Answer("TaoBaoOpenIM", "LoginResult", Text(a[0]) == "null" ? "{\"result\":{\"code\":\"FAIL\",\"message\":\"Invalid Account !\"}}"
@@ -60,6 +62,7 @@ namespace UnityEngine
         }
 
         static string Text(object o) { return Convert.ToString(o, CultureInfo.InvariantCulture); }
+        static double Num(object o) { return Convert.ToDouble(o, CultureInfo.InvariantCulture); }
 
         static void Show(string line) { Console.WriteLine("[phone] " + line); }
 
