@@ -40,7 +40,6 @@ public class LinkManager : MonoBehaviour {
 	
 	
 	void Update(){
-		if(manager.curPanel == null) return;
 		curWin = manager.curWindowType;
         curPanel = manager.curPanel.curPanelIndex;
         // A window change resets the bar without updating lastPanel, so a later panel change in

@@ -175,6 +175,7 @@ public static partial class Program
 		wp.claw3 = paw("Claw3");
 
 		PanelMain pm = m.panelMain = Panel<PanelMain>(root, "PanelMain", true, "User", "Comic", "Club");
+		m.curPanel = pm; // the current panel from the start, as the saved scene holds it
 		UserInfoView uv = pm.m_userInfo = Add<UserInfoView>(pm.childPanel[0], "UserInfo");
 		uv.tex_face = Tex(uv.gameObject, "Face");
 		uv.label_name = Label(uv.gameObject, "Name");

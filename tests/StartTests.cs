@@ -20,6 +20,7 @@ public class StartTests
 		Assert.Contains("[tip] 小贴士: " + notice, o);
 		Assert.DoesNotContain("[loading]", shows[2]);
 		Assert.Contains("[toast] " + SoftString.QuitRequest, o);
+		Assert.DoesNotContain("Exception", app.Err);
 		foreach (string call in new[] { "noticeCurrentGet", "adAllGet", "getAllRoleType" })
 			Assert.Contains(server.Log, l => l.Contains("/sns/" + call));
 	}
