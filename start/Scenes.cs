@@ -12,7 +12,7 @@ public static partial class Program
 	static GameObject Go(GameObject parent, string name)
 	{
 		GameObject g = new GameObject(name);
-		if (parent != null) g.transform.parent = parent.transform;
+		if (parent != null) { g.transform.parent = parent.transform; g.transform.localScale = Vector3.one; } // as NGUITools.AddChild does
 		return g;
 	}
 
@@ -61,10 +61,12 @@ public static partial class Program
 	static Transform Frame(GameObject p, string sec) { return Sprite(Go(Go(p, sec), "Holder"), "Frame").transform; }
 	static GameObject Sec(Transform frame) { return frame.parent.parent.gameObject; }
 
-	// A scene is built under an inactive root and switched on at the end, so every Awake sees its fields set (as a loaded scene does).
+	// A scene is built under an inactive root and switched on at the end, so every Awake sees its fields set (as a loaded scene does);
+	// the root scales the layout as NGUI's UIRoot does, to 2 world units per screen height.
 	static GameObject Scene(string name)
 	{
 		GameObject r = new GameObject(name);
+		r.transform.localScale = Vector3.one * (2f / SoftGlobal.SoftHeight);
 		r.SetActive(false);
 		return r;
 	}
@@ -173,6 +175,7 @@ public static partial class Program
 		wp.claw3 = paw("Claw3");
 
 		PanelMain pm = m.panelMain = Panel<PanelMain>(root, "PanelMain", true, "User", "Comic", "Club");
+		m.curPanel = pm; // the current panel from the start, as the saved scene holds it
 		UserInfoView uv = pm.m_userInfo = Add<UserInfoView>(pm.childPanel[0], "UserInfo");
 		uv.tex_face = Tex(uv.gameObject, "Face");
 		uv.label_name = Label(uv.gameObject, "Name");
@@ -181,21 +184,22 @@ public static partial class Program
 		Buttons(uv.gameObject, uv, "OnUserLogin", "OnUserEdit", "OnMessageCenter", "OnAdvise");
 		ComicList cl = pm.m_comicList = pm.childPanel[1].AddComponent<ComicList>();
 		cl.textureAD = Wire(Tex(cl.gameObject, "AD").gameObject, cl, "OnAD").GetComponent<UITexture>();
-		cl.tableList = new[] { ComicTable(cl.gameObject, "Top", 3), ComicTable(cl.gameObject, "All", 8) };
+		cl.tableList = new[] { ComicTable(cl.gameObject, "Top", 4), ComicTable(cl.gameObject, "All", 8) };
 		Buttons(cl.gameObject, cl, "ChangeNear", "ChangeHot", "ChangeNew");
 		AssociationList al = pm.m_associationList = pm.childPanel[2].AddComponent<AssociationList>();
 		al.textureAD = Wire(Tex(al.gameObject, "AD").gameObject, al, "OnAD").GetComponent<UITexture>();
-		al.tableList = new[] { ClubTable(al.gameObject, "Top", 3), ClubTable(al.gameObject, "All", 8) };
+		al.tableList = new[] { ClubTable(al.gameObject, "Top", 4), ClubTable(al.gameObject, "All", 8) };
 		Buttons(al.gameObject, al, "ChangeNear", "ChangeHot", "ChangeNew");
 
-		PanelComicInfo pci = m.panelComicInfo = Panel<PanelComicInfo>(root, "PanelComicInfo", true, "Member", "Info", "Board");
+		// The info page's scroll view is a child at the page's origin: the code scrolls it back there (PanelComicInfo.cs:84).
+		PanelComicInfo pci = m.panelComicInfo = Panel<PanelComicInfo>(root, "PanelComicInfo", true, "Member", "!Info", "Board");
 		pci.members = Members(pci.childPanel[0], EInfoType.ComicMember);
-		pci.info = ComicInfoPage(pci.childPanel[1]);
+		pci.info = ComicInfoPage(Page(pci.childPanel[1], "Scroll"));
 		pci.msgCenter = Board(pci.childPanel[2], EInfoType.ComicBillboard);
 
-		PanelAssociationInfo pai = m.panelAssociationInfo = Panel<PanelAssociationInfo>(root, "PanelAssociationInfo", true, "Member", "Info", "Board");
+		PanelAssociationInfo pai = m.panelAssociationInfo = Panel<PanelAssociationInfo>(root, "PanelAssociationInfo", true, "Member", "!Info", "Board");
 		pai.members = Members(pai.childPanel[0], EInfoType.ClubMember);
-		pai.info = ClubInfoPage(pai.childPanel[1]);
+		pai.info = ClubInfoPage(Page(pai.childPanel[1], "Scroll"));
 		pai.msgCenter = Board(pai.childPanel[2], EInfoType.ClubBillboard);
 
 		// Button names carry the number the handlers parse: publish types 0_..7_ (OrderComicType 1..8), states 0_..4_.
@@ -451,7 +455,7 @@ public static partial class Program
 		};
 		ap.input_declare = Field(t, "Declare");
 		ap.input_info = Field(t, "Info");
-		ap.label_tag = new UILabel[0];
+		ap.label_tag = Enumerable.Range(0, 6).Select(i => Field(t, "Tag" + i).label).ToArray(); // a new club's six default tags (TextPrase.DefaultTag)
 		ap.label_contact = Enumerable.Range(0, 6).Select(i => Field(t, (i % 2 == 0 ? "ContactTitle" : "ContactInfo") + i / 2).label).ToArray();
 		ap.frameInfo = Frame(t, "InfoSec");
 		return ap;

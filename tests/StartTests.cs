@@ -23,6 +23,7 @@ public class StartTests
 		// The first Escape closes the notice; the quit ends the run before the last show is read.
 		Assert.EndsWith("[phone] SDK closed", o.TrimEnd());
 		Assert.Equal(3, shows.Length);
+		Assert.DoesNotContain("Exception", app.Err);
 		foreach (string call in new[] { "noticeCurrentGet", "adAllGet", "getAllRoleType" })
 			Assert.Contains(server.Log, l => l.Contains("/sns/" + call));
 	}
