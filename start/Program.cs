@@ -227,10 +227,10 @@ public static partial class Program
 			return;
 		}
 		PanelBase p = sm.curPanel;
-		Console.WriteLine("[window] " + sm.curWindowType + (p == null ? " (no panel yet)" : " (" + p.name + ", page " + p.curPanelIndex + ")"));
+		Console.WriteLine("[window] " + sm.curWindowType + " (" + p.name + ", page " + p.curPanelIndex + ")");
 		if (sm.m_pause.IsPause()) Console.WriteLine("[loading]");
 		Print("top bar", sm.m_linkTitle.gameObject);
-		if (p != null) Print(p.name, p.curPanelIndex < p.childPanel.Length ? p.childPanel[p.curPanelIndex] : p.gameObject);
+		Print(p.name, p.curPanelIndex < p.childPanel.Length ? p.childPanel[p.curPanelIndex] : p.gameObject);
 		Print("paw", sm.m_windowPlam.gameObject);
 		WindowTips wt = sm.m_windowTips;
 		if (wt.window.transform.localPosition != SoftGlobal.ScreenOut) Print("tip", wt.window);
