@@ -115,6 +115,7 @@ public class UserRegister : MonoBehaviour {
         }
         else {
             TaoBaoOpenIM.Singleton().Login();
+            manager.ResetList();
             manager.ResetUpdateList();
             manager.curWindowType = WindowType.Main;
         }

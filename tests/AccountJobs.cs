@@ -23,11 +23,13 @@ public class AccountJobs : IClassFixture<ServerProcess>
 	{
 		string o = new AppRun(server).Run(Centre + "tap OnUserLogin\ntap OnRegister\ntype ID 12\ntap OnGetCode\ntype ID 13700000001\ntap OnGetCode\n",
 			line => line.StartsWith("[phone] SMS to 13700000001: " + SoftString.CodeReceive)
-				? "type PW pw1\ntype Code 000\ntap OnSubmit\ntype Code " + line.Substring(line.LastIndexOf(':') + 1) + "\ntap OnSubmit\nwait 1\nshow\n" : null);
+				? "type PW pw1\ntype Code 000\ntap OnSubmit\ntype Code " + line.Substring(line.LastIndexOf(':') + 1) + "\ntap OnSubmit\nwait 1\nshow\ntap 2_Tab\nwait 1\nshow\n" : null);
 		Assert.Contains("[toast] " + SoftString.MobileNull, o);
 		Assert.Contains("[toast] " + SoftString.CodeError, o);
-		Assert.Equal("Main (PanelMain, page 0)", Windows(o).Last());
-		Assert.Contains("Name: " + Field(SignIn("13700000001", "pw1"), "userName"), o);
+		string[] shows = o.Split("> show");
+		Assert.Equal("Main (PanelMain, page 0)", Windows(shows[1]).Last());
+		Assert.Contains("Name: " + Field(SignIn("13700000001", "pw1"), "userName"), shows[1]);
+		Assert.Contains("Title: " + SoftString.DefaultClub.ListLabel[2], shows[2]);
 	}
 
 	// A guest kept out of the profile page; a taken mobile; a second code only after the countdown; short code and password.
