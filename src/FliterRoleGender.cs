@@ -115,25 +115,31 @@ public class FliterRoleGender : FliterBase
 
 	/// <summary>
 	/// Walks the role types one at a time. A type with no roles waits for its download, which calls
-	/// back here. A type that already has roles does nothing, and the walk does not go on to the
-	/// next type from that call.
+	/// back here. A type that already has roles goes straight on to the next type.
 	/// </summary>
 	private void LoadRoleTypeByIndex (int code)
 	{
 		if (loadIndex < SoftGlobal.roleTypeList.Count)
 		{
 			//如果没有数据，则进行加载
-			if (SoftGlobal.roleDic [SoftGlobal.roleTypeList [loadIndex].index].Count == 0)
+			if (!SoftGlobal.roleDic.ContainsKey (SoftGlobal.roleTypeList [loadIndex].index) || SoftGlobal.roleDic [SoftGlobal.roleTypeList [loadIndex].index].Count == 0)
 			{
 				manager.GetPause ().SetPause (PauseType.DownLoad);
 				LoadingManager.LoadRoleByType (LoadRoleTypeByIndex, SoftGlobal.roleTypeList [loadIndex].index);
+			}
+			else
+			{
+				loadIndex++;
+				LoadRoleTypeByIndex (code);
+				return;
 			}
 		}
 		else
 		{
 			// Past the last type: lift the download pause and rebuild the columns with the loaded
-			// data.
+			// data; loadIndex is moved past zero first, so that an empty list starts no new load.
 			manager.GetPause ().CancelPause (PauseType.DownLoad);
+			loadIndex++;
 			ResetFliter ();
 		}
 		// This runs after the load call is issued, so the next callback sees the next index.
@@ -168,7 +174,8 @@ public class FliterRoleGender : FliterBase
 
 		ObjList.Clear ();
 		//防止清空
-		if (SoftGlobal.roleTypeList.Count == 0)
+		bool isEmpty = SoftGlobal.roleTypeList.Count == 0;
+		if (isEmpty)
 		{
 			MicroData tmp = new MicroData ();
 			tmp.index = 0;
@@ -194,6 +201,11 @@ public class FliterRoleGender : FliterBase
 				item.Init (SoftGlobal.roleTypeList [i], OnGetRoleType);
 			}
 			ObjList.Add (obj);
+		}
+		// The placeholder is only shown; the list stays empty so that CheckData downloads the types.
+		if (isEmpty)
+		{
+			SoftGlobal.roleTypeList.Clear ();
 		}
 		tableSelector1.Reposition ();
 	}
@@ -250,6 +262,11 @@ public class FliterRoleGender : FliterBase
 				item.Init (SoftGlobal.roleDic [select.roleType] [i], OnGetRole);
 			}
 			ObjList2.Add (obj);
+		}
+		// The placeholder is only shown; the list stays empty so that the walk downloads the roles.
+		if (isEmpty)
+		{
+			SoftGlobal.roleDic [select.roleType].Clear ();
 		}
 		tableSelector2.Reposition ();
 	}

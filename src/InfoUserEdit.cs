@@ -315,7 +315,7 @@ public class InfoUserEdit : InfoBasePanel
             // Toggled and stored before the server replies, so local state changes even if the
             // request fails.
             SoftGlobal.userInfo.nameModify ^= (2);
-            LoadingManager.SetUserGender(EditUserOver, 0, SoftGlobal.userInfo.name, this.genderIndex);
+            LoadingManager.SetUserGender(EditUserOver, SoftGlobal.userInfo.ID, SoftGlobal.userInfo.name, this.genderIndex);
             SoftGlobal.userInfo.gender = this.genderIndex;
         }
         else

@@ -390,7 +390,7 @@ public class MessageInfo : MonoBehaviour
                 }
                 AddReplies(block, info[key], key);
                 floor++;
-                tempMove = (int)(-block.transform.localPosition.y + block.sprite_block.height);
+                tempMove = (int)(-block.transform.localPosition.y + block.sprite_block.height) + moveStep;
             }
         }
 

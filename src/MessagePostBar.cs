@@ -308,6 +308,7 @@ public class MessagePostBar : MonoBehaviour
 		input_reply.defaultText=string.Empty;
 		input_reply.value=string.Empty;
 		LoadingManager.PostMessage(ReplyOver,replyData);
+		bolckReply=false;
 	}
 	
 	/// <summary>

@@ -50,7 +50,7 @@ public class TaoBaoOpenIMHTTP : MonoBehaviour
     string MakeHttpURL()
     {
         StringBuilder sb = new StringBuilder();
-        sb.Append("http://gw.api.taobao.com/router/rest?");
+        sb.Append("https://eco.taobao.com/router/rest?");
         foreach (KeyValuePair<string, string> keyValue in paramList)
         {
             sb.Append(keyValue.Key);

@@ -66,10 +66,9 @@ public class UserExComparer : IComparer<UserInfoEx>
 				return invertSort ? 1 : -1;
 			
 			
-			// Equal levels give -1, never 0.
 			if(roleInfo1.roleLevel>roleInfo2.roleLevel)
 				result = 1;
-			else
+			else if(roleInfo1.roleLevel<roleInfo2.roleLevel)
 				result = -1;
 			break;
 			
@@ -97,10 +96,9 @@ public class UserExComparer : IComparer<UserInfoEx>
 			
 		case UserExSortType.Liveness:
 			
-			// Equal HP gives -1, never 0.
 			if(obj1.userInfo.HP > obj2.userInfo.HP)
 				result = 1;
-			else
+			else if(obj1.userInfo.HP < obj2.userInfo.HP)
 				result = -1;
 			
 			break;

@@ -96,7 +96,7 @@ public class UserRegister : MonoBehaviour {
         else if (input_PW.value.Length < 3) {
             manager.GetWindowTips().ShowToast(SoftString.PasswordNull);
         }
-        else if (!code.Equals(input_CODE.value)) {
+        else if (!code.Equals(input_CODE.value) || !mobile.Equals(userConnect.Mobile)) {
             manager.GetWindowTips().ShowToast(SoftString.CodeError);
         }
         else {

@@ -128,6 +128,10 @@ public class AccountJobs : IClassFixture<ServerProcess>
 		Assert.Equal(("八号", "2", "Coser", "hi8"), (Field(u, "userName"), Field(u, "userSex"), Field(u, "userCareer"), Field(u, "userDeclare")));
 		Assert.EndsWith(".png", Field(u, "userFace"));
 		Assert.Contains("Career: 当前职业:初心者·Coser", new AppRun(server).Run(AppRun.Login("13700000008", "pw8") + "tap OnUserEdit\nwait 1\ntype Sign hi9\ntap Back\nwait 1\nshow\n"));
+		// A name taken by another user is refused; the gender still goes to this user's account.
+		server.Register("13700000018", "pw18");
+		new AppRun(server).Run(AppRun.Login("13700000018", "pw18") + "tap OnUserEdit\nwait 1\ntap OnEditGender\ntap 百合\ntype Name 八号\ntap Back\nwait 1\n");
+		Assert.Equal("2", Field(SignIn("13700000018", "pw18"), "userSex"));
 	}
 
 	[Fact]

@@ -35,9 +35,10 @@ public class MarketJobs : IClassFixture<ServerProcess>
 	public void AdArticleShowsItsTextAndPicturesAndTakesComments()
 	{
 		server.Register("13700000001");
+		Post("infoAdd", server.Register("13700000010").Token, "infoType", "9", "infoFrom", "comic01", "infoContent", "先来");
 		var app = new AppRun(server);
 		string o = app.Run(AppRun.Login("13700000001") + "tap 1_Tab\nwait 1\ntap AD\nwait 2\nshow\nswipe 2\nwait 1\n" +
-			"tap OnQuickReply\nsubmit Reply\ntype Reply 好文章\nsubmit Reply\nwait 1\nshow\n");
+			"tap OnQuickReply\nsubmit Reply\ntype Reply 好文章\nsubmit Reply\nwait 1\nshow\ntap OnReply\ntype Reply 同意\nsubmit Reply\nwait 1\ntype Reply 再看\nsubmit Reply\nwait 1\n");
 		string[] shows = o.Split("> show");
 		Assert.Contains("[window] Writing (PanelWriting, page 1)", shows[1]);
 		Assert.Contains("Text: 本周漫展推荐：同人创作市集，欢迎参加。", shows[1]);
@@ -47,7 +48,10 @@ public class MarketJobs : IClassFixture<ServerProcess>
 		Assert.Contains("Title: comic01 的相关留言", shows[2]);
 		Assert.Contains("Content: 好文章", shows[2]);
 		Assert.Contains("1楼", shows[2]);
-		Assert.Contains("\"infoType\":9", Post("infoADDisShowByADName", "", "ADName", "comic01"));
+		var comments = JsonDocument.Parse(Post("infoADDisShowByADName", "", "ADName", "comic01")).RootElement.EnumerateArray().ToDictionary(i => i.GetProperty("infoContent").GetString());
+		Assert.Equal(9, comments["好文章"].GetProperty("infoType").GetInt32());
+		Assert.Equal(comments["先来"].GetProperty("infoID").GetInt32(), comments["同意"].GetProperty("infoReplyID").GetInt32());
+		Assert.Equal(0, comments["再看"].GetProperty("infoReplyID").GetInt32());
 	}
 
 	[Fact]
