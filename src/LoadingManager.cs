@@ -620,7 +620,7 @@ public class LoadingManager
         catch
         {
             // Fallback when the list fails to load. The default comic keeps comicData non-empty,
-            // which the top step needs for its nearest search and for comicListID[0].
+            // which gives the top step a nearest comic and a comicListID[0].
             SoftGlobal.comicData.Add(SoftDefault.defaultComic.ID, SoftDefault.defaultComic);
             SoftGlobal.comicListID.Add(SoftDefault.defaultComic.ID);
         }
@@ -679,15 +679,17 @@ public class LoadingManager
         }
         catch
         {
-            // Falls back to the first listed comic. This relies on the list step having added at
-            // least one ID.
-            SoftGlobal.comicTopID.Add(SoftGlobal.comicListID[0]);
+            // Falls back to the first listed comic, when the list step added one.
+            if (SoftGlobal.comicListID.Count > 0)
+            {
+                SoftGlobal.comicTopID.Add(SoftGlobal.comicListID[0]);
+            }
         }
         finally
         {
             // Picks the comic with the smallest distance. If all are at MaxDistance, the first one
-            // visited is kept. This assumes comicData is not empty; nearest would be null
-            // otherwise.
+            // visited is kept. With comicData empty (an empty list), nearest stays null and the
+            // top list is left as it is.
             ComicData nearest = null;
             double distance = SoftGlobal.MaxDistance;
             foreach (var item in SoftGlobal.comicData.Values)
@@ -704,11 +706,14 @@ public class LoadingManager
             }
             // The nearest comic is moved to index 0 of the top list without creating a duplicate.
             // For example, top [5,9] with nearest 9 becomes [9,5].
-            if (SoftGlobal.comicTopID.Contains(nearest.ID))
+            if (nearest != null)
             {
-                SoftGlobal.comicTopID.Remove(nearest.ID);
+                if (SoftGlobal.comicTopID.Contains(nearest.ID))
+                {
+                    SoftGlobal.comicTopID.Remove(nearest.ID);
+                }
+                SoftGlobal.comicTopID.Insert(0, nearest.ID);
             }
-            SoftGlobal.comicTopID.Insert(0, nearest.ID);
 
             LoadUserComic();
         }
@@ -960,13 +965,15 @@ public class LoadingManager
         }
         catch
         {
-            // Relies on the list step having placed at least one club ID, either real or the
-            // default.
-            SoftGlobal.clubTopID.Add(SoftGlobal.clubListID[0]);
+            // Falls back to the first listed club, real or the default, when the list step added one.
+            if (SoftGlobal.clubListID.Count > 0)
+            {
+                SoftGlobal.clubTopID.Add(SoftGlobal.clubListID[0]);
+            }
         }
         finally
         {
-            // Same nearest-first ordering as for comics. clubData must not be empty.
+            // Same nearest-first ordering as for comics; with clubData empty the top list is left as it is.
             AssociationData nearest = null;
             double distance = SoftGlobal.MaxDistance;
             foreach (var item in SoftGlobal.clubData.Values)
@@ -981,11 +988,14 @@ public class LoadingManager
                     nearest = item;
                 }
             }
-            if (SoftGlobal.clubTopID.Contains(nearest.ID))
+            if (nearest != null)
             {
-                SoftGlobal.clubTopID.Remove(nearest.ID);
+                if (SoftGlobal.clubTopID.Contains(nearest.ID))
+                {
+                    SoftGlobal.clubTopID.Remove(nearest.ID);
+                }
+                SoftGlobal.clubTopID.Insert(0, nearest.ID);
             }
-            SoftGlobal.clubTopID.Insert(0, nearest.ID);
             LoadUserAssociation();
         }
     }
