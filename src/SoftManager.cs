@@ -481,10 +481,13 @@ public class SoftManager : MonoBehaviour
 
     public void ReturnPanel()
     {
-        // Goes back to the previous window and drops the top node; the window change itself
-        // happens in the next Update.
+        // Goes back to the previous window and drops the top node, keeping the root Main node;
+        // the window change itself happens in the next Update.
         curWindowType = windowNodes[windowNodes.Count - 1].pre;
-        windowNodes.RemoveAt(windowNodes.Count - 1);
+        if (windowNodes.Count > 1)
+        {
+            windowNodes.RemoveAt(windowNodes.Count - 1);
+        }
     }
     public PanelBase GetCurPanel()
     {
