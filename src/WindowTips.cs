@@ -198,12 +198,12 @@ public class WindowTips : MonoBehaviour {
 	
 	#region FliterMethod
 	/// <summary>
-	/// An open tip or filter is closed first; an old filter goes back to the pool at once, not
-	/// after its tween.
+	/// An open tip or filter, or a filter still sliding out, is closed first; an old filter goes
+	/// back to the pool at once, not after its tween.
 	/// </summary>
 	public void ShowFliter(EGameProps type, Action<object> act=null)
 	{
-		if(IsShowing())
+		if(IsShowing()||fliterObj!=null)
 		{
 			HideTips();
 			if(fliterObj!=null)

@@ -58,7 +58,7 @@ public class EventJobs : IDisposable
 		string[] s = new AppRun(server).Run(AppRun.Login("13800000203") + "tap 1_Tab\nshow\ntap 导航\ntap OnComicFliter1\ntap 广东省\nwait 1\nshow\n" +
 			"tap 导航\ntap OnComicFliter3\nshow\ntap ChangeNear\nshow\ntap ChangeHot\nshow\ntap 我的\ntap 所有\nshow\n",
 			// An event posted meanwhile appears after a pull on the list (back from the followed view).
-			l => l.Contains("Title: " + SoftString.DefaultComic.ListLabel[2]) && Event(t, "东莞漫展", "广东省", "东莞市", 1, "23.02,113.75") > 0 ? "tap 我的\npull 最新动态\nwait 1\nshow\n" : null).Split("> show");
+			l => l.Contains("Title: " + SoftString.DefaultComic.ListLabel[2]) && Event(t, "东莞漫展", "广东省", "东莞市", 1, "23.02,113.75") > 0 ? "tap 我的\npull 最新动态\nwait 1\nshow\ntap 导航\nesc\ntap 导航\nesc\nwait 1\nshow\n" : null).Split("> show");
 		// The province filter starts on 四川省 for a user without a province; top holds every province.
 		Assert.Contains("Title: 广州漫展", After(s[1], "热点推荐"));
 		Assert.Contains("Distance: 0.5km", s[1]);
@@ -76,6 +76,9 @@ public class EventJobs : IDisposable
 		Assert.Contains("Title: " + SoftString.DefaultComic.ListLabel[2], s[6]);
 		Assert.Contains("Claw1Button: 我的", s[6]);
 		Assert.Contains("Title: 东莞漫展", After(s[7], "最新动态"));
+		// The navigation closed and at once opened again closes on Escape.
+		Assert.DoesNotContain("[pop-up", s[8]);
+		Assert.DoesNotContain("[toast] " + SoftString.QuitRequest, s[8]);
 		Assert.Contains(server.Log, l => l.Contains("/sns/showActivityByProvince"));
 	}
 
