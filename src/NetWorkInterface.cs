@@ -889,7 +889,7 @@ public class NetWorkInterface : MonoBehaviour
             }
             else
             {
-                if (!dataArg.Value.Contains("file"))
+                if (!dataArg.Value.StartsWith("file://"))
                 {
                     form.AddField(dataArg.Key, dataArg.Value);
                 }
@@ -969,7 +969,7 @@ public class NetWorkInterface : MonoBehaviour
             }
             else
             {
-                if (!pair.Value.Contains("file"))
+                if (!pair.Value.StartsWith("file://"))
                 {
                     form.AddField(pair.Key, pair.Value);
                 }

@@ -122,10 +122,10 @@ public class AccountJobs : IClassFixture<ServerProcess>
 	{
 		server.Register("13700000008", "pw8");
 		string o = new AppRun(server).Run(AppRun.Login("13700000008", "pw8") + "tap OnUserEdit\nwait 1\npicture " + ServerProcess.Png() + "\ntap Icon\nwait 1\n"
-			+ "tap OnEditGender\ntap 百合\ntap OnEditCareer\ntap 表演\ntap Coser\ntap 确定\nwait 1\ntype Sign hi8\ntype Name 八号\ntap Back\nwait 1\nshow\n");
+			+ "tap OnEditGender\ntap 百合\ntap OnEditCareer\ntap 表演\ntap Coser\ntap 确定\nwait 1\ntype Sign hi8 profile\ntype Name 八号\ntap Back\nwait 1\nshow\n");
 		Assert.Contains("Name: 八号", o);
 		string u = SignIn("13700000008", "pw8");
-		Assert.Equal(("八号", "2", "Coser", "hi8"), (Field(u, "userName"), Field(u, "userSex"), Field(u, "userCareer"), Field(u, "userDeclare")));
+		Assert.Equal(("八号", "2", "Coser", "hi8 profile"), (Field(u, "userName"), Field(u, "userSex"), Field(u, "userCareer"), Field(u, "userDeclare")));
 		Assert.EndsWith(".png", Field(u, "userFace"));
 		Assert.Contains("Career: 当前职业:初心者·Coser", new AppRun(server).Run(AppRun.Login("13700000008", "pw8") + "tap OnUserEdit\nwait 1\ntype Sign hi9\ntap Back\nwait 1\nshow\n"));
 	}

@@ -127,7 +127,7 @@ public class EventJobs : IDisposable
 		int id = Event(t, "关注展F", "四川省", "成都市", 1, "30.66,104.06");
 		var (_, me, _) = server.Register("13800000208");
 		string o = new AppRun(server).Run(AppRun.Login("13800000208") + "tap 1_Tab\ntap 关注展F\nwait 2\ntap 关注\ntap OnPostSlient\nwait 2\nshow\n" +
-			"tap 无视\ntap 是\nwait 2\nshow\ntap 关注\ntype Words 我也想去\ntap OnPostYue\nwait 2\nshow\n");
+			"tap 无视\ntap 是\nwait 2\nshow\ntap 关注\ntype Words 我也想去 profile\ntap OnPostYue\nwait 2\nshow\n");
 		string[] s = o.Split("> show");
 		Assert.Contains("0_Item: " + me + "  画师\n", s[1]);
 		Assert.Contains("Claw1Button: 无视", s[1]);
@@ -135,11 +135,11 @@ public class EventJobs : IDisposable
 		Assert.DoesNotContain(me, s[2].Split("[paw]")[0]);
 		Assert.Contains("Claw1Button: 关注", s[2]);
 		Assert.Contains("[window] ComicInfo (PanelComicInfo, page 0)", s[3]);
-		Assert.Contains("0_Item: " + me + "  画师  我也想去", s[3]);
+		Assert.Contains("0_Item: " + me + "  画师  我也想去 profile", s[3]);
 		Assert.Contains("PlamButton: 不约", s[3]);
 		string held = Members(id).Substring(Members(id).IndexOf(me));
 		Assert.Contains("\"infoStatus\":1", held);
-		Assert.Contains("\"userWords\":\"我也想去\"", held);
+		Assert.Contains("\"userWords\":\"我也想去 profile\"", held);
 	}
 
 	[Fact]
