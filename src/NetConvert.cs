@@ -769,6 +769,7 @@ public class NetConvert
         ret.roleTypeName = data.roleTypeName;
         ret.roleATK = data.roleATK;
         ret.roleHP = data.roleHP;
+        ret.roleBP = data.roleBP;
 
         ret.roleLevel = data.roleLevel;
         ret.levelName = data.levelName;

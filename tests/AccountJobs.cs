@@ -127,6 +127,7 @@ public class AccountJobs : IClassFixture<ServerProcess>
 		string u = SignIn("13700000008", "pw8");
 		Assert.Equal(("八号", "2", "Coser", "hi8 profile"), (Field(u, "userName"), Field(u, "userSex"), Field(u, "userCareer"), Field(u, "userDeclare")));
 		Assert.EndsWith(".png", Field(u, "userFace"));
+		Assert.Equal("8", Field(u, "userBP")); // Coser's BP in Roles.txt
 		Assert.Contains("Career: 当前职业:初心者·Coser", new AppRun(server).Run(AppRun.Login("13700000008", "pw8") + "tap OnUserEdit\nwait 1\ntype Sign hi9\ntap Back\nwait 1\nshow\n"));
 	}
 
