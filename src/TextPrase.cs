@@ -246,7 +246,7 @@ public class TextPrase
     {
         if (string.IsNullOrEmpty(info))
         {
-            return string.Empty;
+            info = string.Empty;
         }
         if (string.IsNullOrEmpty(text))
         {
