@@ -250,7 +250,7 @@ public class TextPrase
         }
         if (string.IsNullOrEmpty(text))
         {
-            return string.Empty;
+            text = string.Empty;
         }
 
         flag = "[" + flag + "]";
