@@ -108,12 +108,9 @@ public class UserHobby
 public class UserFriend
 {
 	public int userID ;
-	/// <summary>
-	/// Declared as int although it holds a name, so text sent in this field will not parse into it.
-	/// </summary>
-	public int userName ;
+	public string userName ;
 	public int friendID ;
-	public int friendName ;
+	public string friendName ;
 	public string friendImage ;
 	public string words ;
 	public string extra ;
@@ -123,7 +120,7 @@ public class UserFriend
 public class UserMessage
 {
 	public int userID ;
-	public int userName ;
+	public string userName ;
 	public int messageID  ;
 	public int state  ;
 	public string extra ;
