@@ -1065,6 +1065,10 @@ public class NetWorkInterface : MonoBehaviour
             if (www.error != null)
             {
                 Debuger.Log("error is :" + www.error + "  \n" + urlPath);
+                if (act != null)
+                {
+                    act("0");
+                }
             }
             else
             {
