@@ -1048,6 +1048,10 @@ public class NetWorkInterface : MonoBehaviour
             if (www.error != null)
             {
                 Debuger.Log("error is :" + www.error);
+                if (act != null)
+                {
+                    act(string.Empty);
+                }
             }
             else
             {
