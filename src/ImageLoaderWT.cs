@@ -222,7 +222,7 @@ public class ImageLoaderWT : MonoBehaviour {
         string dir = savePath.Substring(0, savePath.LastIndexOf("/"));
         // For example, "a/b.jpg" becomes "a/thumb/b.jpg". A file with no '/' becomes
         // "thumb/b.jpg".
-        string thumbPath = file.Insert(file.LastIndexOf("/") + 1, "thumb/");
+        string thumbPath = file == null ? file : file.Insert(file.LastIndexOf("/") + 1, "thumb/");
         bool needLoad = true;
         // Empty names, the literal "null" sent by TxtLoader on failure, and paths that leave the
         // cache directory are rejected. The empty callback value then leads to the default image.
