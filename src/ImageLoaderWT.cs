@@ -298,6 +298,7 @@ public class ImageLoaderWT : MonoBehaviour {
                         Texture2D texture = Texture2D.Instantiate(www_old.texture) as Texture2D;
                         TextureScale.Bilinear(texture, 128, 128);
                         System.IO.File.WriteAllBytes(saveThumbPath, texture.EncodeToPNG());
+                        Destroy(texture);
                     }
                 } else {
                     if (!System.IO.Directory.Exists(dir)) {
