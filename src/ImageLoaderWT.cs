@@ -345,7 +345,9 @@ public class ImageLoaderWT : MonoBehaviour {
                     image.mainTexture = GetDefaultImage();
                 }
             } else if (www.size == 0) {
-                image.mainTexture = GetDefaultImage();
+                if (image != null) {
+                    image.mainTexture = GetDefaultImage();
+                }
             } else if (startType == manager.curWindowType || startType == WindowType.Null) {
                 if (image != null) {
                     loadSuccess = 1;
