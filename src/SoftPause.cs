@@ -42,7 +42,10 @@ public class SoftPause : MonoBehaviour
 
     void RunPause()
     {
-        download.Show();
+        if (download != null)
+        {
+            download.Show();
+        }
         RunLoadPause();
         isPause = true;
     }
@@ -57,7 +60,10 @@ public class SoftPause : MonoBehaviour
     public void CancelPause(PauseType type)
     {
         // Clears regardless of the type passed, so one cancel ends any pause.
-        download.Hide();
+        if (download != null)
+        {
+            download.Hide();
+        }
         drag.enabled = true;
         lastType = PauseType.Null;
         curType = PauseType.Null;
