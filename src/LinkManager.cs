@@ -339,7 +339,7 @@ public class LinkManager : MonoBehaviour {
 				imgLoader.GetComponent<ImageLoaderWT>().LoadGlobalImage(SoftGlobal.userInfo.face,tex_userIcon,EImageType.UserImage,null);
 			}
 		}
-		else{
+		else if(tex_userIcon != null){
 			tex_userIcon.mainTexture = SoftDefault.GetGuestFace();
 		}
 	}
