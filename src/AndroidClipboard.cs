@@ -14,6 +14,7 @@ public class AndroidClipboard
             using(UnityEngine.AndroidJavaObject hello=new UnityEngine.AndroidJavaObject("com.Unity.Clipboard.ClipboardActivity",jo)){
             	hello.Call("SaveToClipboard",content);
             }
+            jo.Dispose();
         }  
     }
 
