@@ -222,7 +222,7 @@ public class ImageLoaderWT : MonoBehaviour {
         string dir = savePath.Substring(0, savePath.LastIndexOf("/"));
         // For example, "a/b.jpg" becomes "a/thumb/b.jpg". A file with no '/' becomes
         // "thumb/b.jpg".
-        string thumbPath = file.Insert(file.LastIndexOf("/") + 1, "thumb/");
+        string thumbPath = file == null ? file : file.Insert(file.LastIndexOf("/") + 1, "thumb/");
         bool needLoad = true;
         // Empty names, the literal "null" sent by TxtLoader on failure, and paths that leave the
         // cache directory are rejected. The empty callback value then leads to the default image.
@@ -298,6 +298,7 @@ public class ImageLoaderWT : MonoBehaviour {
                         Texture2D texture = Texture2D.Instantiate(www_old.texture) as Texture2D;
                         TextureScale.Bilinear(texture, 128, 128);
                         System.IO.File.WriteAllBytes(saveThumbPath, texture.EncodeToPNG());
+                        Destroy(texture);
                     }
                 } else {
                     if (!System.IO.Directory.Exists(dir)) {
@@ -344,7 +345,9 @@ public class ImageLoaderWT : MonoBehaviour {
                     image.mainTexture = GetDefaultImage();
                 }
             } else if (www.size == 0) {
-                image.mainTexture = GetDefaultImage();
+                if (image != null) {
+                    image.mainTexture = GetDefaultImage();
+                }
             } else if (startType == manager.curWindowType || startType == WindowType.Null) {
                 if (image != null) {
                     loadSuccess = 1;

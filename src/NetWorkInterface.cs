@@ -889,7 +889,7 @@ public class NetWorkInterface : MonoBehaviour
             }
             else
             {
-                if (!dataArg.Value.Contains("file"))
+                if (!dataArg.Value.StartsWith("file://"))
                 {
                     form.AddField(dataArg.Key, dataArg.Value);
                 }
@@ -969,7 +969,7 @@ public class NetWorkInterface : MonoBehaviour
             }
             else
             {
-                if (!pair.Value.Contains("file"))
+                if (!pair.Value.StartsWith("file://"))
                 {
                     form.AddField(pair.Key, pair.Value);
                 }
@@ -1048,6 +1048,10 @@ public class NetWorkInterface : MonoBehaviour
             if (www.error != null)
             {
                 Debuger.Log("error is :" + www.error);
+                if (act != null)
+                {
+                    act(string.Empty);
+                }
             }
             else
             {
@@ -1065,6 +1069,10 @@ public class NetWorkInterface : MonoBehaviour
             if (www.error != null)
             {
                 Debuger.Log("error is :" + www.error + "  \n" + urlPath);
+                if (act != null)
+                {
+                    act("0");
+                }
             }
             else
             {

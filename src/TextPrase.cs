@@ -246,11 +246,11 @@ public class TextPrase
     {
         if (string.IsNullOrEmpty(info))
         {
-            return string.Empty;
+            info = string.Empty;
         }
         if (string.IsNullOrEmpty(text))
         {
-            return string.Empty;
+            text = string.Empty;
         }
 
         flag = "[" + flag + "]";

@@ -58,7 +58,7 @@ public class EventJobs : IDisposable
 		string[] s = new AppRun(server).Run(AppRun.Login("13800000203") + "tap 1_Tab\nshow\ntap 导航\ntap OnComicFliter1\ntap 广东省\nwait 1\nshow\n" +
 			"tap 导航\ntap OnComicFliter3\nshow\ntap ChangeNear\nshow\ntap ChangeHot\nshow\ntap 我的\ntap 所有\nshow\n",
 			// An event posted meanwhile appears after a pull on the list (back from the followed view).
-			l => l.Contains("Title: " + SoftString.DefaultComic.ListLabel[2]) && Event(t, "东莞漫展", "广东省", "东莞市", 1, "23.02,113.75") > 0 ? "tap 我的\npull 最新动态\nwait 1\nshow\n" : null).Split("> show");
+			l => l.Contains("Title: " + SoftString.DefaultComic.ListLabel[2]) && Event(t, "东莞漫展", "广东省", "东莞市", 1, "23.02,113.75") > 0 ? "tap 我的\npull 最新动态\nwait 1\nshow\ntap 导航\nesc\ntap 导航\nesc\nwait 1\nshow\n" : null).Split("> show");
 		// The province filter starts on 四川省 for a user without a province; top holds every province.
 		Assert.Contains("Title: 广州漫展", After(s[1], "热点推荐"));
 		Assert.Contains("Distance: 0.5km", s[1]);
@@ -76,6 +76,9 @@ public class EventJobs : IDisposable
 		Assert.Contains("Title: " + SoftString.DefaultComic.ListLabel[2], s[6]);
 		Assert.Contains("Claw1Button: 我的", s[6]);
 		Assert.Contains("Title: 东莞漫展", After(s[7], "最新动态"));
+		// The navigation closed and at once opened again closes on Escape.
+		Assert.DoesNotContain("[pop-up", s[8]);
+		Assert.DoesNotContain("[toast] " + SoftString.QuitRequest, s[8]);
 		Assert.Contains(server.Log, l => l.Contains("/sns/showActivityByProvince"));
 	}
 
@@ -124,7 +127,7 @@ public class EventJobs : IDisposable
 		int id = Event(t, "关注展F", "四川省", "成都市", 1, "30.66,104.06");
 		var (_, me, _) = server.Register("13800000208");
 		string o = new AppRun(server).Run(AppRun.Login("13800000208") + "tap 1_Tab\ntap 关注展F\nwait 2\ntap 关注\ntap OnPostSlient\nwait 2\nshow\n" +
-			"tap 无视\ntap 是\nwait 2\nshow\ntap 关注\ntype Words 我也想去\ntap OnPostYue\nwait 2\nshow\n");
+			"tap 无视\ntap 是\nwait 2\nshow\ntap 关注\ntype Words 我也想去 profile\ntap OnPostYue\nwait 2\nshow\n");
 		string[] s = o.Split("> show");
 		Assert.Contains("0_Item: " + me + "  画师\n", s[1]);
 		Assert.Contains("Claw1Button: 无视", s[1]);
@@ -132,11 +135,11 @@ public class EventJobs : IDisposable
 		Assert.DoesNotContain(me, s[2].Split("[paw]")[0]);
 		Assert.Contains("Claw1Button: 关注", s[2]);
 		Assert.Contains("[window] ComicInfo (PanelComicInfo, page 0)", s[3]);
-		Assert.Contains("0_Item: " + me + "  画师  我也想去", s[3]);
+		Assert.Contains("0_Item: " + me + "  画师  我也想去 profile", s[3]);
 		Assert.Contains("PlamButton: 不约", s[3]);
 		string held = Members(id).Substring(Members(id).IndexOf(me));
 		Assert.Contains("\"infoStatus\":1", held);
-		Assert.Contains("\"userWords\":\"我也想去\"", held);
+		Assert.Contains("\"userWords\":\"我也想去 profile\"", held);
 	}
 
 	[Fact]
