@@ -180,10 +180,9 @@ public class InfoGoods : InfoBasePanel
         label_time.text = data.time;
         label_describe.text = data.describe;
 
-        // Fills one label per parsed contact, so more contacts than label_contacts would index
-        // past the array.
+        // Fills one label per parsed contact; contacts beyond label_contacts are dropped.
         ContactData[] contacts = TextPrase.PraseContact(data.contacts);
-        for (int i = 0; i < contacts.Length; i++)
+        for (int i = 0; i < contacts.Length && i < label_contacts.Length; i++)
         {
             label_contacts[i].text = string.Format(SoftString.DefaultGoods.Contact, contacts[i].title, contacts[i].info);
         }
@@ -528,6 +527,7 @@ public class InfoGoods : InfoBasePanel
         picIndex = 0;
         for (int i = 0; i < Texture_Obj.Length; i++)
         {
+            Texture_Obj[i] = ImageList[i].gameObject;
             Texture_Obj[i].transform.parent = centerShow.transform;
             Texture_Obj[i].transform.localPosition = new Vector3(i * SoftGlobal.SoftWidth, 0, 0);
             Texture_Obj[i].name = string.Format("{0:D3}", i) + "_ImageAlbum";

@@ -75,6 +75,7 @@ public class InfoGoodsEditor : InfoBasePanel
     }
     private void ResetInfo()
     {
+        pathImage = string.Empty;
         if (modifyType == 0)
         {
             data = new GoodsData();
@@ -148,10 +149,10 @@ public class InfoGoodsEditor : InfoBasePanel
 
         ContactData[] contacts = TextPrase.PraseContact(data.contacts);
         // A new item's default contacts begin with the ticket entry, which is skipped; a saved
-        // item's contacts are all kept. Each contact fills a title/info label pair from label 0 on.
-        // Titles already used are removed from the list of spare names.
+        // item's contacts are kept as far as there are label pairs. Each contact fills a title/info
+        // label pair from label 0 on. Titles already used are removed from the list of spare names.
         int first = modifyType == 0 ? 1 : 0;
-        for (int i = first; i < contacts.Length; i++)
+        for (int i = first; i < contacts.Length && (i - first) * 2 < label_contacts.Length; i++)
         {
             label_contacts[(i - first) * 2].text = contacts[i].title;
             label_contacts[(i - first) * 2 + 1].text = contacts[i].info;
@@ -435,8 +436,7 @@ public class InfoGoodsEditor : InfoBasePanel
     void CheckOK(object obj)
     {
         manager.GetPause().SetPause(PauseType.DownLoad);
-        // Approval acts on SoftGlobal.curGoods with PASS and ignores the reply text, always
-        // reporting it as code 1.
+        // Approval acts on SoftGlobal.curGoods with PASS and reports the code the reply holds.
         manager.net.CheckGoods(SoftGlobal.curGoods, EGoodsStatus.PASS, OnPostOver);
     }
 
@@ -447,7 +447,9 @@ public class InfoGoodsEditor : InfoBasePanel
 
     void OnPostOver(string text)
     {
-        OnPostFinish(1);
+        int code = 0;
+        int.TryParse(text, out code);
+        OnPostFinish(code);
     }
     #endregion
 }

@@ -26,8 +26,8 @@ public class MarketJobs : IClassFixture<ServerProcess>
 		return token;
 	}
 
-	string Goods(string token, string club, string title, string type, string price) =>
-		Post("tradeAdd", token, "traID", "0", "traCor", club, "traType", type, "traTitle", title, "traPrice", price, "traContent", "d", "traContact", "[QQ]1[-]", "traStatus", "3");
+	string Goods(string token, string club, string title, string type, string price, string contact = "[QQ]1[-]") =>
+		Post("tradeAdd", token, "traID", "0", "traCor", club, "traType", type, "traTitle", title, "traPrice", price, "traContent", "d", "traContact", contact, "traStatus", "3");
 
 	static string Open(string mobile, string club) => AppRun.Login(mobile) + "tap 2_Tab\nwait 1\ntap " + club + "\nwait 1\n";
 
@@ -65,11 +65,12 @@ public class MarketJobs : IClassFixture<ServerProcess>
 		string token = ClubOf("13700000002", "画社B");
 		Goods(token, "画社B", "手办", "1", "12");
 		Goods(token, "画社B", "约稿", "2", "50");
+		Goods(token, "画社B", "七联系", "1", "7", "[QQ]1[-][微博]2[-][邮箱]3[-][网址]4[-][电话]5[-][Q群]6[-][预售票]7[-]"); // more contacts than rows
 		Goods(token, "别社", "外面的", "1", "1");
 		// Another member posts while the market is on screen (the start's sign-in superseded the owner's token).
 		string other = server.Register("13700000012").Token;
 		string o = new AppRun(server).Run(Open("13700000002", "画社B") + "tap 白市\nwait 1\nshow\n",
-			line => line.StartsWith("[window] MarketWhite") && Goods(other, "画社B", "画板", "4", "30").Contains("traID") ? "pull AD\nwait 1\nshow\n" : null);
+			line => line.StartsWith("[window] MarketWhite") && Goods(other, "画社B", "画板", "4", "30").Contains("traID") ? "pull AD\nwait 1\nshow\ntap [113344]物品[-]七联系\nwait 1\nshow\n" : null);
 		string[] shows = o.Split("> show");
 		foreach (string v in new[] { "[113344]物品[-]手办", "[FFBBCC]服务[-]约稿", "Price: ￥50", "Address: ※画社B", "Check: 审" })
 			Assert.Contains(v, shows[1]);
@@ -77,6 +78,7 @@ public class MarketJobs : IClassFixture<ServerProcess>
 		Assert.DoesNotContain("画板", shows[1]);
 		Assert.Contains("[window] MarketWhite", shows[2]);
 		Assert.Contains("其他[-]画板", shows[2]);
+		Assert.Contains("6_Contact: Q群 : 6", shows[3]);
 	}
 
 	[Fact]
@@ -130,6 +132,7 @@ public class MarketJobs : IClassFixture<ServerProcess>
 		ClubOf("13700000005", "画社E");
 		Assert.Contains("\"hobbyID\"", Post("userHobbyUpdate", server.Register("13700000015").Token, "hobbyType", "2", "hobbyID", ClubId("画社E").ToString(), "infoStatus", "2"));
 		string o = new AppRun(server).Run(Open("13700000015", "画社E") + "tap 0_Thumb\nwait 1\nshow\nesc\nwait 1\ntap 白市\nwait 1\ntap 发布\nwait 1\n" +
+			"picture " + ServerProcess.Png() + "\ntap Image\nwait 1\nesc\nwait 1\ntap 发布\nwait 1\n" + // a picture picked in a form left
 			"type Title 会员货\ntype Describe 会员的货品\ntap 发布\nwait 1\ntap [113344]物品[-]会员货\nwait 1\ntap Editor\nwait 1\nshow\n");
 		string[] shows = o.Split("> show");
 		Assert.Contains("[window] ViewImage", shows[1]);
@@ -137,7 +140,7 @@ public class MarketJobs : IClassFixture<ServerProcess>
 		foreach (string v in new[] { "[window] GoodsEditor", "PlamButton: 修改", "Claw3Button: 删除" })
 			Assert.Contains(v, shows[2]);
 		Assert.DoesNotContain("审核", shows[2]);
-		Assert.Contains("\"traTitle\":\"会员货\"", Post("tradeShowInWBByCorName", "", "corName", "画社E"));
+		Assert.Contains("\"traCover\":\"\",\"traCor\":\"画社E\",\"traTitle\":\"会员货\"", Post("tradeShowInWBByCorName", "", "corName", "画社E"));
 	}
 
 	// No button in src reaches ShareMenu/ShareView (the paw's Share slot is empty): the start calls them on the ShareSDK object.
