@@ -61,6 +61,7 @@ public class InfoMarket : InfoBasePanel
         // The returned code is not checked: the list is rebuilt from whatever SoftGlobal.goodsData
         // holds.
         manager.GetPause().CancelPause(PauseType.DownLoad);
+        marketData = SoftGlobal.goodsData;
         ResetInfo();
     }
 
@@ -86,10 +87,8 @@ public class InfoMarket : InfoBasePanel
     /// </summary>
     private void ResetInfo()
     {
-        // This is the shared list, so the default entry added when it is empty goes into the
-        // global data too. The filters below copy it first to avoid that.
-        marketData = SoftGlobal.goodsData;
-
+        // After a load this is the shared list, so the default entry added when it is empty goes
+        // into the global data too. The filters below show a copy of their own.
         if (marketData.Count <= 0)
         {
             marketData.Add(SoftDefault.defaultGoods);

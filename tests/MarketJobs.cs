@@ -70,7 +70,7 @@ public class MarketJobs : IClassFixture<ServerProcess>
 		// Another member posts while the market is on screen (the start's sign-in superseded the owner's token).
 		string other = server.Register("13700000012").Token;
 		string o = new AppRun(server).Run(Open("13700000002", "画社B") + "tap 白市\nwait 1\nshow\n",
-			line => line.StartsWith("[window] MarketWhite") && Goods(other, "画社B", "画板", "4", "30").Contains("traID") ? "pull AD\nwait 1\nshow\ntap [113344]物品[-]七联系\nwait 1\nshow\n" : null);
+			line => line.StartsWith("[window] MarketWhite") && Goods(other, "画社B", "画板", "4", "30").Contains("traID") ? "pull AD\nwait 1\nshow\ntap AD ChangeMy\nshow\ntap [113344]物品[-]七联系\nwait 1\nshow\n" : null);
 		string[] shows = o.Split("> show");
 		foreach (string v in new[] { "[113344]物品[-]手办", "[FFBBCC]服务[-]约稿", "Price: ￥50", "Address: ※画社B", "Check: 审" })
 			Assert.Contains(v, shows[1]);
@@ -78,7 +78,8 @@ public class MarketJobs : IClassFixture<ServerProcess>
 		Assert.DoesNotContain("画板", shows[1]);
 		Assert.Contains("[window] MarketWhite", shows[2]);
 		Assert.Contains("其他[-]画板", shows[2]);
-		Assert.Contains("6_Contact: Q群 : 6", shows[3]);
+		Assert.True(shows[3].Contains("手办") && !shows[3].Contains("画板"), shows[3]); // the user's own goods only
+		Assert.Contains("6_Contact: Q群 : 6", shows[4]);
 	}
 
 	[Fact]
