@@ -93,11 +93,12 @@ public class WritingInfo : MonoBehaviour
         }
 
         prefabList.Clear();
+        fileName = string.Empty;
     }
 
     public void LoadWriting()
     {
-        // The article currently shown is not rebuilt.
+        // The article currently shown is not rebuilt (ResetNull and a failed load forget it).
         if (fileName.Equals(SoftGlobal.curADName))
         {
             return;
@@ -144,10 +145,14 @@ public class WritingInfo : MonoBehaviour
     {
         Debuger.Log("Load Writing Txt Over: " + txt);
 
+        // A failed article is forgotten, so opening it again reloads it, and Update lifts the
+        // download pause as no cell is loading.
         if (txt.Length < 10)
         {
             ShowErrorWriting();
             manager.GetWindowTips().ShowError(txt);
+            fileName = string.Empty;
+            loading = true;
             return;
         }
 
