@@ -179,14 +179,14 @@ public class AssociationInfo : MonoBehaviour
         else
             label_info.text = string.Empty;
 
-        // A "JOIN" entry is never displayed. An info containing "TRUE" (case-sensitive) sets
+        // A "JOIN" entry is never displayed. An info containing "TRUE" (in any case) sets
         // checkJoin, and the blanked title makes the later loops skip it.
         contact = TextPrase.PraseContact(data.contact);
         for (int i = 0; i < contact.Length; i++)
         {
             if (contact[i].title.ToUpper().Equals("JOIN"))
             {
-                data.checkJoin = contact[i].info.Contains("true".ToUpper()) ? true : false;
+                data.checkJoin = contact[i].info.ToUpper().Contains("TRUE") ? true : false;
                 contact[i].title = string.Empty;
             }
         }
@@ -358,10 +358,17 @@ public class AssociationInfo : MonoBehaviour
     //Question
     public void SaveContactToClipboard(GameObject go)
     {
-        // The first digit of the button name is a 1-based index into the parsed contacts. That
-        // list still includes the blanked JOIN entry.
+        // The first digit of the button name is a 1-based index into the shown contacts, so the
+        // blanked JOIN entry is skipped as the label loops above skip it.
         int i = int.Parse(go.name.Substring(0, 1));
-        string info = contact[i - 1].info;
+        string info = string.Empty;
+        for (int k = 0; k < contact.Length && i > 0; k++)
+        {
+            if (contact[k].title.Equals(string.Empty))
+                continue;
+            i--;
+            info = contact[k].info;
+        }
         saveUrl = string.Empty;
         // Links ask before opening. Cancelling copies the link instead.
         if (info.ToLower().Contains("http://") || info.ToLower().Contains("https://"))
@@ -481,8 +488,8 @@ public class AssociationInfo : MonoBehaviour
             manager.GetWindowTips().ShowToast(SoftString.NetError[code]);
         }
 
-        // The conversation is joined whenever the club ID is positive, whatever the result code.
-        if (data.ID > 0)
+        // The conversation is joined only when the join succeeded and the club ID is positive.
+        if (code == 1 && data.ID > 0)
         {
             TaoBaoOpenIM.Singleton().JoinConversation(data.conversationID);
         }
@@ -514,7 +521,7 @@ public class AssociationInfo : MonoBehaviour
             manager.GetWindowTips().ShowToast(SoftString.NetError[code]);
         }
 
-        if (data.ID > 0)
+        if (code == 1 && data.ID > 0)
         {
             TaoBaoOpenIM.Singleton().ExitConversation(data.conversationID);
         }

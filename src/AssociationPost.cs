@@ -193,11 +193,10 @@ public class AssociationPost : MonoBehaviour {
 				index++;
 			}
 		}
-		// Filling starts at array.Length*2 and counts the blanked JOIN entry too. With 3 entries,
-		// one of them JOIN, filling starts at slot 6 while only slots 0 to 3 are used. Each slot
-		// pair takes the next unused title, so contactTitle must hold at least as many titles as
-		// there are empty pairs.
-		for (int i=array.Length*2; i<label_contact.Length; i=i+2) {
+		// Filling starts at the first slot pair not used above, so no pair keeps a contact from an
+		// earlier club. Each slot pair takes the next unused title, so contactTitle must hold at
+		// least as many titles as there are empty pairs.
+		for (int i=index*2; i<label_contact.Length; i=i+2) {
 			label_contact[i].text=contactTitle[0];
 			label_contact[i+1].text=string.Empty;
 			contactTitle.RemoveAt(0);	//不足处理完成

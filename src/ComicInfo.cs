@@ -451,9 +451,9 @@ public class ComicInfo : MonoBehaviour {
 		} else {
 			manager.GetWindowTips().ShowToast(SoftString.NetError[code]);
 		}
-		// Joining or leaving chat runs whatever the request result was, as long as the comic has a
+		// Joining or leaving chat runs only when the request succeeded and the comic has a
 		// positive ID.
-		if (data.ID > 0) {
+		if (code == 1 && data.ID > 0) {
 			TaoBaoOpenIM.Singleton().JoinConversation(data.conversationID);
 		}
 	}
@@ -477,7 +477,7 @@ public class ComicInfo : MonoBehaviour {
 		} else {
 			manager.GetWindowTips().ShowToast(SoftString.NetError[code]);
 		}
-		if (data.ID > 0) {
+		if (code == 1 && data.ID > 0) {
 			TaoBaoOpenIM.Singleton().ExitConversation(data.conversationID);
 		}
 	}

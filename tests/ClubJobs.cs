@@ -70,7 +70,7 @@ public class ClubJobs
 		using var s = new ServerProcess();
 		var (a, owner, _) = s.Register("13600000004");
 		s.Register("13600000005");
-		int id = Club(s, a, "视图社", 1, 77, "[QQ]12345[-][官网]http://club.example/[-]");
+		int id = Club(s, a, "视图社", 1, 77, "[JOIN]TRUE[-][QQ]12345[-][官网]http://club.example/[-]"); // the rows skip the JOIN entry
 		Assert.Equal("1", s.Call("corporationImageAdd", "userToken", a, "corID", id, "corImagePath", File.ReadAllBytes(ServerProcess.Png())));
 		s.Call("infoAdd", "userToken", a, "infoType", 1, "infoFrom", "视图社", "infoTitle", "欢迎新人", "infoContent", "大家好");
 		string o = new AppRun(s).Run(AppRun.Login("13600000005") + "tap 2_Tab\ntap 所有\ntap 视图社\nwait 2\nshow\ntap 0_Row/1_Info\ntap 1_Row/2_Info\ntap 是\n"
@@ -94,15 +94,17 @@ public class ClubJobs
 	public void EditAndDeleteYourOwnClub()
 	{
 		using var s = new ServerProcess();
-		int id = Club(s, s.Register("13600000006").Token, "改社", 3, 9, "[QQ]1[-][JOIN]TRUE[-]");
+		string t = s.Register("13600000006").Token;
+		int id = Club(s, t, "改社", 3, 9, "[QQ]1[-][JOIN]TRUE[-]");
+		Club(s, t, "旧社", 1, 1, "[QQ]1[-][微博]w[-][邮箱]e[-]");
 		string edited = null;
-		string o = new AppRun(s).Run(AppRun.Login("13600000006") + "tap 2_Tab\ntap 改社\nwait 2\ntap Editor\nwait 1\nshow\ntype Declare 新的宣言足够八个字\ntap 修改\nwait 2\nshow\n",
+		string o = new AppRun(s).Run(AppRun.Login("13600000006") + "tap 2_Tab\ntap 旧社\nwait 2\ntap Editor\nwait 1\nesc\nwait 1\nesc\nwait 1\ntap 改社\nwait 2\ntap Editor\nwait 1\nshow\ntype Declare 新的宣言足够八个字\ntap 修改\nwait 2\nshow\n",
 			l => l.StartsWith("  Info: 新的宣言") && (edited = s.Call("corporationShowByCorID", "corID", id)) != null ? "tap 改社\nwait 2\nshow\ntap Editor\nwait 1\ntap 删除\ntap 是\nwait 2\nshow\n" : null);
 		Assert.Contains("[window] ClubEditor", Shown(o, 1));
 		Assert.Contains("Claw3Button: 删除", Shown(o, 1));
 		Assert.Contains("Info: 新的宣言足够八个字", Shown(o, 2));
-		// The edit keeps the type and the approval flag.
-		foreach (string v in new[] { "\"corDeclare\":\"新的宣言足够八个字\"", "\"corType\":3", "[JOIN]TRUE[-]" })
+		// The edit keeps the type and the approval flag, and no contact of the club opened before.
+		foreach (string v in new[] { "\"corDeclare\":\"新的宣言足够八个字\"", "\"corType\":3", "\"corContact\":\"[QQ]1[-][JOIN]TRUE[-]\"" })
 			Assert.Contains(v, edited);
 		Assert.Contains("[tip] 提示: " + SoftString.AskDel, o);
 		Assert.Contains("Tag: 动漫", Shown(o, 3)); // the edit kept the tags
