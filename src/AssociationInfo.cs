@@ -591,13 +591,14 @@ public class AssociationInfo : MonoBehaviour
     private void LoadConversationID()
     {
         lastConversationComicID = data.ID;
-        LoadingManager.LoadChatRoom(LoadConversationOver, data.ID, 2, 1);
+        long clubID = data.ID;
+        LoadingManager.LoadChatRoom(delegate(string id) { LoadConversationOver(id, clubID); }, data.ID, 2, 1);
     }
-    private void LoadConversationOver(string conversationID)
+    private void LoadConversationOver(string conversationID, long clubID)
     {
         // A reply for a club that is no longer shown is ignored. Only a positive parsed ID
         // overwrites conversationID.
-        if (lastConversationComicID != data.ID)
+        if (clubID != lastConversationComicID)
         {
             return;
         }

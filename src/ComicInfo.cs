@@ -528,16 +528,17 @@ public class ComicInfo : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Remembers which comic the chat room request was made for.
+	/// Remembers which comic the latest chat room request was made for.
 	/// </summary>
 	long lastConversationComicID;
 	private void LoadConversationID() {
 		lastConversationComicID = data.ID;
-		LoadingManager.LoadChatRoom(LoadConversationOver, data.ID, 1, 1);
+		long comicID = data.ID;
+		LoadingManager.LoadChatRoom(delegate(string id) { LoadConversationOver(id, comicID); }, data.ID, 1, 1);
 	}
 	
-	private void LoadConversationOver(string conversationID) {
-		if (lastConversationComicID != data.ID) {
+	private void LoadConversationOver(string conversationID, long comicID) {
+		if (comicID != lastConversationComicID) {
 			return;
 		}
 		long tempID = 0;

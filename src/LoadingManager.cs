@@ -1763,12 +1763,13 @@ public class LoadingManager
     private static System.Action<string> chatRoomAct;
 
     /// <summary>
-    /// This callback takes a string: the chat ID of the first room returned.
+    /// This callback takes a string: the chat ID of the first room returned. Each reply goes to
+    /// the callback of its own request, even when a later request was made meanwhile.
     /// </summary>
     public static void LoadChatRoom(System.Action<string> act, int hobbyID, int hobbyType, int chatIndex)
     {
         chatRoomAct = act;
-        m_net.GetConversationID(LoadChatRoomOver, hobbyID, hobbyType, chatIndex);
+        m_net.GetConversationID(delegate(string txt) { chatRoomAct = act; LoadChatRoomOver(txt); }, hobbyID, hobbyType, chatIndex);
     }
 
     private static void LoadChatRoomOver(string txt)
