@@ -162,6 +162,7 @@ public class AssociationList : MonoBehaviour
     public void ChangeNear()
     {
         listIndex = 2;
+        GetNearDistance();
         SearchNear();
         ResetTable();
     }

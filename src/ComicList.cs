@@ -117,6 +117,7 @@ public class ComicList : MonoBehaviour {
     
     public void ChangeNear() {
 		listIndex = 2;
+		GetNearDistance();
 		SearchNear();
 		ResetTable();
 	}
@@ -138,8 +139,8 @@ public class ComicList : MonoBehaviour {
 	
 	/// <summary>
 	/// Each pass finds the largest distance among positions after i, then moves it to the front.
-	/// When the loop ends, the nearest comics come first. Distances are not recomputed here; they
-	/// must already be set.
+	/// When the loop ends, the nearest comics come first. Distances are not recomputed here;
+	/// ChangeNear sets them first with GetNearDistance.
 	/// </summary>
 	private void SearchNear() {
 		List<ComicData> rList = comicGroupList[3];
