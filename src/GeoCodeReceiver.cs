@@ -72,6 +72,7 @@ public class GeoCodeReceiver : MonoBehaviour {
                     }
                 }
                 codeList.RemoveAt(i);
+                break;
             }
             else if (codeList[i] == ECodeType.ClubLatLng)
             {
@@ -91,6 +92,7 @@ public class GeoCodeReceiver : MonoBehaviour {
                     }
                 }
                 codeList.RemoveAt(i);
+                break;
             }
         }
     }
@@ -98,6 +100,7 @@ public class GeoCodeReceiver : MonoBehaviour {
     public void GetLocation(string text)
     {
         Debuger.Log("GetLocation:   ~~~~~~~~~~~~   \n" + text);
+        codeList.Remove(ECodeType.UserLocation);
         string[] content = text.Split(',');
         SoftGlobal.locationCoordinate[0] = float.Parse(content[0]);
         SoftGlobal.locationCoordinate[1] = float.Parse(content[1]);
