@@ -451,9 +451,9 @@ public class ComicInfo : MonoBehaviour {
 		} else {
 			manager.GetWindowTips().ShowToast(SoftString.NetError[code]);
 		}
-		// Joining or leaving chat runs whatever the request result was, as long as the comic has a
+		// Joining or leaving chat runs only when the request succeeded and the comic has a
 		// positive ID.
-		if (data.ID > 0) {
+		if (code == 1 && data.ID > 0) {
 			TaoBaoOpenIM.Singleton().JoinConversation(data.conversationID);
 		}
 	}
@@ -477,7 +477,7 @@ public class ComicInfo : MonoBehaviour {
 		} else {
 			manager.GetWindowTips().ShowToast(SoftString.NetError[code]);
 		}
-		if (data.ID > 0) {
+		if (code == 1 && data.ID > 0) {
 			TaoBaoOpenIM.Singleton().ExitConversation(data.conversationID);
 		}
 	}
@@ -528,16 +528,17 @@ public class ComicInfo : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Remembers which comic the chat room request was made for.
+	/// Remembers which comic the latest chat room request was made for.
 	/// </summary>
 	long lastConversationComicID;
 	private void LoadConversationID() {
 		lastConversationComicID = data.ID;
-		LoadingManager.LoadChatRoom(LoadConversationOver, data.ID, 1, 1);
+		long comicID = data.ID;
+		LoadingManager.LoadChatRoom(delegate(string id) { LoadConversationOver(id, comicID); }, data.ID, 1, 1);
 	}
 	
-	private void LoadConversationOver(string conversationID) {
-		if (lastConversationComicID != data.ID) {
+	private void LoadConversationOver(string conversationID, long comicID) {
+		if (comicID != lastConversationComicID) {
 			return;
 		}
 		long tempID = 0;
