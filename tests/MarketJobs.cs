@@ -62,7 +62,7 @@ public class MarketJobs : IClassFixture<ServerProcess>
 		Assert.Contains("[toast] " + SoftString.LocalTips[2], o);
 		Assert.Equal("[]", Post("infoADDisShowByADName", "", "ADName", "club01"));
 		// With the server gone the article fails without keeping the loading overlay, and opening it again asks again.
-		var down = new ServerProcess();
+		using var down = new ServerProcess();
 		o = new AppRun(down).Run("wait 4\ntap 1_Tab\nshow\n", l => { if (!l.StartsWith("[window] Main")) return null; down.Dispose(); return "tap AD\nwait 2\nshow\nesc\nwait 1\ntap AD\nwait 2\n"; });
 		Assert.DoesNotContain("[loading]", o.Split("> show")[2]);
 		Assert.Contains("[toast] " + SoftString.NetError[0], o.Split("> tap AD")[2]);
