@@ -169,7 +169,7 @@ public static partial class Program
 		p.sp_describe = Frame(t, "SecDescribe").GetComponent<UISprite>();
 		p.label_describe = Field(Sec(p.sp_describe.transform), "Describe").label;
 		p.sp_contact = Frame(t, "SecContact").GetComponent<UISprite>();
-		// Six title/value pairs: a new goods item fills the pairs from contact 1 of the seven default contacts on (InfoGoodsEditor.cs:153).
+		// Six title/value pairs: a new goods item fills the pairs from contact 1 of the seven default contacts on (InfoGoodsEditor.SetDataUI).
 		p.label_contacts = Enumerable.Range(0, 12).Select(i => Field(Sec(p.sp_contact.transform), (i % 2 == 0 ? "ContactTitle" : "ContactInfo") + i / 2).label).ToArray();
 		// The thumbnail's button parses its parent's name.
 		p.ImageList = Enumerable.Range(0, 3).Select(i =>

@@ -191,7 +191,7 @@ public static partial class Program
 		al.tableList = new[] { ClubTable(al.gameObject, "Top", 4), ClubTable(al.gameObject, "All", 8) };
 		Buttons(al.gameObject, al, "ChangeNear", "ChangeHot", "ChangeNew");
 
-		// The info page's scroll view is a child at the page's origin: the code scrolls it back there (PanelComicInfo.cs:84).
+		// The info page's scroll view is a child at the page's origin: the code scrolls it back there (PanelComicInfo.Update).
 		PanelComicInfo pci = m.panelComicInfo = Panel<PanelComicInfo>(root, "PanelComicInfo", true, "Member", "!Info", "Board");
 		pci.members = Members(pci.childPanel[0], EInfoType.ComicMember);
 		pci.info = ComicInfoPage(Page(pci.childPanel[1], "Scroll"));

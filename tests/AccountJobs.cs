@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// The account and shell jobs (issue 5) as a user runs them through the start, against one backend replacement.
+// The account and shell jobs as a user runs them through the start, against one backend replacement.
 public class AccountJobs : IClassFixture<ServerProcess>
 {
 	readonly ServerProcess server;

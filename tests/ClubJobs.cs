@@ -5,7 +5,7 @@ using System.Net.Http;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// The club jobs (J12-J16) run from the start against the backend replacement; each test has a server of its own.
+// The club jobs run from the start against the backend replacement; each test has a server of its own.
 public class ClubJobs
 {
 	static int Club(ServerProcess s, string token, string name, int type, int atk, string contact = "[QQ]12345[-]") =>
