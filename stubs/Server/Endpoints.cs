@@ -14,7 +14,7 @@ namespace SoftServer
         static Dictionary<string, Func<Req, string>> map;
         static int authCount;
 
-        static string J(object o) { return Store.J(o); }
+        static string Json(object o) { return Store.Json(o); }
 
         public static string Handle(string name, Req r)
         {
@@ -22,11 +22,11 @@ namespace SoftServer
             Func<Req, string> f;
             if (!map.TryGetValue(name, out f)) return null;
             // A token replaced by a newer login of the same account answers 21; an empty or unknown one is a guest.
-            string token = r.S("userToken");
+            string token = r.Value("userToken");
             if (!open.Contains(name) && !string.IsNullOrEmpty(token))
             {
                 if (Store.Stale.Contains(token)) return "21";
-                Store.Tokens.TryGetValue(token, out r.U);
+                Store.Tokens.TryGetValue(token, out r.User);
             }
             return f(r);
         }
@@ -37,19 +37,19 @@ namespace SoftServer
             {
                 { "login", Login }, { "loginThird", LoginThird }, { "register", Register }, { "mobileCheck", MobileCheck },
                 { "userInfoUpdate", UserUpdate }, { "userNameUpdate", UserRename },
-                { "userShowByUserID", r => J(Store.Users.Find(u => u.userID == r.I("userID"))) },
-                { "userShowByUserName", r => J(Store.UserByName(r.T("userByName"))) },
-                { "userSexGetByID", r => Sex(Store.Users.Find(u => u.userID == r.I("userID"))) },
-                { "userSexGetByName", r => Sex(Store.UserByName(r.T("userByName"))) },
-                { "userSexSetByID", r => SetSex(r, Store.Users.Find(u => u.userID == r.I("userID"))) },
-                { "userSexSetByName", r => SetSex(r, Store.UserByName(r.T("userByName"))) },
+                { "userShowByUserID", r => Json(Store.Users.Find(u => u.userID == r.Int("userID"))) },
+                { "userShowByUserName", r => Json(Store.UserByName(r.Text("userByName"))) },
+                { "userSexGetByID", r => Sex(Store.Users.Find(u => u.userID == r.Int("userID"))) },
+                { "userSexGetByName", r => Sex(Store.UserByName(r.Text("userByName"))) },
+                { "userSexSetByID", r => SetSex(r, Store.Users.Find(u => u.userID == r.Int("userID"))) },
+                { "userSexSetByName", r => SetSex(r, Store.UserByName(r.Text("userByName"))) },
                 { "userFaceFindByUserName", FaceByName },
-                { "getAllRoleType", r => J(Store.RoleTypes.Select(t => new { type = t.Key.ToString(), data = t.Value }).ToList()) },
-                { "getRoleByType", r => J(Store.Roles.Where(x => x.Type == r.I("roleType")).Select(x => new { type = x.ID.ToString(), data = x.Name }).ToList()) },
-                { "getUserRoleByID", r => UserRole(Store.Users.Find(u => u.userID == r.I("UserID")), r.I("RoleID")) },
-                { "getUserRoleByName", r => UserRole(Store.UserByName(r.T("userByName")), r.I("RoleID")) },
+                { "getAllRoleType", r => Json(Store.RoleTypes.Select(t => new { type = t.Key.ToString(), data = t.Value }).ToList()) },
+                { "getRoleByType", r => Json(Store.Roles.Where(x => x.Type == r.Int("roleType")).Select(x => new { type = x.ID.ToString(), data = x.Name }).ToList()) },
+                { "getUserRoleByID", r => UserRole(Store.Users.Find(u => u.userID == r.Int("UserID")), r.Int("RoleID")) },
+                { "getUserRoleByName", r => UserRole(Store.UserByName(r.Text("userByName")), r.Int("RoleID")) },
                 { "noticeCurrentGet", NoticeGet },
-                { "adAllGet", r => J(Store.AD) }, { "adActivityGet", r => J(Store.AD) }, { "adCorporationGet", r => J(Store.AD) },
+                { "adAllGet", r => Json(Store.AD) }, { "adActivityGet", r => Json(Store.AD) }, { "adCorporationGet", r => Json(Store.AD) },
                 { "getGroupChatID", ChatRoom },
             };
             AddContent(m);
@@ -60,7 +60,7 @@ namespace SoftServer
 
         static string SignIn(User u, Req r)
         {
-            string province = r.S("userProvince");
+            string province = r.Value("userProvince");
             if (!string.IsNullOrEmpty(province) && province != "选择省份") u.userProvince = province;
             foreach (string old in Store.Tokens.Where(t => t.Value == u).Select(t => t.Key).ToList())
             {
@@ -70,7 +70,7 @@ namespace SoftServer
             string token = Guid.NewGuid().ToString("N");
             Store.Tokens[token] = u;
             var auth = new { userAuthID = ++authCount, userName = u.userName, userToken = token, userRole = u.userName == Store.Master ? "master" : "user" };
-            return J(new { user = u, userAuth = auth });
+            return Json(new { user = u, userAuth = auth });
         }
 
         static User NewUser()
@@ -95,15 +95,15 @@ namespace SoftServer
 
         static string Login(Req r)
         {
-            User u = Store.Users.Find(x => x.Password != null && x.userMobile == r.S("userMobile"));
-            if (u == null || u.Password != r.S("userPassword")) return "2";
+            User u = Store.Users.Find(x => x.Password != null && x.userMobile == r.Value("userMobile"));
+            if (u == null || u.Password != r.Value("userPassword")) return "2";
             return SignIn(u, r);
         }
 
         static string LoginThird(Req r)
         {
-            int platform = r.I("platformType");
-            string ident = r.T("userIdenty");
+            int platform = r.Int("platformType");
+            string ident = r.Text("userIdenty");
             if (ident == "") return "20";
             User u = Store.Users.Find(x => x.Platform == platform && x.Identy == ident);
             if (u == null)
@@ -117,7 +117,7 @@ namespace SoftServer
 
         static string Register(Req r)
         {
-            string mobile = r.T("userMobile"), password = r.T("userPassword");
+            string mobile = r.Text("userMobile"), password = r.Text("userPassword");
             if (mobile.Length < 3 || password.Length < 3) return "5";
             if (Store.Users.Exists(x => x.userMobile == mobile)) return "6";
             User u = NewUser();
@@ -129,7 +129,7 @@ namespace SoftServer
         // The code itself is the reply: the client sends it by SMS and compares it with what is typed; register does not carry it.
         static string MobileCheck(Req r)
         {
-            string mobile = r.T("userMobile");
+            string mobile = r.Text("userMobile");
             if (mobile.Length < 3) return "5";
             if (Store.Users.Exists(x => x.userMobile == mobile)) return "6";
             return rng.Next(100000, 1000000).ToString();
@@ -137,23 +137,23 @@ namespace SoftServer
 
         static string UserUpdate(Req r)
         {
-            User u = r.U;
+            User u = r.User;
             if (u == null) return "20";
             Fill(u, r, "userGrade", "userCareer", "userDeclare", "extraString");
             u.userBP = Num(r, "userBp", 0, int.MaxValue, u.userBP);
             u.userHP = Num(r, "userHp", 0, int.MaxValue, u.userHP);
             u.userATK = Num(r, "userAtk", 0, int.MaxValue, u.userATK);
-            string province = r.S("userProvince");
+            string province = r.Value("userProvince");
             if (!string.IsNullOrEmpty(province) && province != "选择省份") u.userProvince = province;
-            u.userCoordinate = Coord(r.S("userCoordinate"), u.userCoordinate);
+            u.userCoordinate = Coord(r.Value("userCoordinate"), u.userCoordinate);
             u.userFace = Picture(r, "userFace", "user", u.userFace);
             return "1";
         }
 
         static string UserRename(Req r)
         {
-            User u = r.U;
-            string name = r.T("newUserName").Trim();
+            User u = r.User;
+            string name = r.Text("newUserName").Trim();
             if (u == null) return "20";
             if (name == "" || (u.userNameModify & 1) == 0 || Store.Users.Exists(x => x != u && x.userName == name)) return "17";
             Store.RenameUser(u.userName, name);
@@ -161,11 +161,11 @@ namespace SoftServer
             return "1";
         }
 
-        static string Sex(User u) { return u == null ? "null" : J(new { type = u.userID.ToString(), data = u.userSex.ToString() }); }
+        static string Sex(User u) { return u == null ? "null" : Json(new { type = u.userID.ToString(), data = u.userSex.ToString() }); }
 
         static string SetSex(Req r, User u)
         {
-            if (u == null || !Owns(r.U, u.userName)) return "20";
+            if (u == null || !Owns(r.User, u.userName)) return "20";
             u.userSex = Num(r, "userSex", 0, 2, u.userSex);
             u.userNameModify &= ~2;
             return "1";
@@ -173,11 +173,11 @@ namespace SoftServer
 
         static string FaceByName(Req r)
         {
-            User u = Store.UserByName(r.T("userName"));
-            return u == null || u.userFace == "" ? "null" : J(new { type = 0, data = u.userFace });
+            User u = Store.UserByName(r.Text("userName"));
+            return u == null || u.userFace == "" ? "null" : Json(new { type = 0, data = u.userFace });
         }
 
-        static string UserRole(User u, int roleID) { RoleRec rec = RoleRecOf(u, roleID); return rec == null ? "null" : J(rec); }
+        static string UserRole(User u, int roleID) { RoleRec rec = RoleRecOf(u, roleID); return rec == null ? "null" : Json(rec); }
 
         // A user's record for a role is made at level 1 the first time it is asked for.
         static RoleRec RoleRecOf(User u, int roleID)
@@ -201,17 +201,17 @@ namespace SoftServer
         {
             Dictionary<string, string> n = Store.Notice;
             if (!n.ContainsKey("notText")) return "null";
-            return J(new { notID = int.Parse(n["notID"]), notType = int.Parse(n["notType"]), notText = n["notText"], notUrl = n.GetValueOrDefault("notUrl", "") });
+            return Json(new { notID = int.Parse(n["notID"]), notType = int.Parse(n["notType"]), notText = n["notText"], notUrl = n.GetValueOrDefault("notUrl", "") });
         }
 
         // Chat-room ids are handed out on first request for an existing activity (hobbyType 1) or club (2).
         static string ChatRoom(Req r)
         {
-            int type = r.I("hobbyType"), id = r.I("hobbyID");
+            int type = r.Int("hobbyType"), id = r.Int("hobbyID");
             if (type == 1 ? Store.FindAct(id) == null : Store.FindClub(id) == null) return "[]";
             string key = type + ":" + id, chat;
             if (!Store.ChatIDs.TryGetValue(key, out chat)) Store.ChatIDs[key] = chat = (100000 + Store.Next("chat")).ToString();
-            return J(new[] { new { chatID = chat } });
+            return Json(new[] { new { chatID = chat } });
         }
 
         // Text fields that were sent replace the stored ones; a missing field (the client drops values holding "file") keeps them.
@@ -219,7 +219,7 @@ namespace SoftServer
         {
             foreach (string k in keys)
             {
-                string v = r.S(k);
+                string v = r.Value(k);
                 if (v != null) o.GetType().GetField(k).SetValue(o, v);
             }
         }
@@ -227,7 +227,7 @@ namespace SoftServer
         static int Num(Req r, string k, int lo, int hi, int old)
         {
             int v;
-            return int.TryParse(r.S(k), out v) && v >= lo && v <= hi ? v : old;
+            return int.TryParse(r.Value(k), out v) && v >= lo && v <= hi ? v : old;
         }
 
         static double Real(string s)
@@ -251,7 +251,7 @@ namespace SoftServer
         {
             byte[] data;
             if (r.Files.TryGetValue(k, out data) && data.Length > 0) return Store.Upload(kind, data);
-            string v = r.S(k);
+            string v = r.Value(k);
             if (v == null) return old;
             if (v == "" || v == "null") return "";
             return Store.Files.ContainsKey(v) ? v : old;

@@ -10,28 +10,28 @@ namespace SoftServer
         static void AddContent(Dictionary<string, Func<Req, string>> m)
         {
             m["showAllActivity"] = r => List(Store.Acts, a => a.actID);
-            m["showActivityByProvince"] = r => List(Store.Acts.Where(a => InProvince(a.actProvince, r.T("actProvince"))), a => a.actID);
-            m["activityTopAllGet"] = r => J(Store.Acts.OrderByDescending(a => a.actAttention).ThenByDescending(a => a.actID).Take(3).ToList());
-            m["userHobbyActShowByUserID"] = r => r.U == null ? "null" : List(Store.Acts.Where(a => Store.IsMember(r.U, 1, a.actID)), a => a.actID);
-            m["showActivityByActID"] = r => J(Store.FindAct(r.I("actID")));
+            m["showActivityByProvince"] = r => List(Store.Acts.Where(a => InProvince(a.actProvince, r.Text("actProvince"))), a => a.actID);
+            m["activityTopAllGet"] = r => Json(Store.Acts.OrderByDescending(a => a.actAttention).ThenByDescending(a => a.actID).Take(3).ToList());
+            m["userHobbyActShowByUserID"] = r => r.User == null ? "null" : List(Store.Acts.Where(a => Store.IsMember(r.User, 1, a.actID)), a => a.actID);
+            m["showActivityByActID"] = r => Json(Store.FindAct(r.Int("actID")));
             m["addActivity"] = r => PostAct(r, true);
             m["activityUpdate"] = r => PostAct(r, false);
             m["activityDelete"] = DelAct;
-            m["userActivityAdd"] = r => Follow(r, Store.Acts.Find(a => a.actName == r.T("actName")), true);
-            m["userActivityDelete"] = r => Follow(r, Store.Acts.Find(a => a.actName == r.T("actName")), false);
-            m["userActivityShowAll"] = r => MemberList(1, Store.Acts.Find(a => a.actName == r.T("actName"))?.actID ?? -1, "userActivityExtra");
+            m["userActivityAdd"] = r => Follow(r, Store.Acts.Find(a => a.actName == r.Text("actName")), true);
+            m["userActivityDelete"] = r => Follow(r, Store.Acts.Find(a => a.actName == r.Text("actName")), false);
+            m["userActivityShowAll"] = r => MemberList(1, Store.Acts.Find(a => a.actName == r.Text("actName"))?.actID ?? -1, "userActivityExtra");
 
             m["corporationShowAll"] = r => List(Store.Clubs, c => c.corID);
-            m["corporationShowByProvince"] = r => List(Store.Clubs.Where(c => InProvince(c.corProvince, r.T("corProvince"))), c => c.corID);
-            m["corporationTopAllGet"] = r => J(Store.Clubs.OrderByDescending(c => c.corMemberNum).ThenByDescending(c => c.corID).Take(3).ToList());
-            m["userHobbyCorShowByUserID"] = r => r.U == null ? "null" : List(Store.Clubs.Where(c => Store.IsMember(r.U, 2, c.corID)), c => c.corID);
-            m["corporationShowByCorID"] = r => Store.FindClub(r.I("corID")) == null ? "8" : J(Store.FindClub(r.I("corID")));
+            m["corporationShowByProvince"] = r => List(Store.Clubs.Where(c => InProvince(c.corProvince, r.Text("corProvince"))), c => c.corID);
+            m["corporationTopAllGet"] = r => Json(Store.Clubs.OrderByDescending(c => c.corMemberNum).ThenByDescending(c => c.corID).Take(3).ToList());
+            m["userHobbyCorShowByUserID"] = r => r.User == null ? "null" : List(Store.Clubs.Where(c => Store.IsMember(r.User, 2, c.corID)), c => c.corID);
+            m["corporationShowByCorID"] = r => Store.FindClub(r.Int("corID")) == null ? "8" : Json(Store.FindClub(r.Int("corID")));
             m["corporationAdd"] = r => PostClub(r, true);
             m["corporationUpdate"] = r => PostClub(r, false);
             m["corporationDelete"] = DelClub;
             m["infoCorApplyAccept"] = JoinDecide;
-            m["userCorporationDelete"] = r => Leave(r, Store.Clubs.Find(c => c.corName == r.T("corName")));
-            m["userCorFormatShowAll"] = r => MemberList(2, Store.Clubs.Find(c => c.corName == r.T("corName"))?.corID ?? -1, "userCorporationExtra");
+            m["userCorporationDelete"] = r => Leave(r, Store.Clubs.Find(c => c.corName == r.Text("corName")));
+            m["userCorFormatShowAll"] = r => MemberList(2, Store.Clubs.Find(c => c.corName == r.Text("corName"))?.corID ?? -1, "userCorporationExtra");
 
             m["userHobbyUpdate"] = HobbyUpdate;
             m["userDateFindByType"] = UsersByType;
@@ -48,18 +48,18 @@ namespace SoftServer
 
             m["infoAdd"] = InfoAdd;
             m["infoShowAllByUserName"] = Center;
-            m["infoShowByInfoType"] = r => J(Store.Infos.Where(i => i.infoType == r.I("infoType") && i.infoFrom == r.T("infoFrom")).ToList());
+            m["infoShowByInfoType"] = r => Json(Store.Infos.Where(i => i.infoType == r.Int("infoType") && i.infoFrom == r.Text("infoFrom")).ToList());
             m["infoGetUserChatList"] = r => Chat(r, 8);
             m["infoGetUserActChatList"] = r => Chat(r, 7);
             m["infoGetUserCorChatList"] = r => Chat(r, 6);
             m["infoDelete"] = InfoDel;
-            m["infoAttentionAdd"] = r => Bump(Store.Infos.Find(i => i.infoID == r.I("infoID")), i => i.infoAttention++);
-            m["infoADDisShowByADName"] = r => J(Store.Infos.Where(i => i.infoType == 9 && i.infoFrom == r.T("ADName")).ToList());
-            m["InfoTradeDisShowByTraID"] = r => J(Store.Infos.Where(i => i.infoType == 10 && i.infoFrom == r.T("GoodsName")).ToList());
+            m["infoAttentionAdd"] = r => Bump(Store.Infos.Find(i => i.infoID == r.Int("infoID")), i => i.infoAttention++);
+            m["infoADDisShowByADName"] = r => Json(Store.Infos.Where(i => i.infoType == 9 && i.infoFrom == r.Text("ADName")).ToList());
+            m["InfoTradeDisShowByTraID"] = r => Json(Store.Infos.Where(i => i.infoType == 10 && i.infoFrom == r.Text("GoodsName")).ToList());
 
-            m["tradeShowByBlackMarket"] = r => J(Store.Trades.OrderByDescending(t => t.traID).ToList());
-            m["tradeShowInWBByCorName"] = r => J(Store.Trades.Where(t => t.traCor == r.T("corName")).OrderByDescending(t => t.traID).ToList());
-            m["tradeShowByTradeID"] = r => J(FindTrade(r));
+            m["tradeShowByBlackMarket"] = r => Json(Store.Trades.OrderByDescending(t => t.traID).ToList());
+            m["tradeShowInWBByCorName"] = r => Json(Store.Trades.Where(t => t.traCor == r.Text("corName")).OrderByDescending(t => t.traID).ToList());
+            m["tradeShowByTradeID"] = r => Json(FindTrade(r));
             m["tradeAdd"] = r => PostTrade(r, true);
             m["tradeUpdate"] = r => PostTrade(r, false);
             m["tradeStatusUpdate"] = TradeStatus;
@@ -71,7 +71,7 @@ namespace SoftServer
         static string List<T>(IEnumerable<T> items, Func<T, int> id)
         {
             List<T> l = items.OrderByDescending(id).ToList();
-            return l.Count == 0 ? "null" : J(l);
+            return l.Count == 0 ? "null" : Json(l);
         }
 
         // The filter arrives without "省" (or empty = everywhere); stored provinces may carry it.
@@ -89,12 +89,12 @@ namespace SoftServer
 
         static string PostAct(Req r, bool add)
         {
-            User u = r.U;
+            User u = r.User;
             if (u == null) return "20";
-            Act a = add ? new Act() : Store.FindAct(r.I("actID"));
+            Act a = add ? new Act() : Store.FindAct(r.Int("actID"));
             if (a == null) return "4";
             if (!add && !Owns(u, a.actHosterName)) return "20";
-            string name = (r.S("actName") ?? a.actName).Trim();
+            string name = (r.Value("actName") ?? a.actName).Trim();
             if (name == "") return "4";
             if (Store.Acts.Exists(x => x != a && x.actName == name)) return "18";
             if (!add) Store.RenameTopic(1, a.actName, name);
@@ -104,21 +104,21 @@ namespace SoftServer
             a.actType = Num(r, "actType", 1, 8, a.actType);
             a.actCover = Picture(r, "actCover", "act", a.actCover);
             a.actPoster = Picture(r, "actPoster", "act", a.actPoster);
-            a.actCoordinate = Coord(r.S("actCoordinate"), a.actCoordinate);
+            a.actCoordinate = Coord(r.Value("actCoordinate"), a.actCoordinate);
             if (add)
             {
                 a.actHosterName = u.userName;
                 a.actID = Store.Next("act");
                 Store.Acts.Add(a);
             }
-            return J(a);
+            return Json(a);
         }
 
         static string DelAct(Req r)
         {
-            Act a = Store.FindAct(r.I("actID"));
+            Act a = Store.FindAct(r.Int("actID"));
             if (a == null) return "24";
-            if (!Owns(r.U, a.actHosterName)) return "20";
+            if (!Owns(r.User, a.actHosterName)) return "20";
             Store.Acts.Remove(a);
             Store.Hobbies.RemoveAll(h => h.hobbyType == 1 && h.hobbyID == a.actID);
             Store.Pics.RemoveAll(p => p.Kind == 'a' && p.Owner == a.actID);
@@ -127,12 +127,12 @@ namespace SoftServer
 
         static string PostClub(Req r, bool add)
         {
-            User u = r.U;
+            User u = r.User;
             if (u == null) return "20";
-            Club c = add ? new Club() : Store.FindClub(r.I("corID"));
+            Club c = add ? new Club() : Store.FindClub(r.Int("corID"));
             if (c == null) return "9";
             if (!add && !Owns(u, c.corCreater)) return "20";
-            string name = (r.S("corName") ?? c.corName).Trim();
+            string name = (r.Value("corName") ?? c.corName).Trim();
             if (name == "" || Store.Clubs.Exists(x => x != c && x.corName == name)) return "9";
             if (!add) Store.RenameTopic(2, c.corName, name);
             c.corName = name;
@@ -140,7 +140,7 @@ namespace SoftServer
             c.corType = Num(r, "corType", 0, 3, c.corType);
             c.corATK = Num(r, "corATK", 0, int.MaxValue, c.corATK);
             c.corFace = Picture(r, "corFace", "cor", c.corFace);
-            c.corCoordinate = Coord(r.S("corCoordinate"), c.corCoordinate);
+            c.corCoordinate = Coord(r.Value("corCoordinate"), c.corCoordinate);
             if (add)
             {
                 c.corCreater = u.userName;
@@ -148,14 +148,14 @@ namespace SoftServer
                 Store.Clubs.Add(c);
                 Store.Join(u, 2, c.corID, c.corName, 2);
             }
-            return J(c);
+            return Json(c);
         }
 
         static string DelClub(Req r)
         {
-            Club c = Store.FindClub(r.I("corID"));
+            Club c = Store.FindClub(r.Int("corID"));
             if (c == null) return "24";
-            if (!Owns(r.U, c.corCreater)) return "20";
+            if (!Owns(r.User, c.corCreater)) return "20";
             Store.Clubs.Remove(c);
             Store.Hobbies.RemoveAll(h => h.hobbyType == 2 && h.hobbyID == c.corID);
             Store.Pics.RemoveAll(p => p.Kind == 'c' && p.Owner == c.corID);
@@ -165,9 +165,9 @@ namespace SoftServer
         // infoStatus 1 = join/follow with words, 2 = without, 3 = leave; success is any reply longer than 10 characters.
         static string HobbyUpdate(Req r)
         {
-            User u = r.U;
+            User u = r.User;
             if (u == null) return "20";
-            int type = r.I("hobbyType"), id = r.I("hobbyID"), status = r.I("infoStatus");
+            int type = r.Int("hobbyType"), id = r.Int("hobbyID"), status = r.Int("infoStatus");
             string fail = type == 1 ? "16" : "11";
             Act a = type == 1 ? Store.FindAct(id) : null;
             Club c = type == 2 ? Store.FindClub(id) : null;
@@ -178,56 +178,56 @@ namespace SoftServer
                 if (h == null) return fail;
                 Store.Hobbies.Remove(h);
                 h.infoStatus = 3;
-                return J(h);
+                return Json(h);
             }
             if (status != 1 && status != 2) return fail;
             if (h == null && c != null && c.checkJoin && !Owns(u, c.corCreater)) return "23";
             h = Store.Join(u, type, id, a != null ? a.actName : c.corName, status);
-            h.userWords = r.T("userWords");
+            h.userWords = r.Text("userWords");
             h.userRoleID = Num(r, "userRoleID", 1, int.MaxValue, h.userRoleID);
             h.userRoleName = Store.RoleName(h.userRoleID);
-            h.userLat = Real(r.S("userLat"));
-            h.userLon = Real(r.S("userLon"));
-            h.hobbyExtra = r.T("hobbyExtra");
-            return J(h);
+            h.userLat = Real(r.Value("userLat"));
+            h.userLon = Real(r.Value("userLon"));
+            h.hobbyExtra = r.Text("hobbyExtra");
+            return Json(h);
         }
 
         static string Follow(Req r, Act a, bool on)
         {
-            if (r.U == null) return "20";
+            if (r.User == null) return "20";
             if (a == null) return "16";
-            if (on) Store.Join(r.U, 1, a.actID, a.actName, 2);
-            else Store.Hobbies.RemoveAll(h => h.userID == r.U.userID && h.hobbyType == 1 && h.hobbyID == a.actID);
+            if (on) Store.Join(r.User, 1, a.actID, a.actName, 2);
+            else Store.Hobbies.RemoveAll(h => h.userID == r.User.userID && h.hobbyType == 1 && h.hobbyID == a.actID);
             return "1";
         }
 
         static string Leave(Req r, Club c)
         {
-            if (r.U == null) return "20";
-            if (c == null || Store.Hobbies.RemoveAll(h => h.userID == r.U.userID && h.hobbyType == 2 && h.hobbyID == c.corID) == 0) return "11";
+            if (r.User == null) return "20";
+            if (c == null || Store.Hobbies.RemoveAll(h => h.userID == r.User.userID && h.hobbyType == 2 && h.hobbyID == c.corID) == 0) return "11";
             return "1";
         }
 
         static string MemberList(int type, int id, string extraKey)
         {
-            return J(Store.Members(type, id).Select(h => new Dictionary<string, object> { { "userID", h.userID }, { "userName", h.userName }, { extraKey, h.userWords } }).ToList());
+            return Json(Store.Members(type, id).Select(h => new Dictionary<string, object> { { "userID", h.userID }, { "userName", h.userName }, { extraKey, h.userWords } }).ToList());
         }
 
         // dataType 0 = members of (hobbyType 1 activity / 2 club, hobbyID); the summon lists (the other users): 1 = nearest to
         // the asking user first, 2 = highest level of their career first, 3 = those whose career is role roleID.
         static string UsersByType(Req r)
         {
-            int type = r.I("dataType"), me = r.I("userID");
+            int type = r.Int("dataType"), me = r.Int("userID");
             User self = Store.Users.Find(u => u.userID == me);
             IEnumerable<User> users = type == 0
-                ? Store.Members(r.I("hobbyType"), r.I("hobbyID")).Select(h => Store.Users.Find(u => u.userID == h.userID)).Where(u => u != null)
+                ? Store.Members(r.Int("hobbyType"), r.Int("hobbyID")).Select(h => Store.Users.Find(u => u.userID == h.userID)).Where(u => u != null)
                 : Store.Users.Where(u => u != self);
             if (type == 1) users = users.OrderBy(u => Distance(self, u));
             else if (type == 2) users = users.OrderByDescending(u => RoleRecOf(u, Store.RoleOf(u.userCareer))?.roleLevel ?? 0);
-            else if (type == 3) users = users.Where(u => Store.RoleOf(u.userCareer) == r.I("roleID"));
+            else if (type == 3) users = users.Where(u => Store.RoleOf(u.userCareer) == r.Int("roleID"));
             List<User> list = users.ToList();
             foreach (User u in list) RoleRecOf(u, Store.RoleOf(u.userCareer));
-            return J(list.Select(u => new
+            return Json(list.Select(u => new
             {
                 userInfo = u,
                 userHobbies = Store.Hobbies.Where(h => h.userID == u.userID).ToList(),
@@ -263,14 +263,14 @@ namespace SoftServer
 
         static string Album(Req r, char kind, string idKey, string pathKey)
         {
-            int id = r.I(idKey);
-            return J(Store.Pics.Where(p => p.Kind == kind && p.Owner == id).Select(p => new Dictionary<string, string> { { pathKey, p.Path } }).ToList());
+            int id = r.Int(idKey);
+            return Json(Store.Pics.Where(p => p.Kind == kind && p.Owner == id).Select(p => new Dictionary<string, string> { { pathKey, p.Path } }).ToList());
         }
 
         static string AlbumAdd(Req r, char kind, string idKey, string pathKey)
         {
-            int id = r.I(idKey);
-            if (!MayEditAlbum(r.U, kind, id)) return kind == 't' ? "25" : "20";
+            int id = r.Int(idKey);
+            if (!MayEditAlbum(r.User, kind, id)) return kind == 't' ? "25" : "20";
             byte[] data;
             if (!r.Files.TryGetValue(pathKey, out data) || data.Length == 0) return "24";
             Store.Pics.Add(new Pic { Kind = kind, Owner = id, Path = Store.Upload(kind == 'a' ? "act" : kind == 'c' ? "cor" : "tra", data) });
@@ -279,21 +279,21 @@ namespace SoftServer
 
         static string AlbumDel(Req r, char kind, string idKey, string pathKey)
         {
-            int id = r.I(idKey);
-            if (!MayEditAlbum(r.U, kind, id)) return kind == 't' ? "25" : "20";
-            return Store.Pics.RemoveAll(p => p.Kind == kind && p.Owner == id && p.Path == r.T(pathKey)) > 0 ? "1" : "24";
+            int id = r.Int(idKey);
+            if (!MayEditAlbum(r.User, kind, id)) return kind == 't' ? "25" : "20";
+            return Store.Pics.RemoveAll(p => p.Kind == kind && p.Owner == id && p.Path == r.Text(pathKey)) > 0 ? "1" : "24";
         }
 
         // The sender is the token's user and the date the server's.
         static string InfoAdd(Req r)
         {
-            User u = r.U;
+            User u = r.User;
             if (u == null) return "20";
-            string from = r.T("infoFrom");
-            int type = r.I("infoType");
-            Info i = new Info { infoTopicID = r.I("infoTopicID"), infoReplyID = r.I("infoReplyID"), infoType = type, infoTitle = r.T("infoTitle"),
-                infoContent = r.T("infoContent"), infoReceiver = r.T("infoReceiver"), infoSender = u.userName, infoSenderFace = u.userFace,
-                infoFrom = from, extraNum = r.T("extraNum"), extraString = r.T("extraString"), infoDate = Store.Now() };
+            string from = r.Text("infoFrom");
+            int type = r.Int("infoType");
+            Info i = new Info { infoTopicID = r.Int("infoTopicID"), infoReplyID = r.Int("infoReplyID"), infoType = type, infoTitle = r.Text("infoTitle"),
+                infoContent = r.Text("infoContent"), infoReceiver = r.Text("infoReceiver"), infoSender = u.userName, infoSenderFace = u.userFace,
+                infoFrom = from, extraNum = r.Text("extraNum"), extraString = r.Text("extraString"), infoDate = Store.Now() };
             if (type == 2)
             {
                 // A join request goes to the club's creator; its replyID stays unlike its own ID (a result has them equal).
@@ -307,7 +307,7 @@ namespace SoftServer
             }
             i.infoID = Store.Next("info");
             Store.Infos.Add(i);
-            return J(i);
+            return Json(i);
         }
 
         static Info Head(Info i) { return i.infoTopicID > 0 ? Store.Infos.Find(x => x.infoID == i.infoTopicID) : null; }
@@ -316,35 +316,35 @@ namespace SoftServer
         // join requests waiting for the user's decision and join results for the user (plus the heads of listed replies).
         static string Center(Req r)
         {
-            if (r.U == null) return "[]";
-            string me = r.U.userName;
+            if (r.User == null) return "[]";
+            string me = r.User.userName;
             HashSet<Info> set = new HashSet<Info>();
             foreach (Info i in Store.Infos)
             {
                 Info head = Head(i);
                 bool take;
                 if (i.infoType == 2) take = i.infoReceiver == me && (i.infoReplyID == i.infoID || !i.Decided);
-                else if (i.infoType == 6 || i.infoType == 7) take = i.infoSender == me || Store.Hobbies.Exists(h => h.userID == r.U.userID && h.hobbyType == (i.infoType == 7 ? 1 : 2) && h.hobbyName == i.infoFrom);
+                else if (i.infoType == 6 || i.infoType == 7) take = i.infoSender == me || Store.Hobbies.Exists(h => h.userID == r.User.userID && h.hobbyType == (i.infoType == 7 ? 1 : 2) && h.hobbyName == i.infoFrom);
                 else take = i.infoSender == me || i.infoReceiver == me || (head != null && head.infoSender == me);
                 if (!take) continue;
                 set.Add(i);
                 if (head != null) set.Add(head);
             }
-            return J(Store.Infos.Where(set.Contains).ToList());
+            return Json(Store.Infos.Where(set.Contains).ToList());
         }
 
         // Chat lines from chatDate on (compared as text; "2000-00-00" = all): direct chats both ways, activity/club chats by name.
         static string Chat(Req r, int type)
         {
-            string s = r.T("infoSender"), v = r.T("infoReceiver"), from = r.T("infoFrom"), date = r.T("chatDate");
-            return J(Store.Infos.Where(i => i.infoType == type && string.CompareOrdinal(i.infoDate, date) >= 0
-                && (type == 8 ? (i.infoSender == s && i.infoReceiver == v) || (i.infoSender == v && i.infoReceiver == s) : i.infoFrom == from)).ToList());
+            string sender = r.Text("infoSender"), receiver = r.Text("infoReceiver"), from = r.Text("infoFrom"), date = r.Text("chatDate");
+            return Json(Store.Infos.Where(i => i.infoType == type && string.CompareOrdinal(i.infoDate, date) >= 0
+                && (type == 8 ? (i.infoSender == sender && i.infoReceiver == receiver) || (i.infoSender == receiver && i.infoReceiver == sender) : i.infoFrom == from)).ToList());
         }
 
         static string InfoDel(Req r)
         {
-            Info i = Store.Infos.Find(x => x.infoID == r.I("infoID"));
-            if (i == null || !(Owns(r.U, i.infoSender) || (i.infoType == 2 && Owns(r.U, i.infoReceiver)))) return "24";
+            Info i = Store.Infos.Find(x => x.infoID == r.Int("infoID"));
+            if (i == null || !(Owns(r.User, i.infoSender) || (i.infoType == 2 && Owns(r.User, i.infoReceiver)))) return "24";
             Store.Infos.RemoveAll(x => x == i || x.infoTopicID == i.infoID);
             return "1";
         }
@@ -352,25 +352,25 @@ namespace SoftServer
         // Only the club's creator (or the master account) decides; the applicant gets a type-2 result whose replyID is its own ID.
         static string JoinDecide(Req r)
         {
-            User u = r.U;
-            Info a = Store.Infos.Find(x => x.infoID == r.I("infoID"));
+            User u = r.User;
+            Info request = Store.Infos.Find(x => x.infoID == r.Int("infoID"));
             if (u == null) return "20";
-            if (a == null || a.infoType != 2 || a.infoReplyID == a.infoID || a.Decided) return "14";
-            Club c = Store.Clubs.Find(x => x.corName == a.infoFrom);
+            if (request == null || request.infoType != 2 || request.infoReplyID == request.infoID || request.Decided) return "14";
+            Club c = Store.Clubs.Find(x => x.corName == request.infoFrom);
             if (c == null) return "8";
             if (!Owns(u, c.corCreater)) return "20";
-            bool agree = r.I("infoCorApplyDecision") == 1;
-            User applicant = Store.UserByName(a.infoSender);
+            bool agree = r.Int("infoCorApplyDecision") == 1;
+            User applicant = Store.UserByName(request.infoSender);
             if (agree && applicant != null) Store.Join(applicant, 2, c.corID, c.corName, 2);
-            a.Decided = true;
-            Info res = new Info { infoID = Store.Next("info"), infoType = 2, infoSender = u.userName, infoSenderFace = u.userFace, infoReceiver = a.infoSender,
-                infoFrom = c.corName, infoTitle = a.infoTitle, infoContent = agree ? "同意" : "拒绝", infoDate = Store.Now() };
+            request.Decided = true;
+            Info res = new Info { infoID = Store.Next("info"), infoType = 2, infoSender = u.userName, infoSenderFace = u.userFace, infoReceiver = request.infoSender,
+                infoFrom = c.corName, infoTitle = request.infoTitle, infoContent = agree ? "同意" : "拒绝", infoDate = Store.Now() };
             res.infoReplyID = res.infoID;
             Store.Infos.Add(res);
             return "1";
         }
 
-        static Trade FindTrade(Req r) { return Store.Trades.Find(t => t.traID == r.I("traID")); }
+        static Trade FindTrade(Req r) { return Store.Trades.Find(t => t.traID == r.Int("traID")); }
 
         static bool MayEditTrade(User u, Trade t)
         {
@@ -380,12 +380,12 @@ namespace SoftServer
 
         static string PostTrade(Req r, bool add)
         {
-            User u = r.U;
+            User u = r.User;
             if (u == null) return "25";
-            Trade t = add ? new Trade { traUser = u.userName, traCor = r.T("traCor"), traDate = Store.Now() } : FindTrade(r);
+            Trade t = add ? new Trade { traUser = u.userName, traCor = r.Text("traCor"), traDate = Store.Now() } : FindTrade(r);
             if (t == null || (!add && !MayEditTrade(u, t))) return "25";
             Fill(t, r, "traTitle", "traContent", "traContact");
-            string price = r.S("traPrice");
+            string price = r.Value("traPrice");
             if (price != null) t.traPrice = price == "" ? "0" : price;
             t.traType = Num(r, "traType", 1, 4, t.traType);
             t.traStatus = Num(r, "traStatus", 0, 99, t.traStatus);
@@ -395,7 +395,7 @@ namespace SoftServer
                 t.traID = Store.Next("tra");
                 Store.Trades.Add(t);
             }
-            return J(t);
+            return Json(t);
         }
 
         // The review (status) belongs to the creator of the goods' club or the master account.
@@ -403,7 +403,7 @@ namespace SoftServer
         {
             Trade t = FindTrade(r);
             Club c = t == null ? null : Store.Clubs.Find(x => x.corName == t.traCor);
-            if (t == null || !(Owns(r.U, Store.Master) || (c != null && Owns(r.U, c.corCreater)))) return "25";
+            if (t == null || !(Owns(r.User, Store.Master) || (c != null && Owns(r.User, c.corCreater)))) return "25";
             t.traStatus = Num(r, "traStatus", 0, 99, t.traStatus);
             return "1";
         }
@@ -411,7 +411,7 @@ namespace SoftServer
         static string DelTrade(Req r)
         {
             Trade t = FindTrade(r);
-            if (t == null || !MayEditTrade(r.U, t)) return "25";
+            if (t == null || !MayEditTrade(r.User, t)) return "25";
             Store.Trades.Remove(t);
             Store.Pics.RemoveAll(p => p.Kind == 't' && p.Owner == t.traID);
             return "1";

@@ -14,12 +14,12 @@ namespace SoftServer
     // One POST: its text fields and its file parts (part name = field name), and the user its token names.
     public class Req
     {
-        public readonly Dictionary<string, string> F = new Dictionary<string, string>();
+        public readonly Dictionary<string, string> Form = new Dictionary<string, string>();
         public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
-        public User U;
-        public string S(string k) { string v; return F.TryGetValue(k, out v) ? v : null; }
-        public string T(string k) { return S(k) ?? ""; }
-        public int I(string k) { int v; int.TryParse(S(k), out v); return v; }
+        public User User;
+        public string Value(string k) { string v; return Form.TryGetValue(k, out v) ? v : null; }
+        public string Text(string k) { return Value(k) ?? ""; }
+        public int Int(string k) { int v; int.TryParse(Value(k), out v); return v; }
     }
 
     public static class Program
@@ -88,7 +88,7 @@ namespace SoftServer
             if (!ct.StartsWith("multipart/form-data") || !bm.Success)
             {
                 var q = HttpUtility.ParseQueryString(Encoding.UTF8.GetString(b));
-                foreach (string k in q.AllKeys) if (k != null) req.F[k] = q[k];
+                foreach (string k in q.AllKeys) if (k != null) req.Form[k] = q[k];
                 return req;
             }
             // Latin-1 maps bytes to chars one to one, so file parts survive the split unchanged.
@@ -104,7 +104,7 @@ namespace SoftServer
                 string key = nm.Groups[1].Value.Trim('"');
                 bool file = head.Contains("filename=") || Regex.IsMatch(head, "Content-Type:\\s*(image/|application/octet-stream)", RegexOptions.IgnoreCase);
                 if (file) req.Files[key] = latin.GetBytes(data);
-                else req.F[key] = Encoding.UTF8.GetString(latin.GetBytes(data));
+                else req.Form[key] = Encoding.UTF8.GetString(latin.GetBytes(data));
             }
             return req;
         }
@@ -130,8 +130,8 @@ namespace SoftServer
             MemoryStream o = new MemoryStream();
             o.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
             byte[] ihdr = new byte[13];
-            BE(ihdr, 0, (uint)w);
-            BE(ihdr, 4, (uint)h);
+            WriteUInt32BigEndian(ihdr, 0, (uint)w);
+            WriteUInt32BigEndian(ihdr, 4, (uint)h);
             ihdr[8] = 8;
             ihdr[9] = 2;
             Chunk(o, "IHDR", ihdr);
@@ -140,7 +140,7 @@ namespace SoftServer
             return o.ToArray();
         }
 
-        static void BE(byte[] b, int at, uint v)
+        static void WriteUInt32BigEndian(byte[] b, int at, uint v)
         {
             b[at] = (byte)(v >> 24);
             b[at + 1] = (byte)(v >> 16);
@@ -151,7 +151,7 @@ namespace SoftServer
         static void Chunk(Stream o, string type, byte[] data)
         {
             byte[] buf = new byte[12 + data.Length];
-            BE(buf, 0, (uint)data.Length);
+            WriteUInt32BigEndian(buf, 0, (uint)data.Length);
             Encoding.ASCII.GetBytes(type, 0, 4, buf, 4);
             Array.Copy(data, 0, buf, 8, data.Length);
             uint crc = 0xFFFFFFFF;
@@ -160,7 +160,7 @@ namespace SoftServer
                 crc ^= buf[i];
                 for (int k = 0; k < 8; k++) crc = (crc >> 1) ^ (0xEDB88320 & (uint)-(int)(crc & 1));
             }
-            BE(buf, 8 + data.Length, ~crc);
+            WriteUInt32BigEndian(buf, 8 + data.Length, ~crc);
             o.Write(buf, 0, buf.Length);
         }
     }

@@ -94,7 +94,7 @@ namespace SoftServer
         static readonly string stamp = DateTime.Now.ToString("MMddHHmmss");
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
-        public static string J(object o) { return o == null ? "null" : JsonSerializer.Serialize(o, o.GetType(), options); }
+        public static string Json(object o) { return o == null ? "null" : JsonSerializer.Serialize(o, o.GetType(), options); }
         public static string Now() { return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture); }
 
         public static int Next(string kind)
