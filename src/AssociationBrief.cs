@@ -28,8 +28,8 @@ public class AssociationBrief : MonoBehaviour
         timeCounter = timeTick;
         data = info;
 
-        ((Behaviour)label_type).enabled = false;
-        ((Behaviour)tex_state).enabled = false;
+        label_type.enabled = false;
+        tex_state.enabled = false;
         label_title.text = data.name;
         label_tips[0].text = data.ATK.ToString();
         label_tips[1].text = data.memberNum.ToString();

@@ -98,17 +98,17 @@ public class InfoUserEdit : InfoBasePanel
         vec = Vector3.zero;
         // Places the edit icon just right of its label: half of both widths plus a 20 pixel gap,
         // for a 100 wide label and 20 wide icon the offset is 80.
-        vec.x = ((float)m_labelName.width + (float)m_sptEditName.width) * 0.5f + 20.0f;
+        vec.x = (m_labelName.width + m_sptEditName.width) * 0.5f + 20.0f;
         m_sptEditName.transform.localPosition = m_labelName.transform.localPosition + vec;
 
         //性别编辑
         vec = Vector3.zero;
-        vec.x = ((float)m_labelGender.width + (float)m_sptEditGender.width) * 0.5f + 20.0f;
+        vec.x = (m_labelGender.width + m_sptEditGender.width) * 0.5f + 20.0f;
         m_sptEditGender.transform.localPosition = m_labelGender.transform.localPosition + vec;
 
         //职业编辑
         vec = Vector3.zero;
-        vec.x = ((float)m_labelCareer.width + (float)m_sptEditCareer.width) * 0.5f + 20.0f;
+        vec.x = (m_labelCareer.width + m_sptEditCareer.width) * 0.5f + 20.0f;
         m_sptEditCareer.transform.localPosition = m_labelCareer.transform.localPosition + vec;
 
         //按照设定Enabled、Disabled布局
@@ -116,13 +116,13 @@ public class InfoUserEdit : InfoBasePanel
         m_sptEditGender.gameObject.SetActive(false);
         // Bit 1 of nameModify allows a name edit and bit 2 a gender edit; each succeeded edit
         // toggles its bit off through XOR.
-        if ((SoftGlobal.userInfo.nameModify & (1)) == (1))
+        if ((SoftGlobal.userInfo.nameModify & 1) == 1)
         {
             m_sptEditName.gameObject.SetActive(true);
         }
 
         //按照设定Enabled、Disabled布局
-        if ((SoftGlobal.userInfo.nameModify & (2)) == (2))
+        if ((SoftGlobal.userInfo.nameModify & 2) == 2)
         {
             m_sptEditGender.gameObject.SetActive(true);
         }
@@ -210,7 +210,7 @@ public class InfoUserEdit : InfoBasePanel
         m_labelCareer.text = string.Format("lv {0} {1}", SoftGlobal.roleInfo.roleLevel, this.roleName);
 
         Vector3 vec = Vector3.zero;
-        vec.x = ((float)m_labelCareer.width + (float)m_sptEditCareer.width) * 0.5f + 20.0f;
+        vec.x = (m_labelCareer.width + m_sptEditCareer.width) * 0.5f + 20.0f;
         m_sptEditCareer.transform.localPosition = m_labelCareer.transform.localPosition + vec;
     }
 
@@ -314,7 +314,7 @@ public class InfoUserEdit : InfoBasePanel
 
             // Toggled and stored before the server replies, so local state changes even if the
             // request fails.
-            SoftGlobal.userInfo.nameModify ^= (2);
+            SoftGlobal.userInfo.nameModify ^= 2;
             LoadingManager.SetUserGender(EditUserOver, SoftGlobal.userInfo.ID, SoftGlobal.userInfo.name, this.genderIndex);
             SoftGlobal.userInfo.gender = this.genderIndex;
         }
@@ -328,7 +328,7 @@ public class InfoUserEdit : InfoBasePanel
     private void EditNameOver(string txt)
     {
         Debuger.Log("Edit  Name   Over.   " + txt);
-        SoftGlobal.userInfo.nameModify ^= (1);
+        SoftGlobal.userInfo.nameModify ^= 1;
         SoftGlobal.userInfo.name = m_labelName.text;
         SoftGlobal.config.Auth.name = m_labelName.text;
 

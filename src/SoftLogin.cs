@@ -87,8 +87,7 @@ public class SoftLogin : MonoBehaviour
         // default background.
         if (!string.IsNullOrEmpty(txt))
         {
-            NetShortData config2 = ConfigLoader<NetShortData>.Load(txt);
-            loginImageName = config2.data;
+            loginImageName = ConfigLoader<NetShortData>.Load(txt).data;
         }
         //load
         SoftGlobal.LoadLocalPre(LoadOver);

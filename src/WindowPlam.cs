@@ -61,7 +61,7 @@ public class WindowPlam : MonoBehaviour
                 // While SoftGlobal.initFirst stays true, this returns every frame. The timer is
                 // already past one second, so the check repeats on the next frame without counting
                 // again.
-                while (true == SoftGlobal.initFirst) { return; }
+                if (true == SoftGlobal.initFirst) { return; }
                 timer = 0f;
                 isFirst = false;
             }
