@@ -11,8 +11,8 @@ public class AndroidClipboard
             UnityEngine.AndroidJavaObject jo = jc.GetStatic<UnityEngine.AndroidJavaObject>("currentActivity");
             //参数是Class是包名＋类名（com.Unity.Clipboard.ClipboardActivity），后添加了Activity创建对象的参数jo
             //可以调用里面的方法
-            using(UnityEngine.AndroidJavaObject hello=new UnityEngine.AndroidJavaObject("com.Unity.Clipboard.ClipboardActivity",jo)){
-            	hello.Call("SaveToClipboard",content);
+            using(UnityEngine.AndroidJavaObject clipboard=new UnityEngine.AndroidJavaObject("com.Unity.Clipboard.ClipboardActivity",jo)){
+            	clipboard.Call("SaveToClipboard",content);
             }
             jo.Dispose();
         }  

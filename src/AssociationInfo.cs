@@ -46,7 +46,7 @@ public class AssociationInfo : MonoBehaviour
     public int curID = -99;
     private string saveUrl = string.Empty;
     private int selectYue = 0;
-    private long lastConversationComicID;
+    private long lastConversationClubID;
 
     //Init
     public void Init()
@@ -247,19 +247,19 @@ public class AssociationInfo : MonoBehaviour
         // Each frame's grandparent is stacked downward by the frame height plus a 30 gap. Heights
         // 200 and 100 give positions 0, -230 and -360.
         float deltaY = 0;
-        List<Transform> trans = new List<Transform>();
-        trans.Add(this.frameBillboard);
-        trans.Add(this.frameInfo);
-        trans.Add(this.frameTag);
-        trans.Add(this.frameContact);
-        trans.Add(this.frameMarket);
-        trans.Add(this.frameNetPanel);
-        trans.Add(this.frameBottom);
-        for (int i = 0; i < trans.Count; i++)
+        List<Transform> frames = new List<Transform>();
+        frames.Add(this.frameBillboard);
+        frames.Add(this.frameInfo);
+        frames.Add(this.frameTag);
+        frames.Add(this.frameContact);
+        frames.Add(this.frameMarket);
+        frames.Add(this.frameNetPanel);
+        frames.Add(this.frameBottom);
+        for (int i = 0; i < frames.Count; i++)
         {
-            trans[i].parent.parent.localPosition = new Vector3(0, deltaY, 0);
-            SoftGlobal.ResetFrame(trans[i], trans[i].parent.parent);
-            deltaY -= trans[i].GetComponent<UISprite>().height; 
+            frames[i].parent.parent.localPosition = new Vector3(0, deltaY, 0);
+            SoftGlobal.ResetFrame(frames[i], frames[i].parent.parent);
+            deltaY -= frames[i].GetComponent<UISprite>().height; 
             deltaY -= 30;
         }
     }
@@ -286,16 +286,16 @@ public class AssociationInfo : MonoBehaviour
     {
         // The first character of the button name is the album index. It is clamped to the last
         // entry, and an empty album gives -1, which returns.
-        int type = int.Parse(go.name.Substring(0, 1));
-        if (type >= albumList.Count)
+        int index = int.Parse(go.name.Substring(0, 1));
+        if (index >= albumList.Count)
         {
-            type = albumList.Count - 1;
+            index = albumList.Count - 1;
         }
-        if (type < 0)
+        if (index < 0)
         {
             return;
         }
-        manager.panelViewImage.info.ResetData(EInfoType.Club, type, albumList);
+        manager.panelViewImage.info.ResetData(EInfoType.Club, index, albumList);
         manager.curWindowType = WindowType.ViewImage;
     }
 
@@ -315,9 +315,9 @@ public class AssociationInfo : MonoBehaviour
         if (txt.Length < 10)
         {
             albumList.Clear();
-            AlbumData alt = new AlbumData();
-            alt.ImagePath = string.Empty;
-            albumList.Add(alt);
+            AlbumData defaultData = new AlbumData();
+            defaultData.ImagePath = string.Empty;
+            albumList.Add(defaultData);
             Debuger.Log("Receive data length to short. Set default Null.");
         }
         else
@@ -401,9 +401,9 @@ public class AssociationInfo : MonoBehaviour
     //Question
     public void SaveAddressToClipboard(GameObject go)
     {
-        string m_text = go.GetComponent<UILabel>().text;
-        TextPrase.Clipboard(m_text);
-        string combo = string.Format(SoftString.FormatClipboard, m_text);
+        string text = go.GetComponent<UILabel>().text;
+        TextPrase.Clipboard(text);
+        string combo = string.Format(SoftString.FormatClipboard, text);
         manager.GetWindowTips().ShowToast(combo);
     }
 
@@ -590,7 +590,7 @@ public class AssociationInfo : MonoBehaviour
     }
     private void LoadConversationID()
     {
-        lastConversationComicID = data.ID;
+        lastConversationClubID = data.ID;
         long clubID = data.ID;
         LoadingManager.LoadChatRoom(delegate(string id) { LoadConversationOver(id, clubID); }, data.ID, 2, 1);
     }
@@ -598,7 +598,7 @@ public class AssociationInfo : MonoBehaviour
     {
         // A reply for a club that is no longer shown is ignored. Only a positive parsed ID
         // overwrites conversationID.
-        if (clubID != lastConversationComicID)
+        if (clubID != lastConversationClubID)
         {
             return;
         }

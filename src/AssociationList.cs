@@ -188,7 +188,7 @@ public class AssociationList : MonoBehaviour
     private void SearchNear()
     {
         List<AssociationData> nearList = groupList[3];
-        AssociationData cur;
+        AssociationData farthest;
         nearList.Clear();
         for (int i = 0; i < groupList[1].Count; i++)
         {
@@ -196,20 +196,20 @@ public class AssociationList : MonoBehaviour
         }
         for (int i = 0; i < nearList.Count; i++)
         {
-            cur = nearList[i];
+            farthest = nearList[i];
             for (int j = i + 1; j < nearList.Count; j++)
             {
                 if (i + 1 >= nearList.Count)
                 {
                     break;
                 }
-                if (cur.distance < nearList[j].distance)
+                if (farthest.distance < nearList[j].distance)
                 {
-                    cur = nearList[j];
+                    farthest = nearList[j];
                 }
             }
-            nearList.Remove(cur);
-            nearList.Insert(0, cur);
+            nearList.Remove(farthest);
+            nearList.Insert(0, farthest);
         }
     }
 

@@ -168,27 +168,27 @@ public class AssociationPost : MonoBehaviour {
 		for (int i=1; i<SoftString.OrderContact.Length; i++) {
 			contactTitle.Add(SoftString.OrderContact[i]);
 		}
-		ContactData[] array=TextPrase.PraseContact (data.contact);
+		ContactData[] contacts=TextPrase.PraseContact (data.contact);
 		// A JOIN entry only sets checkJoin. Blanking its title keeps it out of the label pairs
 		// below.
-		for (int i=0; i<array.Length; i++) {
-			if(array[i].title.ToUpper().Equals("JOIN")){
-				data.checkJoin=array[i].info.ToUpper().Contains("TRUE")?true:false;
-				array[i].title=string.Empty;
+		for (int i=0; i<contacts.Length; i++) {
+			if(contacts[i].title.ToUpper().Equals("JOIN")){
+				data.checkJoin=contacts[i].info.ToUpper().Contains("TRUE")?true:false;
+				contacts[i].title=string.Empty;
 			}
 		}
 		int index=0;
-		for (int i=0; i<array.Length; i++) {
-			if(array[i].title.Equals(string.Empty)){
+		for (int i=0; i<contacts.Length; i++) {
+			if(contacts[i].title.Equals(string.Empty)){
 				continue;
 			}
 			// label_contact holds title and info pairs, so contact n uses slots 2n and 2n+1.
 			// Contacts that do not fit are dropped.
 			if(label_contact.Length>index*2){
-				label_contact[index*2].text=array[i].title;
-				label_contact[index*2+1].text=array[i].info;
-				if(contactTitle.Contains(array[i].title)){
-					contactTitle.Remove(array[i].title);
+				label_contact[index*2].text=contacts[i].title;
+				label_contact[index*2+1].text=contacts[i].info;
+				if(contactTitle.Contains(contacts[i].title)){
+					contactTitle.Remove(contacts[i].title);
 				}
 				index++;
 			}
@@ -305,11 +305,11 @@ public class AssociationPost : MonoBehaviour {
 	}
 
 	public void OnImage(){
-		PhotoReceiver re=manager.GetPhoto();
-		re.receiver=pic_Image.gameObject;
-		re.OpenImage ();
+		PhotoReceiver photo=manager.GetPhoto();
+		photo.receiver=pic_Image.gameObject;
+		photo.OpenImage ();
 		// The path is read right after OpenImage returns.
-		pathImage = re.filePath;
+		pathImage = photo.filePath;
 	}
 	public void OnProvince(){
 		manager.GetWindowTips().ShowFliter(EGameProps.FliterProvince,SelectProvinceOver);
@@ -319,8 +319,8 @@ public class AssociationPost : MonoBehaviour {
 	/// belong to it.
 	/// </summary>
 	void SelectProvinceOver(object obj){
-		MicroData data=obj as MicroData;
-		label_address [0].text = data.data;
+		MicroData selected=obj as MicroData;
+		label_address [0].text = selected.data;
 		label_address [1].text = SoftString.DefaultClub.City;
 		label_address [2].text = SoftString.DefaultClub.Address;
 	}
@@ -334,8 +334,8 @@ public class AssociationPost : MonoBehaviour {
 		manager.GetWindowTips().ShowFliter(EGameProps.FliterCity,SelectCityOver);
 	}
 	void SelectCityOver(object obj){
-		MicroData data=obj as MicroData;
-		label_address [1].text = data.data;
+		MicroData selected=obj as MicroData;
+		label_address [1].text = selected.data;
 		label_address [2].text = SoftString.DefaultClub.Address;
 	}
 }

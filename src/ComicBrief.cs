@@ -44,11 +44,11 @@ public class ComicBrief : MonoBehaviour {
 		if (SoftGlobal.IsDateTime (data.startDate)) {
 			label_date_s.text = data.startDate;
 			if(SoftGlobal.IsDateTime(data.endDate)){
-				System.DateTime yesterday=System.Convert.ToDateTime(data.startDate);
-				System.DateTime today=System.Convert.ToDateTime(data.endDate);
+				System.DateTime start=System.Convert.ToDateTime(data.startDate);
+				System.DateTime end=System.Convert.ToDateTime(data.endDate);
 				// Both dates count, so a start and end on the same day give 1 day, and the 1st
 				// through the 3rd give 3.
-				System.TimeSpan ts=today.Subtract(yesterday);
+				System.TimeSpan ts=end.Subtract(start);
 				label_date_s.text=string.Format(SoftString.DefaultComic.TimeLoop,data.startDate,ts.Days+1);
 			}
 		} else {

@@ -541,12 +541,12 @@ public class ComicInfo : MonoBehaviour {
 		if (comicID != lastConversationComicID) {
 			return;
 		}
-		long tempID = 0;
+		long parsedID = 0;
 		// Only a positive parsed id replaces the stored one, so a failed or zero reply keeps the
 		// previous value.
-		if ( long.TryParse(conversationID, out tempID) ) {
-			if (tempID > 0) {
-				data.conversationID = tempID;
+		if ( long.TryParse(conversationID, out parsedID) ) {
+			if (parsedID > 0) {
+				data.conversationID = parsedID;
 			}
 		}
 	}

@@ -93,17 +93,17 @@ public class ComicList : MonoBehaviour {
 			tableList[1].lableTitle.text = SoftString.DefaultComic.ListLabel[3];
 		}
 		
-		float y = 0f;
-		float p = 0f;
+		float height = 0f;
+		float posY = 0f;
 		for (int i = 0; i < tableList.Length; i++) {
-			tableList[i].transform.localPosition = new Vector3(0f, p, 0f);
-			y = SoftGlobal.WidgetSize(tableList[i].transform).y;
+			tableList[i].transform.localPosition = new Vector3(0f, posY, 0f);
+			height = SoftGlobal.WidgetSize(tableList[i].transform).y;
 			// In the top plus all view a table shorter than 300 units gets 300 added, so a short
 			// top table still leaves room before the next one.
-			if (y < 300f && listIndex == 1) {
-				y += 300f;
+			if (height < 300f && listIndex == 1) {
+				height += 300f;
 			}
-			p -= y;
+			posY -= height;
 		}
 		manager.GetPause().CancelPause(PauseType.DownLoad);
 		manager.panelMain.dragPanelY[1].Press(false);
@@ -123,16 +123,16 @@ public class ComicList : MonoBehaviour {
 	}
 	
 	private void GetNearDistance(){
-		foreach (KeyValuePair<int, ComicData> temp in SoftGlobal.comicData) {
+		foreach (KeyValuePair<int, ComicData> pair in SoftGlobal.comicData) {
 			// A negative first coordinate on either side means no location, and the comic gets
 			// MaxDistance so it sorts last.
-			if (temp.Value.coordinate[0] < 0 ||
+			if (pair.Value.coordinate[0] < 0 ||
 				SoftGlobal.locationCoordinate[0] < 0)
 			{
-				temp.Value.distance = SoftGlobal.MaxDistance;
+				pair.Value.distance = SoftGlobal.MaxDistance;
 			} else {
-				temp.Value.distance = SoftGlobal.GetDistance(SoftGlobal.locationCoordinate[0], SoftGlobal.locationCoordinate[1],
-																temp.Value.coordinate[0], temp.Value.coordinate[1]);
+				pair.Value.distance = SoftGlobal.GetDistance(SoftGlobal.locationCoordinate[0], SoftGlobal.locationCoordinate[1],
+																pair.Value.coordinate[0], pair.Value.coordinate[1]);
 			}
 		}
 	}
@@ -143,36 +143,36 @@ public class ComicList : MonoBehaviour {
 	/// ChangeNear sets them first with GetNearDistance.
 	/// </summary>
 	private void SearchNear() {
-		List<ComicData> rList = comicGroupList[3];
-		rList.Clear();
+		List<ComicData> nearList = comicGroupList[3];
+		nearList.Clear();
 		for (int i = 0; i < comicGroupList[1].Count; i++) {
-			rList.Add(comicGroupList[1][i]);
+			nearList.Add(comicGroupList[1][i]);
 		}
 		
-		ComicData tComic;
-		for (int i = 0;i < rList.Count;i++){
-			tComic = rList[i];
-			for (int j = i + 1; j < rList.Count; j++) {
-				if (i + 1 >= rList.Count) {
+		ComicData farthest;
+		for (int i = 0;i < nearList.Count;i++){
+			farthest = nearList[i];
+			for (int j = i + 1; j < nearList.Count; j++) {
+				if (i + 1 >= nearList.Count) {
 					break;
 				}
-				if (tComic.distance < rList[j].distance) {
-					tComic = rList[j];
+				if (farthest.distance < nearList[j].distance) {
+					farthest = nearList[j];
 				}
 			}
-			rList.Remove(tComic);
-			rList.Insert(0, tComic);
+			nearList.Remove(farthest);
+			nearList.Insert(0, farthest);
 		}
 	}
 	
 	public void ChangeType1() {
 		listIndex = 2;
 		
-		List<ComicData> rList = comicGroupList[3];
-		rList.Clear();
+		List<ComicData> typeList = comicGroupList[3];
+		typeList.Clear();
 		for (int i = 0; i < comicGroupList[1].Count; i++) {
 			if (comicGroupList[1][i].type == 1) {
-				rList.Add(comicGroupList[1][i]);
+				typeList.Add(comicGroupList[1][i]);
 			}
 		}
 		ResetTable();
@@ -181,11 +181,11 @@ public class ComicList : MonoBehaviour {
 	public void ChangeType2() {
 		listIndex = 2;
 		
-		List<ComicData> rList = comicGroupList[3];
-		rList.Clear();
+		List<ComicData> typeList = comicGroupList[3];
+		typeList.Clear();
 		for (int i = 0; i < comicGroupList[1].Count; i++) {
 			if (comicGroupList[1][i].type != 1) {
-				rList.Add(comicGroupList[1][i]);
+				typeList.Add(comicGroupList[1][i]);
 			}
 		}
 		ResetTable();
@@ -193,22 +193,22 @@ public class ComicList : MonoBehaviour {
 	
 	public void ChangeHot() {
 		listIndex = 2;
-		List<ComicData> rList = comicGroupList[3];
-		rList.Clear();
+		List<ComicData> hotList = comicGroupList[3];
+		hotList.Clear();
 		for (int i = 0; i < comicGroupList[1].Count; i++) {
-			rList.Add(comicGroupList[1][i]);
+			hotList.Add(comicGroupList[1][i]);
 		}
 		
 		ComicData tmpComic;
 		// A selection sort that swaps in place, giving highest attention first.
-		for (int i=0;i<rList.Count-1;i++){
-			tmpComic = rList[i];
-			for (int j=i+1;j < rList.Count;j++){
-				if (tmpComic.attention < rList[j].attention)
+		for (int i=0;i<hotList.Count-1;i++){
+			tmpComic = hotList[i];
+			for (int j=i+1;j < hotList.Count;j++){
+				if (tmpComic.attention < hotList[j].attention)
 				{
-					tmpComic = rList[j];
-					rList[j] = rList[i];
-					rList[i] = tmpComic;
+					tmpComic = hotList[j];
+					hotList[j] = hotList[i];
+					hotList[i] = tmpComic;
 				}
 			}
 		};
@@ -217,10 +217,10 @@ public class ComicList : MonoBehaviour {
 	
 	public void ChangeNew() {
 		listIndex = 2;
-		List<ComicData> rList = comicGroupList[3];
-		rList.Clear();
+		List<ComicData> newList = comicGroupList[3];
+		newList.Clear();
 		for (int i = 0; i < comicGroupList[1].Count; i++) {
-			rList.Add(comicGroupList[1][i]);
+			newList.Add(comicGroupList[1][i]);
 		}
 		
 		// Keeps the order of the all list with no extra sorting.

@@ -376,9 +376,9 @@ public class ComicPost : MonoBehaviour
 
     private void SelectProvinceOver(object obj)
     {
-        MicroData theData = obj as MicroData;
+        MicroData selected = obj as MicroData;
         // Choosing a province resets city and address, because they depend on it.
-        label_address[0].text = theData.data;
+        label_address[0].text = selected.data;
         label_address[1].text = SoftString.DefaultComic.City;
         label_address[2].text = SoftString.DefaultComic.Address;
     }
@@ -395,8 +395,8 @@ public class ComicPost : MonoBehaviour
 
     private void SelectCityOver(object obj)
     {
-        MicroData theData = obj as MicroData;
-        label_address[1].text = theData.data;
+        MicroData selected = obj as MicroData;
+        label_address[1].text = selected.data;
         label_address[2].text = SoftString.DefaultComic.Address;
     }
 

@@ -20,8 +20,8 @@ public class FliterRoleGender : FliterBase
 	private UnityEngine.Object prefabObj;
 	private Action<object> onFinished;
 	private SelectFliter select;
-	private List<GameObject> ObjList = new List<GameObject> ();
-	private List<GameObject> ObjList2 = new List<GameObject> ();
+	private List<GameObject> typeObjList = new List<GameObject> ();
+	private List<GameObject> roleObjList = new List<GameObject> ();
 
 	private Color colorEnable = new Color (0.95F, 0.95F, 0.95F);
 	private int loadIndex;
@@ -166,21 +166,21 @@ public class FliterRoleGender : FliterBase
 			return;
 		}
 
-		for (int i = 0; i < ObjList.Count; i++)
+		for (int i = 0; i < typeObjList.Count; i++)
 		{
-			ObjList [i].SetActive (false);
-			Destroy (ObjList [i]);
+			typeObjList [i].SetActive (false);
+			Destroy (typeObjList [i]);
 		}
 
-		ObjList.Clear ();
+		typeObjList.Clear ();
 		//防止清空
 		bool isEmpty = SoftGlobal.roleTypeList.Count == 0;
 		if (isEmpty)
 		{
-			MicroData tmp = new MicroData ();
-			tmp.index = 0;
-			tmp.data = "null";
-			SoftGlobal.roleTypeList.Add (tmp);
+			MicroData placeholder = new MicroData ();
+			placeholder.index = 0;
+			placeholder.data = "null";
+			SoftGlobal.roleTypeList.Add (placeholder);
 		}
 		GameObject obj;
 		for (int i = 0; i < SoftGlobal.roleTypeList.Count; i++)
@@ -200,7 +200,7 @@ public class FliterRoleGender : FliterBase
 			{
 				item.Init (SoftGlobal.roleTypeList [i], OnGetRoleType);
 			}
-			ObjList.Add (obj);
+			typeObjList.Add (obj);
 		}
 		// The placeholder is only shown; the list stays empty so that CheckData downloads the types.
 		if (isEmpty)
@@ -217,13 +217,13 @@ public class FliterRoleGender : FliterBase
 			return;
 		}
 
-		for (int i = 0; i < ObjList2.Count; i++)
+		for (int i = 0; i < roleObjList.Count; i++)
 		{
-			ObjList2 [i].SetActive (false);
-			Destroy (ObjList2 [i]);
+			roleObjList [i].SetActive (false);
+			Destroy (roleObjList [i]);
 		}
 
-		ObjList2.Clear ();
+		roleObjList.Clear ();
 		//防止清空
 		bool isEmpty = false;
 		if (!SoftGlobal.roleDic.ContainsKey (select.roleType))
@@ -237,10 +237,10 @@ public class FliterRoleGender : FliterBase
 		}
 		if (isEmpty)
 		{
-			MicroData tmp = new MicroData ();
-			tmp.index = 0;
-			tmp.data = "null";
-			SoftGlobal.roleDic [select.roleType].Add (tmp);
+			MicroData placeholder = new MicroData ();
+			placeholder.index = 0;
+			placeholder.data = "null";
+			SoftGlobal.roleDic [select.roleType].Add (placeholder);
 		}
 
 		GameObject obj;
@@ -261,7 +261,7 @@ public class FliterRoleGender : FliterBase
 			{
 				item.Init (SoftGlobal.roleDic [select.roleType] [i], OnGetRole);
 			}
-			ObjList2.Add (obj);
+			roleObjList.Add (obj);
 		}
 		// The placeholder is only shown; the list stays empty so that the walk downloads the roles.
 		if (isEmpty)

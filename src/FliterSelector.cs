@@ -17,7 +17,7 @@ public class FliterSelector : FliterBase
 
 	public List<string> nameList = new List<string> ();
 	private List<GameObject> ObjList = new List<GameObject> ();
-	private int pageNum = 15;
+	private int pageSize = 15;
 
 	#region API
 
@@ -75,28 +75,28 @@ public class FliterSelector : FliterBase
 	#region 选择器选择对应的数据
 	private void SelectProvince ()
 	{
-		foreach (JsonCity js in SoftGlobal.cityList)
+		foreach (JsonCity province in SoftGlobal.cityList)
 		{
 			// Entries whose name contains the ignore or "other" marker are left out.
-			if (!(js.name.Contains (SoftString.DefaultAddress.IgnoreCity) || js.name.Contains (SoftString.DefaultAddress.Other)))
+			if (!(province.name.Contains (SoftString.DefaultAddress.IgnoreCity) || province.name.Contains (SoftString.DefaultAddress.Other)))
 			{
-				nameList.Add (js.name);
+				nameList.Add (province.name);
 			}
 		}
 	}
 
 	private void SelectCity ()
 	{
-		foreach (JsonCity js in SoftGlobal.cityList)
+		foreach (JsonCity province in SoftGlobal.cityList)
 		{
 			// Matches by substring, and only the first province that matches supplies cities.
-			if (js.name.Contains (SoftGlobal.targetProvince))
+			if (province.name.Contains (SoftGlobal.targetProvince))
 			{
-				foreach (JsonCity js2 in js.sub)
+				foreach (JsonCity city in province.sub)
 				{
-					if (!(js2.name.Contains (SoftString.DefaultAddress.IgnoreCity) || js2.name.Contains (SoftString.DefaultAddress.Other)))
+					if (!(city.name.Contains (SoftString.DefaultAddress.IgnoreCity) || city.name.Contains (SoftString.DefaultAddress.Other)))
 					{
-						nameList.Add (js2.name);
+						nameList.Add (city.name);
 					}
 				}
 				break;
@@ -133,7 +133,7 @@ public class FliterSelector : FliterBase
 
 		GameObject obj;
 		// Shows indexes page*15 to page*15+14. Example: page 1 shows items 15 to 29.
-		for (int i = page * pageNum; i < nameList.Count && i < (page + 1) * pageNum; i++)
+		for (int i = page * pageSize; i < nameList.Count && i < (page + 1) * pageSize; i++)
 		{
 			obj = Instantiate (prefabObj) as GameObject;
 			obj.transform.parent = tableSelector.transform;
@@ -165,7 +165,7 @@ public class FliterSelector : FliterBase
 	public void OnPageDown ()
 	{
 		// With 31 names the last page is (31-1)/15 = 2. An empty list stays on page 0.
-		int lastPage = nameList.Count > 0 ? (nameList.Count - 1) / pageNum : 0;
+		int lastPage = nameList.Count > 0 ? (nameList.Count - 1) / pageSize : 0;
 		page = page + 1 > lastPage ? lastPage : page + 1;
 		ResetFliter ();
 	}

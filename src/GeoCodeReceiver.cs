@@ -125,10 +125,10 @@ public class GeoCodeReceiver : MonoBehaviour {
             SoftGlobal.fliterProvince = SoftString.DefaultAddress.SiChuan;
         }
 
-        UpdateUserLoaction();
+        UpdateUserLocation();
     }
 
-    void UpdateUserLoaction()
+    void UpdateUserLocation()
     {
         UserInfo userInfo           = SoftGlobal.userInfo;
         userInfo.coordinate         = SoftGlobal.locationCoordinate;

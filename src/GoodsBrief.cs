@@ -25,15 +25,15 @@ public class GoodsBrief : MonoBehaviour
 		// Starting at timeTick lets the first eligible Update check right away.
 		timeCounter = timeTick;
 		root.SetActive (true);
-		int dataIndex = (int)data.type;
+		int typeIndex = (int)data.type;
 		this.data = data;
 		type = data.type;
 	
-		label_title.text = string.Format (SoftString.DefaultMarket.Description, SoftGlobal.MarketTypeColor [dataIndex], SoftString.DefaultGoods.Kind_selector [dataIndex], data.title);
+		label_title.text = string.Format (SoftString.DefaultMarket.Description, SoftGlobal.MarketTypeColor [typeIndex], SoftString.DefaultGoods.Kind_selector [typeIndex], data.title);
 		label_adress.text = string.Format (SoftString.DefaultMarket.Address, data.address);
 		label_price.text = string.Format (SoftString.DefaultMarket.Price, data.price);
 		// Status 0 shows as being checked, the same as CHECK.
-		if ((int)data.status == 0)
+		if (data.status == EGoodsStatus.NULL)
 		{
 			label_check.text = SoftString.DefaultMarket.Checking;
 		}

@@ -407,13 +407,13 @@ public class InfoGoods : InfoBasePanel
     /// <returns></returns>
     private bool CheckRecycleList(int centerIndex)
     {
-        int acountLength = albumList.Count;
+        int albumCount = albumList.Count;
         // picIndex tracks the recycled window. Near either end of the album, one step only moves
         // picIndex and does not shift the slots, so the window never runs past the first or last
         // image.
-        if ((centerIndex > picIndex && picIndex == acountLength - 2) ||
+        if ((centerIndex > picIndex && picIndex == albumCount - 2) ||
             (centerIndex > picIndex && picIndex == 0) ||
-            (centerIndex < picIndex && picIndex == acountLength - 1) ||
+            (centerIndex < picIndex && picIndex == albumCount - 1) ||
             (centerIndex < picIndex && picIndex == 1))
         {
             //PicIndex的变化为标记是否对图片节点进行回收利用

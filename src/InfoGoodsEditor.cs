@@ -118,7 +118,6 @@ public class InfoGoodsEditor : InfoBasePanel
         tex_image.mainTexture = SoftDefault.GetClubImage();
 
         albumList.Clear();
-        albumList.Clear();
         AlbumData album = new AlbumData();
         album.ImagePath = string.Empty;
         albumList.Add(album);
@@ -295,13 +294,13 @@ public class InfoGoodsEditor : InfoBasePanel
     /// </summary>
     public void OnImage()
     {
-        PhotoReceiver recever = manager.GetPhoto();
-        recever.receiver = tex_image.gameObject;
-        recever.OpenImage();
+        PhotoReceiver receiver = manager.GetPhoto();
+        receiver.receiver = tex_image.gameObject;
+        receiver.OpenImage();
 
         // filePath is read straight after OpenImage returns, so it holds whatever the receiver
         // already had set at that moment.
-        pathImage = recever.filePath;
+        pathImage = receiver.filePath;
     }
 
     public override void PostData()

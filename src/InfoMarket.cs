@@ -76,8 +76,7 @@ public class InfoMarket : InfoBasePanel
     {
         for (int i = 0; i < prefabList.Count; i++)
         {
-            GameObject Obj = prefabList[i];
-            GamePoolManager.GetInstance().ReduceObject(EGameProps.MarkGoods, Obj);
+            GamePoolManager.GetInstance().ReduceObject(EGameProps.MarkGoods, prefabList[i]);
         }
         prefabList.Clear();
     }
@@ -99,7 +98,7 @@ public class InfoMarket : InfoBasePanel
         GameObject Obj;
         // Row height in pixels. Even items go under goodsRoot2 and odd items under goodsRoot1, so
         // items 0 and 1 share row 0 and item 4 sits at -1260.
-        int Count = 630;
+        int rowHeight = 630;
 
         for (int i = 0; i < marketData.Count; i++)
         {
@@ -114,7 +113,7 @@ public class InfoMarket : InfoBasePanel
             }    
 
             Obj.transform.localScale = Vector3.one;
-            Obj.transform.localPosition = new Vector3(0, -(i/2) * Count, 0);
+            Obj.transform.localPosition = new Vector3(0, -(i/2) * rowHeight, 0);
 
             // The index prefix keeps names unique, but pooled objects that come back already
             // prefixed gain another prefix each time.
@@ -133,13 +132,13 @@ public class InfoMarket : InfoBasePanel
     {
         // Takes entry 2 of writingHead.name as the image file stem. The ".png" check always passes
         // because the suffix is added just before it.
-        string lastImgPath = SoftGlobal.writingHead.name[2] + ".png";
+        string adImagePath = SoftGlobal.writingHead.name[2] + ".png";
 
-        if (lastImgPath.Contains(".png") && tex_AD != null)
+        if (adImagePath.Contains(".png") && tex_AD != null)
         {
             tex_AD.GetComponent<Collider>().enabled = true;
             GameObject pic = GamePoolManager.GetInstance().AddObject(EGameProps.PicLoaderWT);
-            pic.GetComponent<ImageLoaderWT>().LoadImage(lastImgPath, tex_AD, EImageType.GoodImage, null);
+            pic.GetComponent<ImageLoaderWT>().LoadImage(adImagePath, tex_AD, EImageType.GoodImage, null);
         }
     }
 

@@ -284,10 +284,10 @@ public class LoadingManager
 
     private static System.Action<int> setUserGenderAct;
 
-    public static void SetUserGender(System.Action<int> act, int userID, string name, int code)
+    public static void SetUserGender(System.Action<int> act, int userID, string name, int gender)
     {
         setUserGenderAct = act;
-        m_net.SetUserGender(SetUserGenderOver, userID, name, code);
+        m_net.SetUserGender(SetUserGenderOver, userID, name, gender);
     }
 
     /// <summary>
@@ -364,39 +364,39 @@ public class LoadingManager
     /// </summary>
     public static void UpdateUserHobby(System.Action<int> act, EInfoType infoType, int hobbyState, string words = "")
     {
-        UserHobby tempHobby = new UserHobby();
-        tempHobby.userID = SoftGlobal.userInfo.ID;
-        tempHobby.userName = SoftGlobal.userInfo.name;
-        tempHobby.roleID = SoftGlobal.GetRoleID(SoftGlobal.userInfo.career);
-        tempHobby.words = words;
-        tempHobby.infoState = hobbyState;
-        tempHobby.lat = SoftGlobal.userInfo.coordinate[0];
-        tempHobby.lon = SoftGlobal.userInfo.coordinate[1];
-        tempHobby.extra = string.Empty;
+        UserHobby hobby = new UserHobby();
+        hobby.userID = SoftGlobal.userInfo.ID;
+        hobby.userName = SoftGlobal.userInfo.name;
+        hobby.roleID = SoftGlobal.GetRoleID(SoftGlobal.userInfo.career);
+        hobby.words = words;
+        hobby.infoState = hobbyState;
+        hobby.lat = SoftGlobal.userInfo.coordinate[0];
+        hobby.lon = SoftGlobal.userInfo.coordinate[1];
+        hobby.extra = string.Empty;
 
         if (infoType == EInfoType.ComicMember)
         {
-            tempHobby.hobbyID = SoftGlobal.curComic.ID;
-            tempHobby.hobbyName = SoftGlobal.curComic.name;
+            hobby.hobbyID = SoftGlobal.curComic.ID;
+            hobby.hobbyName = SoftGlobal.curComic.name;
             // Comic membership is sent as hobbyType 1. Club and Summon membership are both sent as
             // 2.
-            tempHobby.hobbyType = 1;
+            hobby.hobbyType = 1;
         }
         else if (infoType == EInfoType.ClubMember)
         {
-            tempHobby.hobbyID = SoftGlobal.curClub.ID;
-            tempHobby.hobbyName = SoftGlobal.curClub.name;
-            tempHobby.hobbyType = 2;
+            hobby.hobbyID = SoftGlobal.curClub.ID;
+            hobby.hobbyName = SoftGlobal.curClub.name;
+            hobby.hobbyType = 2;
         }
         else if (infoType == EInfoType.Summon)
         {
-            tempHobby.hobbyID = SoftGlobal.curSummon.index;
-            tempHobby.hobbyName = SoftGlobal.curSummon.data;
-            tempHobby.hobbyType = 2;
+            hobby.hobbyID = SoftGlobal.curSummon.index;
+            hobby.hobbyName = SoftGlobal.curSummon.data;
+            hobby.hobbyType = 2;
         }
 
         userHobbyAct = act;
-        m_net.UpdateHobby(UpdateHobbyOver, tempHobby);
+        m_net.UpdateHobby(UpdateHobbyOver, hobby);
     }
 
     private static void UpdateHobbyOver(string txt)
@@ -663,15 +663,15 @@ public class LoadingManager
                 SoftGlobal.comicTopID.Add(item.actID);
                 if (!SoftGlobal.comicData.ContainsKey(item.actID))
                 {
-                    ComicData temp = NetConvert.ToComicData(item);
-                    SoftGlobal.comicData.Add(item.actID, temp);
-                    if (temp.coordinate[0] < 0 || SoftGlobal.locationCoordinate[0] < 0)
+                    ComicData comic = NetConvert.ToComicData(item);
+                    SoftGlobal.comicData.Add(item.actID, comic);
+                    if (comic.coordinate[0] < 0 || SoftGlobal.locationCoordinate[0] < 0)
                     {
-                        temp.distance = SoftGlobal.MaxDistance;
+                        comic.distance = SoftGlobal.MaxDistance;
                     }
                     else
                     {
-                        temp.distance = SoftGlobal.GetDistance(temp.coordinate[0], temp.coordinate[1], SoftGlobal.locationCoordinate[0], SoftGlobal.locationCoordinate[1]);
+                        comic.distance = SoftGlobal.GetDistance(comic.coordinate[0], comic.coordinate[1], SoftGlobal.locationCoordinate[0], SoftGlobal.locationCoordinate[1]);
                     }
                 }
             }
@@ -949,15 +949,15 @@ public class LoadingManager
                 SoftGlobal.clubTopID.Add(item.corID);
                 if (!SoftGlobal.clubData.ContainsKey(item.corID))
                 {
-                    AssociationData temp = NetConvert.ToAssociationData(item);
-                    SoftGlobal.clubData.Add(item.corID, temp);
-                    if (temp.coordinate[0] < 0 || SoftGlobal.locationCoordinate[0] < 0)
+                    AssociationData club = NetConvert.ToAssociationData(item);
+                    SoftGlobal.clubData.Add(item.corID, club);
+                    if (club.coordinate[0] < 0 || SoftGlobal.locationCoordinate[0] < 0)
                     {
-                        temp.distance = SoftGlobal.MaxDistance;
+                        club.distance = SoftGlobal.MaxDistance;
                     }
                     else
                     {
-                        temp.distance = SoftGlobal.GetDistance(temp.coordinate[0], temp.coordinate[1], SoftGlobal.locationCoordinate[0], SoftGlobal.locationCoordinate[1]);
+                        club.distance = SoftGlobal.GetDistance(club.coordinate[0], club.coordinate[1], SoftGlobal.locationCoordinate[0], SoftGlobal.locationCoordinate[1]);
                     }
                 }
             }
@@ -1260,31 +1260,31 @@ public class LoadingManager
             // messageList is cleared on every failure, whatever the requested type was.
             SoftGlobal.messageList.Clear();
 
-            Dictionary<int, MessageData> temp = null;
+            Dictionary<int, MessageData> cache = null;
             if (messageType == EInfoType.MessageBill || messageType == EInfoType.MessageCenter)
             {
-                temp = SoftGlobal.messageList;
+                cache = SoftGlobal.messageList;
             }
             else if (messageType == EInfoType.ComicBillboard)
             {
-                temp = SoftGlobal.messageComic;
+                cache = SoftGlobal.messageComic;
             }
             else if (messageType == EInfoType.ClubBillboard)
             {
-                temp = SoftGlobal.messageClub;
+                cache = SoftGlobal.messageClub;
             }
             else if (messageType == EInfoType.ADBar || messageType == EInfoType.GoodsBar)
             {
-                temp = SoftGlobal.messagePostBar;
+                cache = SoftGlobal.messagePostBar;
             }
             else
             {
-                temp = new Dictionary<int, MessageData>();
+                cache = new Dictionary<int, MessageData>();
             }
             // Each failure leaves only the default message in the matching cache. For an unknown
             // type the result goes into a throwaway dictionary.
-            temp.Clear();
-            temp.Add(SoftDefault.defaultMessage.ID, SoftDefault.defaultMessage);
+            cache.Clear();
+            cache.Add(SoftDefault.defaultMessage.ID, SoftDefault.defaultMessage);
         }
         finally
         {
@@ -1653,10 +1653,10 @@ public class LoadingManager
             // On failure, a single placeholder with index 0 and data "null" is put in, so the list
             // is never empty.
             SoftGlobal.roleTypeList.Clear();
-            MicroData temp = new MicroData();
-            temp.index = 0;
-            temp.data = "null";
-            SoftGlobal.roleTypeList.Add(temp);
+            MicroData placeholder = new MicroData();
+            placeholder.index = 0;
+            placeholder.data = "null";
+            SoftGlobal.roleTypeList.Add(placeholder);
         }
         finally
         {

@@ -174,25 +174,25 @@ public class MessageBillboard : MonoBehaviour
     private void Clear()
     {
         //清理过往预制
-        foreach (GameObject tempGo in prefabList)
+        foreach (GameObject go in prefabList)
         {
-            MessageBrief mBrief = tempGo.GetComponent<MessageBrief>();
+            MessageBrief mBrief = go.GetComponent<MessageBrief>();
             // Each object goes back to the pool it came from, chosen the same way as when it was
             // added.
             if (MessageTool.IsChatType(mBrief.data.type))
             {
                 //对象池清理
-                GamePoolManager.GetInstance().ReduceObject(EGameProps.MessageBriefChat, tempGo);
+                GamePoolManager.GetInstance().ReduceObject(EGameProps.MessageBriefChat, go);
             }
             else if (infoType == EInfoType.MessageCenter)
             {
                 //对象池清理
-                GamePoolManager.GetInstance().ReduceObject(EGameProps.MessageBrief, tempGo);
+                GamePoolManager.GetInstance().ReduceObject(EGameProps.MessageBrief, go);
             }
             else
             {
                 //对象池清理
-                GamePoolManager.GetInstance().ReduceObject(EGameProps.MessageBriefBillboard, tempGo);
+                GamePoolManager.GetInstance().ReduceObject(EGameProps.MessageBriefBillboard, go);
             }
         }
         prefabList.Clear();
@@ -215,11 +215,11 @@ public class MessageBillboard : MonoBehaviour
         int height = 0;
 
         //加载界面对象
-        foreach (List<MessageData> tempList in infoDic.Values)
+        foreach (List<MessageData> messages in infoDic.Values)
         {
             if (this.filterType == 1)
             {
-                if (MessageTool.IsChatType(tempList[0].type))
+                if (MessageTool.IsChatType(messages[0].type))
                 {
                     go = GamePoolManager.GetInstance().AddObject(EGameProps.MessageBriefChat);
                 }
@@ -230,9 +230,9 @@ public class MessageBillboard : MonoBehaviour
             }
             else if(this.filterType == 2)
             {
-                if (tempList[0].type == EMessageType.NoticeClub
-                    || tempList[0].type == EMessageType.NoticeComic
-                    || tempList[0].type == EMessageType.Sys)
+                if (messages[0].type == EMessageType.NoticeClub
+                    || messages[0].type == EMessageType.NoticeComic
+                    || messages[0].type == EMessageType.Sys)
                 {
                     if (infoType == EInfoType.MessageCenter)
                     {
@@ -250,7 +250,7 @@ public class MessageBillboard : MonoBehaviour
             }
             else
             {
-                Debuger.Log("UnFilter Message. ID: " + tempList[0].ID + "  type: " + tempList[0].type + "   " + tempList[0].content);
+                Debuger.Log("UnFilter Message. ID: " + messages[0].ID + "  type: " + messages[0].type + "   " + messages[0].content);
                 continue;
             }
 
@@ -263,7 +263,7 @@ public class MessageBillboard : MonoBehaviour
             prefabList.Add(go);
 
             MessageBrief brief = go.GetComponent<MessageBrief>();
-            brief.Init(tempList, this.infoType);
+            brief.Init(messages, this.infoType);
             height += brief.Sprite_bak.height;
             height += offset;
 

@@ -77,7 +77,6 @@ public class MessageBlock : MonoBehaviour
         timeCounter = timeTick;
         this.root.SetActive(true);
         this.data = info;
-        timeCounter = timeTick;
         replyIndex = 0;
 
         //通告子节点清理
@@ -412,9 +411,9 @@ public class MessageBlock : MonoBehaviour
     //是否已经显示
     public bool IsReplyExist(int replyID)
     {
-        foreach (MessageData temp in replyList)
+        foreach (MessageData reply in replyList)
         {
-            if (temp.ID == replyID)
+            if (reply.ID == replyID)
             {
                 return true;
             }

@@ -160,15 +160,15 @@ public class MessageInfo : MonoBehaviour
 
         // Content height is the screen height minus the header, title block and reply bar, and the
         // clip region is rebuilt to that size from the top-left corner.
-        float title = 0;
-        float reply = 0;
+        float titleHeight = 0;
+        float replyHeight = 0;
 
-        int row = SoftGlobal.SoftHeight - SoftGlobal.SoftHeader;
+        int bodyHeight = SoftGlobal.SoftHeight - SoftGlobal.SoftHeader;
 
         table_title.Reposition();
-        title = SoftGlobal.ResetBlock(Sprite_title.transform, root_title.transform, 0, 20, 0);
+        titleHeight = SoftGlobal.ResetBlock(Sprite_title.transform, root_title.transform, 0, 20, 0);
 
-        root_content.transform.localPosition = new Vector3(0, -title, 0);
+        root_content.transform.localPosition = new Vector3(0, -titleHeight, 0);
 
         if (MessageTool.IsChatType(data.type)
                                 || data.type == EMessageType.NoticeClub
@@ -177,14 +177,14 @@ public class MessageInfo : MonoBehaviour
             // 话题，发送回复窗口。
             input_reply.label.text = string.Empty;
             root_reply.SetActive(true);
-            reply = SoftGlobal.WidgetSize(root_reply.transform).y;
+            replyHeight = SoftGlobal.WidgetSize(root_reply.transform).y;
         }
         else
         {
             root_reply.SetActive(false);
         }
 
-        Vector2 newSize = new Vector2(SoftGlobal.SoftWidth, row - title - reply);
+        Vector2 newSize = new Vector2(SoftGlobal.SoftWidth, bodyHeight - titleHeight - replyHeight);
 
         panel_content.transform.localPosition = Vector3.zero;
         panel_content.clipOffset = Vector2.zero;
@@ -310,7 +310,7 @@ public class MessageInfo : MonoBehaviour
         MessageData tempData;
         // Outer key is a topic ID. The inner map holds the topic itself under its own ID plus its
         // replies, with duplicate IDs dropped.
-        Dictionary<int, Dictionary<int, MessageData>> info = new Dictionary<int, Dictionary<int, MessageData>>();
+        Dictionary<int, Dictionary<int, MessageData>> topics = new Dictionary<int, Dictionary<int, MessageData>>();
 
         for (int i = 0; i < dataList.Count; i++)
         {
@@ -328,10 +328,10 @@ public class MessageInfo : MonoBehaviour
                 // 只加入话题信息。
                 continue;
             }
-            if (!info.ContainsKey(tempData.ID))
+            if (!topics.ContainsKey(tempData.ID))
             {
-                info.Add(tempData.ID, new Dictionary<int, MessageData>());
-                info[tempData.ID].Add(tempData.ID, tempData);
+                topics.Add(tempData.ID, new Dictionary<int, MessageData>());
+                topics[tempData.ID].Add(tempData.ID, tempData);
             }
         }
 
@@ -341,23 +341,23 @@ public class MessageInfo : MonoBehaviour
             // Replies whose topic is not in the list are dropped, as are Join messages.
             if (tempData.replyID != 0 && tempData.type != EMessageType.Join)
             {
-                if (info.ContainsKey(tempData.replyID))
+                if (topics.ContainsKey(tempData.replyID))
                 {
-                    if (!info[tempData.replyID].ContainsKey(tempData.ID))
+                    if (!topics[tempData.replyID].ContainsKey(tempData.ID))
                     {
-                        info[tempData.replyID].Add(tempData.ID, tempData);
+                        topics[tempData.replyID].Add(tempData.ID, tempData);
                     }
                 }
             }
         }
 
         GameObject newBlock;
-        int moveStep = 2, tempMove = moveStep, floor = 0;
+        int moveStep = 2, offsetY = moveStep, floor = 0;
         // New blocks are stacked below the previous one with a 2-unit gap. A block already shown
         // gets its replies again (outside chats) and gives the running offset from its position.
-        foreach (int key in info.Keys)
+        foreach (int key in topics.Keys)
         {
-            tempData = info[key][key];
+            tempData = topics[key][key];
 
             MessageBlock block = null;
 
@@ -366,7 +366,7 @@ public class MessageInfo : MonoBehaviour
                 EGameProps epType = GetGamePropType(tempData);
                 newBlock = GamePoolManager.GetInstance().AddObject(epType, Vector3.one, Vector3.zero);
                 newBlock.transform.parent = table_content.transform;
-                newBlock.transform.localPosition = new Vector3(0, (float)(-tempMove), 0);
+                newBlock.transform.localPosition = new Vector3(0, -offsetY, 0);
                 newBlock.transform.localScale = Vector3.one;
                 // The zero-padded floor prefix keeps object names ordered, e.g. 3 becomes "003_".
                 newBlock.name = floor.ToString("d3") + "_" + newBlock.name;
@@ -375,11 +375,11 @@ public class MessageInfo : MonoBehaviour
                 block.Init(tempData);
                 blockList.Add(block);
 
-                AddReplies(block, info[key], key);
+                AddReplies(block, topics[key], key);
 
                 floor++;
-                tempMove += block.sprite_block.height;
-                tempMove += moveStep;
+                offsetY += block.sprite_block.height;
+                offsetY += moveStep;
             }
             else
             {
@@ -388,9 +388,9 @@ public class MessageInfo : MonoBehaviour
                 {
                     block.Init(tempData);
                 }
-                AddReplies(block, info[key], key);
+                AddReplies(block, topics[key], key);
                 floor++;
-                tempMove = (int)(-block.transform.localPosition.y + block.sprite_block.height) + moveStep;
+                offsetY = (int)(-block.transform.localPosition.y + block.sprite_block.height) + moveStep;
             }
         }
 
@@ -421,34 +421,32 @@ public class MessageInfo : MonoBehaviour
     // 返回楼层数。
     int GetFloor(int index)
     {
-        MessageData tempData;
-        string tempStr = string.Empty;
-        int tempI = index;
+        string floor = string.Empty;
+        int curIndex = index;
         int move = 0;
 
-        while (string.IsNullOrEmpty(tempStr) && tempI >= 0)
+        while (string.IsNullOrEmpty(floor) && curIndex >= 0)
         {
-            tempData = blockList[tempI].data;
-            tempStr = TextPrase.GetInfoByFlag(SoftString.DefaultEx.FlagFloor, tempData.extraStr);
+            floor = TextPrase.GetInfoByFlag(SoftString.DefaultEx.FlagFloor, blockList[curIndex].data.extraStr);
 
-            if (string.IsNullOrEmpty(tempStr))
+            if (string.IsNullOrEmpty(floor))
             {
-                tempI--;
+                curIndex--;
                 move++;
             }
             else
             {
                 // int.Parse throws if the tag text is not a number.
-                tempStr = (int.Parse(tempStr) + move).ToString();
+                floor = (int.Parse(floor) + move).ToString();
             }
         }
 
-        if (string.IsNullOrEmpty(tempStr))
+        if (string.IsNullOrEmpty(floor))
         {
-            tempStr = (index + 1).ToString();
+            floor = (index + 1).ToString();
         }
 
-        return int.Parse(tempStr);
+        return int.Parse(floor);
     }
 
     void ReSetTips(int index)

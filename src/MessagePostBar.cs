@@ -142,8 +142,8 @@ public class MessagePostBar : MonoBehaviour
 		SetInfoDic();
 		Debuger.Log("Reset Message Info. by data.  "+infoDic.Count);
 
-		Label_type.text=SoftString.MessageKind[4];
-		Sprite_type.color=SoftString.MessageColor[4];
+		Label_type.text=SoftString.MessageKind[(int)EMessageType.ChatAD];
+		Sprite_type.color=SoftString.MessageColor[(int)EMessageType.ChatAD];
 		Label_title.text=string.Format(SoftString.DefaultMessage.ChatPostBar,InfoName);
 
 		List<MessageData> dataList=new List<MessageData>();
@@ -233,7 +233,7 @@ public class MessagePostBar : MonoBehaviour
 		MessageData data;
 		string floor=string.Empty;
 		int curIndex=index;
-		int temp=0;
+		int move=0;
 		while(string.IsNullOrEmpty(floor)&&curIndex>=0)
 		{
 			data=blockList[curIndex].data;
@@ -241,12 +241,12 @@ public class MessagePostBar : MonoBehaviour
 			if(string.IsNullOrEmpty(floor))
 			{
 				curIndex--;
-				temp++;
+				move++;
 			}
 			else
 			{
 				// The tag text must be an integer or int.Parse throws.
-				floor=(int.Parse(floor)+temp).ToString();
+				floor=(int.Parse(floor)+move).ToString();
 			}
 		}
 		if(string.IsNullOrEmpty(floor))
@@ -282,7 +282,7 @@ public class MessagePostBar : MonoBehaviour
 		replyData.infoFrom=InfoName;
 		replyData.topicID=0;
 		replyData.hotNum=0;
-		replyData.type=(EMessageType)(infoType==EInfoType.ADBar?EMessageType.AD:EMessageType.Goods);
+		replyData.type=infoType==EInfoType.ADBar?EMessageType.AD:EMessageType.Goods;
 		replyData.sender=SoftGlobal.userInfo.name;
 		replyData.content=text;
 		replyData.extraNum=string.Empty;

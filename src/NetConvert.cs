@@ -61,10 +61,10 @@ public class NetConvert
             // Each comma-separated part fills the slot with the same index, so the text must have
             // no more parts than coordinate has slots, and float.Parse throws on any part that is
             // not a number.
-            string[] temp = data.userCoordinate.Split(',');
-            for (int i = 0; i < temp.Length; i++)
+            string[] parts = data.userCoordinate.Split(',');
+            for (int i = 0; i < parts.Length; i++)
             {
-                ret.coordinate[i] = float.Parse(temp[i]);
+                ret.coordinate[i] = float.Parse(parts[i]);
             }
         }
         else
@@ -126,11 +126,11 @@ public class NetConvert
             ret.userInfo.coordinate[1] = -1;
             if (data.userInfo.userCoordinate != null)
             {
-                string[] temp = data.userInfo.userCoordinate.Split(',');
-                if (temp.Length >= 2)
+                string[] parts = data.userInfo.userCoordinate.Split(',');
+                if (parts.Length >= 2)
                 {
-                    ret.userInfo.coordinate[0] = float.Parse(temp[0]);
-                    ret.userInfo.coordinate[1] = float.Parse(temp[1]);
+                    ret.userInfo.coordinate[0] = float.Parse(parts[0]);
+                    ret.userInfo.coordinate[1] = float.Parse(parts[1]);
                 }
             }
         }
@@ -142,7 +142,7 @@ public class NetConvert
         }
         else
         {
-            System.Collections.Generic.List<UserHobby> tem = new System.Collections.Generic.List<UserHobby>();
+            System.Collections.Generic.List<UserHobby> hobbies = new System.Collections.Generic.List<UserHobby>();
             for (int i = 0; i < data.userHobbies.Length; i++)
             {
                 // A null entry ends the list, and any entries after it are dropped rather than
@@ -151,35 +151,35 @@ public class NetConvert
                 {
                     break;
                 }
-                UserHobby t = new UserHobby();
-                t.userID = data.userHobbies[i].userID;
-                t.userName = data.userHobbies[i].userName;
-                t.hobbyID = data.userHobbies[i].hobbyID;
-                t.hobbyName = data.userHobbies[i].hobbyName;
-                t.hobbyType = data.userHobbies[i].hobbyType;
-                t.roleID = data.userHobbies[i].userRoleID;
+                UserHobby hobby = new UserHobby();
+                hobby.userID = data.userHobbies[i].userID;
+                hobby.userName = data.userHobbies[i].userName;
+                hobby.hobbyID = data.userHobbies[i].hobbyID;
+                hobby.hobbyName = data.userHobbies[i].hobbyName;
+                hobby.hobbyType = data.userHobbies[i].hobbyType;
+                hobby.roleID = data.userHobbies[i].userRoleID;
                 // A roleID of 0 means the server sent no ID, so it is looked up from the role name
                 // instead.
-                if (t.roleID == 0)
+                if (hobby.roleID == 0)
                 {
-                    t.roleID = SoftGlobal.GetRoleID(data.userHobbies[i].userRoleName);
+                    hobby.roleID = SoftGlobal.GetRoleID(data.userHobbies[i].userRoleName);
                 }
-                t.words = data.userHobbies[i].userWords;
-                t.infoState = data.userHobbies[i].infoStatus;
+                hobby.words = data.userHobbies[i].userWords;
+                hobby.infoState = data.userHobbies[i].infoStatus;
                 // Latitude and longitude are narrowed to float, which keeps only about seven
                 // significant digits.
-                t.lat = (float)data.userHobbies[i].userLat;
-                t.lon = (float)data.userHobbies[i].userLon;
-                t.extra = data.userHobbies[i].hobbyExtra;
+                hobby.lat = (float)data.userHobbies[i].userLat;
+                hobby.lon = (float)data.userHobbies[i].userLon;
+                hobby.extra = data.userHobbies[i].hobbyExtra;
 
-                tem.Add(t);
+                hobbies.Add(hobby);
             }
 
             // The list is copied into an array sized to the entries read before the first null.
-            ret.userHobbies = new UserHobby[tem.Count];
-            for (int i = 0; i < tem.Count; i++)
+            ret.userHobbies = new UserHobby[hobbies.Count];
+            for (int i = 0; i < hobbies.Count; i++)
             {
-                ret.userHobbies[i] = tem[i];
+                ret.userHobbies[i] = hobbies[i];
             }
         }
 
@@ -190,7 +190,7 @@ public class NetConvert
         }
         else
         {
-            System.Collections.Generic.List<RoleInfo> tem = new System.Collections.Generic.List<RoleInfo>();
+            System.Collections.Generic.List<RoleInfo> roles = new System.Collections.Generic.List<RoleInfo>();
             for (int i = 0; i < data.userRoles.Length; i++)
             {
                 // A null entry ends the role list, the same rule as for hobbies.
@@ -198,28 +198,28 @@ public class NetConvert
                 {
                     break;
                 }
-                RoleInfo t = new RoleInfo();
-                t.userID = data.userRoles[i].userID;
-                t.userName = data.userRoles[i].userName;
-                t.roleID = data.userRoles[i].roleID;
-                t.roleName = data.userRoles[i].roleName;
-                t.roleType = data.userRoles[i].roleType;
-                t.roleTypeName = data.userRoles[i].roleTypeName;
-                t.roleATK = data.userRoles[i].roleATK;
-                t.roleHP = data.userRoles[i].roleHP;
-                t.roleBP = data.userRoles[i].roleBP;
-                t.roleLevel = data.userRoles[i].roleLevel;
-                t.levelName = data.userRoles[i].levelName;
-                t.experience = data.userRoles[i].experience;
-                t.extraNum = data.userRoles[i].extraNum;
-                t.extraString = data.userRoles[i].extraString;
-                tem.Add(t);
+                RoleInfo role = new RoleInfo();
+                role.userID = data.userRoles[i].userID;
+                role.userName = data.userRoles[i].userName;
+                role.roleID = data.userRoles[i].roleID;
+                role.roleName = data.userRoles[i].roleName;
+                role.roleType = data.userRoles[i].roleType;
+                role.roleTypeName = data.userRoles[i].roleTypeName;
+                role.roleATK = data.userRoles[i].roleATK;
+                role.roleHP = data.userRoles[i].roleHP;
+                role.roleBP = data.userRoles[i].roleBP;
+                role.roleLevel = data.userRoles[i].roleLevel;
+                role.levelName = data.userRoles[i].levelName;
+                role.experience = data.userRoles[i].experience;
+                role.extraNum = data.userRoles[i].extraNum;
+                role.extraString = data.userRoles[i].extraString;
+                roles.Add(role);
             }
 
-            ret.userRoles = new RoleInfo[tem.Count];
-            for (int i = 0; i < tem.Count; i++)
+            ret.userRoles = new RoleInfo[roles.Count];
+            for (int i = 0; i < roles.Count; i++)
             {
-                ret.userRoles[i] = tem[i];
+                ret.userRoles[i] = roles[i];
             }
         }
 
@@ -230,7 +230,7 @@ public class NetConvert
         }
         else
         {
-            System.Collections.Generic.List<UserFriend> tem = new System.Collections.Generic.List<UserFriend>();
+            System.Collections.Generic.List<UserFriend> friends = new System.Collections.Generic.List<UserFriend>();
             for (int i = 0; i < data.userFriends.Length; i++)
             {
                 // A null entry ends the friend list.
@@ -238,21 +238,21 @@ public class NetConvert
                 {
                     break;
                 }
-                UserFriend t = new UserFriend();
-                t.userID = data.userFriends[i].userID;
-                t.userName = data.userFriends[i].userName;
-                t.friendID = data.userFriends[i].friendID;
-                t.friendName = data.userFriends[i].friendName;
-                t.friendImage = data.userFriends[i].friendImage;
-                t.words = data.userFriends[i].words;
-                t.extra = data.userFriends[i].extra;
-                tem.Add(t);
+                UserFriend friend = new UserFriend();
+                friend.userID = data.userFriends[i].userID;
+                friend.userName = data.userFriends[i].userName;
+                friend.friendID = data.userFriends[i].friendID;
+                friend.friendName = data.userFriends[i].friendName;
+                friend.friendImage = data.userFriends[i].friendImage;
+                friend.words = data.userFriends[i].words;
+                friend.extra = data.userFriends[i].extra;
+                friends.Add(friend);
             }
 
-            ret.userFriends = new UserFriend[tem.Count];
-            for (int i = 0; i < tem.Count; i++)
+            ret.userFriends = new UserFriend[friends.Count];
+            for (int i = 0; i < friends.Count; i++)
             {
-                ret.userFriends[i] = tem[i];
+                ret.userFriends[i] = friends[i];
             }
         }
 
@@ -263,7 +263,7 @@ public class NetConvert
         }
         else
         {
-            System.Collections.Generic.List<UserMessage> tem = new System.Collections.Generic.List<UserMessage>();
+            System.Collections.Generic.List<UserMessage> messages = new System.Collections.Generic.List<UserMessage>();
             for (int i = 0; i < data.userMessages.Length; i++)
             {
                 // A null entry ends the message list.
@@ -271,19 +271,19 @@ public class NetConvert
                 {
                     break;
                 }
-                UserMessage t = new UserMessage();
-                t.userID = data.userMessages[i].userID;
-                t.userName = data.userMessages[i].userName;
-                t.messageID = data.userMessages[i].messageID;
-                t.state = data.userMessages[i].state;
-                t.extra = data.userMessages[i].extra;
-                tem.Add(t);
+                UserMessage message = new UserMessage();
+                message.userID = data.userMessages[i].userID;
+                message.userName = data.userMessages[i].userName;
+                message.messageID = data.userMessages[i].messageID;
+                message.state = data.userMessages[i].state;
+                message.extra = data.userMessages[i].extra;
+                messages.Add(message);
             }
 
-            ret.userMessages = new UserMessage[tem.Count];
-            for (int i = 0; i < tem.Count; i++)
+            ret.userMessages = new UserMessage[messages.Count];
+            for (int i = 0; i < messages.Count; i++)
             {
-                ret.userMessages[i] = tem[i];
+                ret.userMessages[i] = messages[i];
             }
         }
 
@@ -401,10 +401,10 @@ public class NetConvert
         // length; a null value zeroes every slot.
         if (data.actCoordinate!=null)
         {
-            string[] temp = data.actCoordinate.Split(',');
-            for (int i = 0; i < temp.Length; i++)
+            string[] parts = data.actCoordinate.Split(',');
+            for (int i = 0; i < parts.Length; i++)
             {
-                ret.coordinate[i] = double.Parse(temp[i]);
+                ret.coordinate[i] = double.Parse(parts[i]);
             }
         }
         else
@@ -476,10 +476,10 @@ public class NetConvert
         // when the value is null.
         if (data.corCoordinate != null)
         {
-            string[] temp = data.corCoordinate.Split(',');
-            for (int i = 0; i < temp.Length; i++)
+            string[] parts = data.corCoordinate.Split(',');
+            for (int i = 0; i < parts.Length; i++)
             {
-                ret.coordinate[i] = double.Parse(temp[i]);
+                ret.coordinate[i] = double.Parse(parts[i]);
             }
         }
         else

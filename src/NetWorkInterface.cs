@@ -39,11 +39,11 @@ public class NetWorkInterface : MonoBehaviour
     public static string URL_User_Code = URL_Base + "mobileCheck";
     public static string URL_User_Face = URL_Base + "userFaceFindByUserName";
     public static string URL_User_Info = URL_Base + "userShowByUserID";
-    public static string URL_User_Info2 = URL_Base + "userShowByUserName";
+    public static string URL_User_Info_ByName = URL_Base + "userShowByUserName";
     public static string URL_User_Gender = URL_Base + "userSexGetByID";
-    public static string URL_User_Gender2 = URL_Base + "userSexGetByName";
+    public static string URL_User_Gender_ByName = URL_Base + "userSexGetByName";
     public static string URL_User_Gender_Set = URL_Base + "userSexSetByID";
-    public static string URL_User_Gender_Set2 = URL_Base + "userSexSetByName";
+    public static string URL_User_Gender_Set_ByName = URL_Base + "userSexSetByName";
 
     public static string URL_Club_User = URL_Base + "userHobbyCorShowByUserID";
     public static string URL_Club_Top = URL_Base + "corporationTopAllGet";
@@ -56,7 +56,7 @@ public class NetWorkInterface : MonoBehaviour
     public static string URL_Club_Exit = URL_Base + "userCorporationDelete";
     public static string URL_Club_Filter = URL_Base + "corporationShowByProvince";
     public static string URL_Club_Del = URL_Base + "corporationDelete";
-    public static string URL_CLub_Member2 = URL_Base + "userCorFormatShowAll";
+    public static string URL_Club_Member = URL_Base + "userCorFormatShowAll";
 
     public static string URL_Alumb_Association = URL_Base + "corporationImageShowAll";
     public static string URL_Alumb_Association_Add = URL_Base + "corporationImageAdd";
@@ -107,17 +107,17 @@ public class NetWorkInterface : MonoBehaviour
     public void GetCityLocal(System.Action<string> act)
     {
         Debuger.Log("Load City Json.");
-        TxtLoader Loader = new TxtLoader();
-        Loader.onLoadAction = act;
-        StartCoroutine(Loader.LoadFile("CityJson", SoftPath.LocalPathURL + "CityJson.txt"));
+        TxtLoader loader = new TxtLoader();
+        loader.onLoadAction = act;
+        StartCoroutine(loader.LoadFile("CityJson", SoftPath.LocalPathURL + "CityJson.txt"));
     }
 
     public void GetLoginLocal(System.Action<string> act)
     {
         Debuger.Log("Load Local config.");
-        TxtLoader Loader = new TxtLoader();
-        Loader.onLoadAction = act;
-        StartCoroutine(Loader.LoadFile("SoftConfig", SoftPath.LocalPathURL + "SoftConfig.txt"));
+        TxtLoader loader = new TxtLoader();
+        loader.onLoadAction = act;
+        StartCoroutine(loader.LoadFile("SoftConfig", SoftPath.LocalPathURL + "SoftConfig.txt"));
     }
 
     public void ServerConnect(System.Action<string> act, UserConnect user, int flag = 0)
@@ -133,9 +133,9 @@ public class NetWorkInterface : MonoBehaviour
         }
         else
         {
-            TxtLoader Loader = new TxtLoader();
-            Loader.onLoadAction = act;
-            StartCoroutine(Loader.LoadFile("UserInfo", SoftPath.LocalPathURL + "UserInfo.txt"));
+            TxtLoader loader = new TxtLoader();
+            loader.onLoadAction = act;
+            StartCoroutine(loader.LoadFile("UserInfo", SoftPath.LocalPathURL + "UserInfo.txt"));
         }
     }
 
@@ -180,9 +180,9 @@ public class NetWorkInterface : MonoBehaviour
         }
         else
         {
-            TxtLoader Loader = new TxtLoader();
-            Loader.onLoadAction = act;
-            StartCoroutine(Loader.LoadFile(file, SoftPath.LocalPathURL + file + ".txt"));
+            TxtLoader loader = new TxtLoader();
+            loader.onLoadAction = act;
+            StartCoroutine(loader.LoadFile(file, SoftPath.LocalPathURL + file + ".txt"));
         }
     }
 
@@ -224,9 +224,9 @@ public class NetWorkInterface : MonoBehaviour
         }
         else
         {
-            TxtLoader Loader = new TxtLoader();
-            Loader.onLoadAction = act;
-            StartCoroutine(Loader.LoadFile("ComicBillboard", SoftPath.LocalPathURL + "ComicBillboard.txt"));
+            TxtLoader loader = new TxtLoader();
+            loader.onLoadAction = act;
+            StartCoroutine(loader.LoadFile("ComicBillboard", SoftPath.LocalPathURL + "ComicBillboard.txt"));
         }
     }
 
@@ -302,9 +302,9 @@ public class NetWorkInterface : MonoBehaviour
         }
         else
         {
-            TxtLoader Loader = new TxtLoader();
-            Loader.onLoadAction = act;
-            StartCoroutine(Loader.LoadFile(file, SoftPath.LocalPathURL + file + ".txt"));
+            TxtLoader loader = new TxtLoader();
+            loader.onLoadAction = act;
+            StartCoroutine(loader.LoadFile(file, SoftPath.LocalPathURL + file + ".txt"));
         }
     }
 
@@ -328,9 +328,9 @@ public class NetWorkInterface : MonoBehaviour
         }
         else
         {
-            TxtLoader Loader = new TxtLoader();
-            Loader.onLoadAction = act;
-            StartCoroutine(Loader.LoadFile("AssociationBillboard", SoftPath.LocalPathURL + "AssociationBillboard.txt"));
+            TxtLoader loader = new TxtLoader();
+            loader.onLoadAction = act;
+            StartCoroutine(loader.LoadFile("AssociationBillboard", SoftPath.LocalPathURL + "AssociationBillboard.txt"));
         }
     }
 
@@ -382,7 +382,7 @@ public class NetWorkInterface : MonoBehaviour
     {
         Dictionary<string, string> requestData = new Dictionary<string, string>();
         requestData.Add("corName", clubName);
-        StartCoroutine(POST(URL_CLub_Member2, requestData, act));
+        StartCoroutine(POST(URL_Club_Member, requestData, act));
     }
 
     public void GetADInfo(System.Action<string> act)
@@ -411,9 +411,9 @@ public class NetWorkInterface : MonoBehaviour
         }
         else
         {
-            TxtLoader Loader = new TxtLoader();
-            Loader.onLoadAction = act;
-            StartCoroutine(Loader.LoadFile(name, SoftPath.DownLoadDataPath + name + ".txt"));
+            TxtLoader loader = new TxtLoader();
+            loader.onLoadAction = act;
+            StartCoroutine(loader.LoadFile(name, SoftPath.DownLoadDataPath + name + ".txt"));
         }
     }
 
@@ -499,7 +499,7 @@ public class NetWorkInterface : MonoBehaviour
         }
         else
         {
-            StartCoroutine(POST(URL_User_Info2, requestData, act));
+            StartCoroutine(POST(URL_User_Info_ByName, requestData, act));
         }
     }
 
@@ -515,24 +515,24 @@ public class NetWorkInterface : MonoBehaviour
         }
         else
         {
-            StartCoroutine(POST(URL_User_Gender2, requestData, act));
+            StartCoroutine(POST(URL_User_Gender_ByName, requestData, act));
         }
     }
 
-    public void SetUserGender(System.Action<string> act, int userID, string name, int code)
+    public void SetUserGender(System.Action<string> act, int userID, string name, int gender)
     {
-        Debuger.Log("Set User Gender:   " + userID + "     " + name + "    " + code);
+        Debuger.Log("Set User Gender:   " + userID + "     " + name + "    " + gender);
         Dictionary<string, string> requestData = new Dictionary<string, string>();
         requestData.Add("userID", userID.ToString());
         requestData.Add("userByName", name);
-        requestData.Add("userSex", code.ToString());
+        requestData.Add("userSex", gender.ToString());
         if (userID > 0)
         {
             StartCoroutine(POST(URL_User_Gender_Set, requestData, act));
         }
         else
         {
-            StartCoroutine(POST(URL_User_Gender_Set2, requestData, act));
+            StartCoroutine(POST(URL_User_Gender_Set_ByName, requestData, act));
         }
     }
 
@@ -620,9 +620,9 @@ public class NetWorkInterface : MonoBehaviour
         }
         else
         {
-            TxtLoader Loader = new TxtLoader();
-            Loader.onLoadAction = act;
-            StartCoroutine(Loader.LoadFile("MessageCenter", SoftPath.LocalPathURL + "MessageCenter.txt"));
+            TxtLoader loader = new TxtLoader();
+            loader.onLoadAction = act;
+            StartCoroutine(loader.LoadFile("MessageCenter", SoftPath.LocalPathURL + "MessageCenter.txt"));
         }
     }
 
@@ -680,13 +680,13 @@ public class NetWorkInterface : MonoBehaviour
         StartCoroutine(POST(URL_Message_Hot, requestData, act));
     }
 
-    public void GetChatList(System.Action<string> act, string sender, string receiver, string infrom, string date, EInfoType infoType)
+    public void GetChatList(System.Action<string> act, string sender, string receiver, string infoFrom, string date, EInfoType infoType)
     {
-        Debuger.Log("Get Chat List:  " + infrom + "     " + date + "    " + infoType);
+        Debuger.Log("Get Chat List:  " + infoFrom + "     " + date + "    " + infoType);
         Dictionary<string, string> requestData = new Dictionary<string, string>();
         requestData.Add("infoSender", sender);
         requestData.Add("infoReceiver", receiver);
-        requestData.Add("infoFrom", infrom);
+        requestData.Add("infoFrom", infoFrom);
         requestData.Add("chatDate", date);
         if (infoType == EInfoType.Chat)
         {
@@ -721,15 +721,15 @@ public class NetWorkInterface : MonoBehaviour
         }
         else
         {
-            TxtLoader Loader = new TxtLoader();
-            Loader.onLoadAction = act;
+            TxtLoader loader = new TxtLoader();
+            loader.onLoadAction = act;
             if (clubName.Equals(string.Empty))
             {
-                StartCoroutine(Loader.LoadFile("MarketListBlack", SoftPath.LocalPathURL + "MarketListBlack.txt"));
+                StartCoroutine(loader.LoadFile("MarketListBlack", SoftPath.LocalPathURL + "MarketListBlack.txt"));
             }
             else
             {
-                StartCoroutine(Loader.LoadFile("MarketListWhite", SoftPath.LocalPathURL + "MarketListWhite.txt"));
+                StartCoroutine(loader.LoadFile("MarketListWhite", SoftPath.LocalPathURL + "MarketListWhite.txt"));
             }
         }
     }
@@ -758,7 +758,7 @@ public class NetWorkInterface : MonoBehaviour
         requestData.Add("traPrice", data.price);
         requestData.Add("traContact", data.contacts);
         requestData.Add("traCover", data.image);
-        requestData.Add("traStatus", (3).ToString());
+        requestData.Add("traStatus", ((int)EGoodsStatus.CHECK).ToString());
         if (modifyType == 0)
         {
             StartCoroutine(POST(URL_Goods_Post, requestData, act));
@@ -813,16 +813,16 @@ public class NetWorkInterface : MonoBehaviour
         StartCoroutine(POST(URL_Role_By_Type, requestData, act));
     }
 
-    public void LoadRoleInfo(System.Action<string> act, int userID, string name, int roleType, int RoleID)
+    public void LoadRoleInfo(System.Action<string> act, int userID, string name, int roleType, int roleID)
     {
-        Debuger.Log("Load   Role  Info:  " + userID +" - "+ name + "    " + roleType.ToString("d2") + "  RoleID  " + RoleID.ToString("d2"));
+        Debuger.Log("Load   Role  Info:  " + userID +" - "+ name + "    " + roleType.ToString("d2") + "  RoleID  " + roleID.ToString("d2"));
         if (roleType <= 0) roleType = 1;
-        if (RoleID <= 0) RoleID = 1;
+        if (roleID <= 0) roleID = 1;
         Dictionary<string, string> requestData = new Dictionary<string, string>();
         requestData.Add("UserID", userID.ToString());
         requestData.Add("userByName", name);
         requestData.Add("roleType", roleType.ToString());
-        requestData.Add("RoleID", RoleID.ToString());
+        requestData.Add("RoleID", roleID.ToString());
         if (userID > 0)
         {
             StartCoroutine(POST(URL_Role_Info_ByID, requestData, act));

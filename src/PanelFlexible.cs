@@ -74,13 +74,13 @@ public class PanelFlexible : PanelBase
 		}
 	}
 	
-	private EGameProps GetPoolType(WindowType w_type)
+	private EGameProps GetPoolType(WindowType windowType)
 	{
-		if(w_type==WindowType.MarketBlack||w_type==WindowType.MarketWhite){
+		if(windowType==WindowType.MarketBlack||windowType==WindowType.MarketWhite){
 			return EGameProps.Market;
-		}else if(w_type==WindowType.GoodsInfo){
+		}else if(windowType==WindowType.GoodsInfo){
 			return EGameProps.Goods;
-		}else if(w_type==WindowType.GoodsPost||w_type==WindowType.GoodsEditor){
+		}else if(windowType==WindowType.GoodsPost||windowType==WindowType.GoodsEditor){
 			return EGameProps.GoodsEditor;
 		}
 		return EGameProps.Invalid;
@@ -107,52 +107,52 @@ public class PanelFlexible : PanelBase
 	/// Order matters: old pooled pages go back first, then the new page is taken and wired, then
 	/// data loads, then the slide starts.
 	/// </summary>
-	public void PanelMoveIn(int index=0,WindowType w_type=WindowType.Null)
+	public void PanelMoveIn(int index=0,WindowType windowType=WindowType.Null)
 	{
 		PanelClear();
-		panelType=w_type;
+		panelType=windowType;
 		panelIndex=index;
-		EGameProps pType=EGameProps.Invalid;
+		EGameProps poolType=EGameProps.Invalid;
 		// -2 marks "no target"; with it a fresh page never matches its current ID, so
 		// LoadPanelData always refreshes GoodsPost and GoodsEditor.
 		int targetID=-2;
 		if(panelType==WindowType.MarketBlack){
 			targetID=0;
-			pType=EGameProps.Market;
+			poolType=EGameProps.Market;
 		}else if(panelType==WindowType.MarketWhite){
 			targetID=SoftGlobal.curClub.ID;
-			pType=EGameProps.Market;
+			poolType=EGameProps.Market;
 		}else if(panelType==WindowType.GoodsInfo){
 			targetID=SoftGlobal.curGoodsID;
-			pType=EGameProps.Goods;
+			poolType=EGameProps.Goods;
 		}else if(panelType==WindowType.GoodsPost||panelType==WindowType.GoodsEditor){
-			pType=EGameProps.GoodsEditor;
+			poolType=EGameProps.GoodsEditor;
 		}else if(panelType==WindowType.UserView){
 			targetID=SoftGlobal.otherUser.ID;
-			pType=EGameProps.UserView;
+			poolType=EGameProps.UserView;
 		}else if(panelType==WindowType.Authority){
 			targetID=SoftGlobal.curClub.ID;
-			pType=EGameProps.Authority;
+			poolType=EGameProps.Authority;
 		}else if(panelType==WindowType.Summon){
 			targetID=0;
-			pType=EGameProps.SummonList;
+			poolType=EGameProps.SummonList;
 		}
 		else if (panelType == WindowType.UserInfoEdit) {
 			targetID = 0;
-			pType = EGameProps.UserEdit;
+			poolType = EGameProps.UserEdit;
 		}
 		// If the window type is not listed here, childPanel stays empty after PanelClear and the
 		// index below will throw.
-		if(pType!=EGameProps.Invalid){
+		if(poolType!=EGameProps.Invalid){
 			childPanel=new GameObject[1];
 			dragPanelY=new UIScrollView[1];
-			GameObject obj=GamePoolManager.GetInstance().AddObject(pType,Vector3.one,Vector3.zero);
+			GameObject obj=GamePoolManager.GetInstance().AddObject(poolType,Vector3.one,Vector3.zero);
 			obj.transform.parent=centerHorizontal.transform;
 			obj.transform.localScale=Vector3.one;
 			// Places the page 91 units down in the slot.
 			obj.transform.localPosition=new Vector3(0,-91f,0);
 			obj.transform.localRotation=Quaternion.identity;
-			obj.name="0_"+pType;
+			obj.name="0_"+poolType;
 			childPanel[0]=obj;
 			dragPanelY[0]=obj.GetComponentInChildren<UIScrollView>();
 			// Pull-to-refresh on the pooled page is routed back to this panel.
@@ -163,10 +163,10 @@ public class PanelFlexible : PanelBase
 		// Pooled objects keep their propType, so Init runs only the first time an object is taken
 		// from the pool.
 		if(info.propType==EGameProps.Invalid){
-			info.propType=pType;
+			info.propType=poolType;
 			info.Init();
 		}
-		LoadPanelData(w_type,targetID);
+		LoadPanelData(windowType,targetID);
 		DragVertical=dragPanelY[panelIndex];
 
 		base.PanelMoveIn (curPanelIndex);
@@ -209,31 +209,31 @@ public class PanelFlexible : PanelBase
 		dragPanelY=new UIScrollView[0];
 	}
 	
-	void LoadPanelData(WindowType w_type,int targetID)
+	void LoadPanelData(WindowType windowType,int targetID)
 	{
 		// A page showing a different target is blanked; market and goods pages reload by flag in
 		// Update, all other types reload at once. If the target is the same, it is blanked only
 		// when a reload is already flagged.
 		if(info.curID!=targetID){
-			if(w_type==WindowType.MarketWhite){
+			if(windowType==WindowType.MarketWhite){
 				SoftGlobal.updataList[EInfoType.MarketWhite]=true;
-			}else if(w_type==WindowType.MarketBlack){
+			}else if(windowType==WindowType.MarketBlack){
 				SoftGlobal.updataList[EInfoType.MarketBlack]=true;
-			}else if(w_type==WindowType.GoodsInfo){
+			}else if(windowType==WindowType.GoodsInfo){
 				SoftGlobal.updataList[EInfoType.GoodsInfo]=true;
 			}else{
 				info.UpdateInfo();
 			}
 			info.ResetNull();
-		}else if(w_type==WindowType.MarketWhite){
+		}else if(windowType==WindowType.MarketWhite){
 			if(SoftGlobal.updataList[EInfoType.MarketWhite]){
 				info.ResetNull();
 			}
-		}else if(w_type==WindowType.MarketBlack){
+		}else if(windowType==WindowType.MarketBlack){
 			if(SoftGlobal.updataList[EInfoType.MarketBlack]){
 				info.ResetNull();
 			}
-		}else if(w_type==WindowType.GoodsInfo){
+		}else if(windowType==WindowType.GoodsInfo){
 			if(SoftGlobal.updataList[EInfoType.GoodsInfo]){
 				info.ResetNull();
 			}

@@ -47,15 +47,15 @@ public class PanelViewList : PanelBase
 	public void OnPostImage()
 	{
 		manager.GetPause().SetPause(PauseType.DownLoad);
-		int i=0;
+		int ownerID=0;
 		if(SoftGlobal.curAlbumType==EInfoType.Comic){
-			i=SoftGlobal.curComic.ID;
+			ownerID=SoftGlobal.curComic.ID;
 		}else if(SoftGlobal.curAlbumType==EInfoType.Club){
-			i=SoftGlobal.curClub.ID;
+			ownerID=SoftGlobal.curClub.ID;
 		}else if(SoftGlobal.curAlbumType==EInfoType.GoodsEditor||SoftGlobal.curAlbumType==EInfoType.GoodsPost){
-			i=SoftGlobal.curGoods.ID;
+			ownerID=SoftGlobal.curGoods.ID;
 		}
-		manager.net.AlbumAddImage(PostImageOver,i,postPath,SoftGlobal.curAlbumType);
+		manager.net.AlbumAddImage(PostImageOver,ownerID,postPath,SoftGlobal.curAlbumType);
 	}
 
 	/// <summary>
@@ -95,16 +95,16 @@ public class PanelViewList : PanelBase
 	{
 		Debuger.Log("Del Image... "+manager.panelViewImage.info.curFileName);
 		manager.GetPause().SetPause(PauseType.DownLoad);
-		int i=0;
+		int ownerID=0;
 		if(SoftGlobal.curAlbumType==EInfoType.Comic){
-			i=SoftGlobal.curComic.ID;
+			ownerID=SoftGlobal.curComic.ID;
 		}else if(SoftGlobal.curAlbumType==EInfoType.Club){
-			i=SoftGlobal.curClub.ID;
+			ownerID=SoftGlobal.curClub.ID;
 		}else if(SoftGlobal.curAlbumType==EInfoType.GoodsEditor||SoftGlobal.curAlbumType==EInfoType.GoodsPost){
-			i=SoftGlobal.curGoods.ID;
+			ownerID=SoftGlobal.curGoods.ID;
 		}
 		string filename=manager.panelViewImage.info.curFileName;
-		manager.net.AlbumDelImage(DelImageOver,i,filename,SoftGlobal.curAlbumType);
+		manager.net.AlbumDelImage(DelImageOver,ownerID,filename,SoftGlobal.curAlbumType);
 	}
 
 	void DelCancel(object obj)

@@ -7,12 +7,12 @@ public class ReplyContent : MonoBehaviour {
 	MessageData data;
 	SoftManager manager;
 	
-	public void Init(GameObject _target,MessageData _info,bool isSender) {
+	public void Init(GameObject target,MessageData info,bool isSender) {
 		
 		if(manager==null){
 			manager=SoftManager.Singleton();
 		}
-        data = _info;
+        data = info;
 		label_content.text=data.content;
 		if(isSender){
 			// The sender's label is narrower to leave room for the delete button.

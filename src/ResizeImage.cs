@@ -18,16 +18,16 @@ public class ResizeImage : MonoBehaviour {
 		int tx=tex.width;
 		int ty=tex.height;
 		
-		float sizeX=1;
+		float scale=1;
 		// Scales to screen width, up to 3x; a 200 px wide image on a 720 wide screen gives 3.6,
 		// capped to 3.
-		sizeX=(float)SoftGlobal.SoftWidth/(float)tx;
-		if(sizeX>3){
-			sizeX=3;
+		scale=(float)SoftGlobal.SoftWidth/tx;
+		if(scale>3){
+			scale=3;
 		}
 		
-		tex.width=(int)(tx*sizeX);
-		tex.height=(int)(ty*sizeX);
+		tex.width=(int)(tx*scale);
+		tex.height=(int)(ty*scale);
 
 	}
 	/// <summary>
@@ -43,22 +43,22 @@ public class ResizeImage : MonoBehaviour {
 		int tx=tex.width;
 		int ty=tex.height;
 		
-		float sizeXX=1;
-		float sizeYY=1;
-		sizeXX=(float)sizeX/(float)tx;
-		// E.g. a 460x920 source with sizeX 920 and sizeY 600 scales by 2, so sizeYY is about 3.07
+		float scale=1;
+		float heightRatio=1;
+		scale=(float)sizeX/tx;
+		// E.g. a 460x920 source with sizeX 920 and sizeY 600 scales by 2, so heightRatio is about 3.07
 		// and the middle third of the UV height is shown.
-		sizeYY=(float)ty*(sizeXX)/(float)sizeY;
+		heightRatio=ty*scale/sizeY;
 		
-		uvRect.height=1f/sizeYY;
+		uvRect.height=1f/heightRatio;
 		uvRect.width=1f;
 		uvRect.y=(1f-uvRect.height)/2f;
-		if(sizeYY<1){
+		if(heightRatio<1){
 			uvRect.height=1;
 			uvRect.y=0;
 			tex.uvRect=uvRect;
 			tex.width=sizeX;
-			tex.height=(int)(ty*sizeXX);
+			tex.height=(int)(ty*scale);
 		}else{
 			
 			tex.uvRect=uvRect;

@@ -440,9 +440,9 @@ public class SoftGlobal
         }
     }
 
-    private static double rad(double d)
+    private static double ToRadians(double degrees)
     {
-        return d * System.Math.PI / 180.0;
+        return degrees * System.Math.PI / 180.0;
     }
     
     /// <summary>
@@ -451,10 +451,10 @@ public class SoftGlobal
     /// </summary>
     public static double GetDistance(double lat1,double lng1,double lat2,double lng2)
     {
-        double radLat1 = rad(lat1);
-        double radLat2 = rad(lat2);
+        double radLat1 = ToRadians(lat1);
+        double radLat2 = ToRadians(lat2);
         double a = radLat1 - radLat2;
-        double b = rad(lng1) - rad(lng2);
+        double b = ToRadians(lng1) - ToRadians(lng2);
 
         double result = 2 * System.Math.Asin(
             System.Math.Sqrt(
@@ -473,15 +473,15 @@ public class SoftGlobal
     /// </summary>
     public bool IsChina(string CString)
     {
-        bool B = false;
+        bool hasChinese = false;
         for (int i = 0; i < CString.Length; i++)
         {
             if (System.Convert.ToInt32(System.Convert.ToChar(CString.Substring(i, 1))) > System.Convert.ToInt32(System.Convert.ToChar(128)))
             {
-                B = true;
+                hasChinese = true;
             }
         }
-        return B;
+        return hasChinese;
     }
 
     public static Vector3 WidgetSize(Transform target)

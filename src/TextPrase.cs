@@ -88,7 +88,7 @@ public class TextPrase
     public static string CombineContact(UIInput[] inputs)
     {
         System.Text.StringBuilder stb = new System.Text.StringBuilder();
-        int flagLeg = 0;
+        int titleLength = 0;
 
         for (int i = 0; i < inputs.Length; i++)
         {
@@ -99,13 +99,13 @@ public class TextPrase
                 stb.Append("]");
                 // This is the length of the "[title]" just appended, including both brackets, so
                 // it can be taken off again if the value is blank.
-                flagLeg = inputs[i].value.Length + 2;
+                titleLength = inputs[i].value.Length + 2;
                 continue;
             }
 
             if (string.IsNullOrEmpty(inputs[i].value.Replace(" ", string.Empty)) && i > 1)
             {
-                stb.Remove(stb.Length - flagLeg, flagLeg);
+                stb.Remove(stb.Length - titleLength, titleLength);
                 continue;
             }
 
@@ -122,7 +122,7 @@ public class TextPrase
     public static string CombineContact(UILabel[] labels)
     {
         System.Text.StringBuilder stb = new System.Text.StringBuilder();
-        int flagLeg = 0;
+        int titleLength = 0;
 
         for (int i = 0; i < labels.Length; i++)
         {
@@ -131,13 +131,13 @@ public class TextPrase
                 stb.Append("[");
                 stb.Append(labels[i].text);
                 stb.Append("]");
-                flagLeg = labels[i].text.Length + 2;
+                titleLength = labels[i].text.Length + 2;
                 continue;
             }
 
             if (string.IsNullOrEmpty(labels[i].text.Replace(" ", string.Empty)))
             {
-                stb.Remove(stb.Length - flagLeg, flagLeg);
+                stb.Remove(stb.Length - titleLength, titleLength);
                 continue;
             }
 
@@ -159,10 +159,10 @@ public class TextPrase
         }
 
 
-        int leg = 0;
+        int segmentStart = 0;
         int index = 0;
         int max = text.Length;
-        List<string> tempList = new List<string>();
+        List<string> segments = new List<string>();
 
         while (index < max)
         {
@@ -170,32 +170,32 @@ public class TextPrase
 
             if (temp == '[' && (index + 2) < max && text[index + 1] == '-' && text[index + 2] == ']')
             {
-                tempList.Add(text.Substring(leg, index - leg));
+                segments.Add(text.Substring(segmentStart, index - segmentStart));
                 index += 3;
-                leg = index;
+                segmentStart = index;
             }
             index++;
         }
 
         List<ContactData> list = new List<ContactData>();
 
-        for (int i = 0; i < tempList.Count; i++)
+        for (int i = 0; i < segments.Count; i++)
         {
-            string tempStr = tempList[i];
+            string segment = segments[i];
             index = 0;
 
-            while (index < tempStr.Length)
+            while (index < segment.Length)
             {
-                char temp = tempStr[index];
+                char temp = segment[index];
 
                 if (temp == ']')
                 {
                     ContactData data = new ContactData();
                     // The title runs from after the first character up to the first ']', so the
                     // segment is assumed to open with '['.
-                    data.title = tempStr.Substring(1, index - 1);
+                    data.title = segment.Substring(1, index - 1);
                     index++;
-                    data.info = tempStr.Substring(index, tempStr.Length - index);
+                    data.info = segment.Substring(index, segment.Length - index);
                     list.Add(data);
                     break;
                 }

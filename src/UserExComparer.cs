@@ -77,18 +77,18 @@ public class UserExComparer : IComparer<UserInfoEx>
 			Vector2 user = new Vector2(SoftGlobal.userInfo.coordinate[0],SoftGlobal.userInfo.coordinate[1]);
 			Vector2 coordinate1 = new Vector2(obj1.userInfo.coordinate[0],obj1.userInfo.coordinate[1]);
 			Vector2 coordinate2 = new Vector2(obj2.userInfo.coordinate[0],obj2.userInfo.coordinate[1]);
-			float u = Vector2.Distance(user,coordinate1);
-			float v = Vector2.Distance(user,coordinate2);
+			float distance1 = Vector2.Distance(user,coordinate1);
+			float distance2 = Vector2.Distance(user,coordinate2);
 			
 			// check other user's coordinate
 			if(coordinate1.x <= 0 || coordinate1.y <= 0)
-				u = SoftGlobal.MaxDistance;
+				distance1 = SoftGlobal.MaxDistance;
 			if(coordinate2.x <= 0 || coordinate2.y <= 0)
-				v = SoftGlobal.MaxDistance;
+				distance2 = SoftGlobal.MaxDistance;
 			
-			if(u > v)
+			if(distance1 > distance2)
 				result = 1;
-			else if(u < v)
+			else if(distance1 < distance2)
 				result = -1;
 			else
 				result = 0;

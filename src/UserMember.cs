@@ -89,12 +89,12 @@ public class UserMember : MonoBehaviour {
 
         if (userInfoEx != null) {
             if (userInfoEx.userHobbies != null) {
-                foreach (UserHobby temp in userInfoEx.userHobbies) {
-                    if (temp.hobbyID == curID) {
-                        if ((memberType == EInfoType.ComicMember && temp.hobbyType == 1)
-                            || (memberType == EInfoType.ClubMember && temp.hobbyType == 2)) {
+                foreach (UserHobby hobby in userInfoEx.userHobbies) {
+                    if (hobby.hobbyID == curID) {
+                        if ((memberType == EInfoType.ComicMember && hobby.hobbyType == 1)
+                            || (memberType == EInfoType.ClubMember && hobby.hobbyType == 2)) {
 
-                            userHobby = temp;
+                            userHobby = hobby;
                             break;
                         }
                     }

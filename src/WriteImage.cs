@@ -52,15 +52,15 @@ public class WriteImage : MonoBehaviour
             timeCounter = 0f;
 
             //show or hide when close or open far
-            Vector3 temp = new Vector3(0, (image.transform.lossyScale.y / 2f), 0);
-            float distance = Vector3.Distance(transform.position - temp, Vector3.zero);
+            Vector3 halfHeight = new Vector3(0, (image.transform.lossyScale.y / 2f), 0);
+            float distance = Vector3.Distance(transform.position - halfHeight, Vector3.zero);
             bool needShow = true;
 
             // Tall images use half their height as the range. A half-height of 3 is shown within 3
             // units of the origin, while a half-height of 1 is shown within 2.4.
-            if (temp.y > farEnough)
+            if (halfHeight.y > farEnough)
             {
-                needShow = distance > temp.y ? false : true;
+                needShow = distance > halfHeight.y ? false : true;
             }
             else 
             {

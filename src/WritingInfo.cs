@@ -165,31 +165,31 @@ public class WritingInfo : MonoBehaviour
 
     private void Show()
     {
-        GameObject temp;
+        GameObject cell;
 
         //images
         for (int i = 0; i < data.images.Length; i++)
         {
-            temp = Instantiate(prefabImage) as GameObject;
-            temp.transform.parent = tableRoot.transform;
-            temp.transform.localScale = Vector3.one;
-            temp.transform.localPosition = Vector3.zero;
+            cell = Instantiate(prefabImage) as GameObject;
+            cell.transform.parent = tableRoot.transform;
+            cell.transform.localScale = Vector3.one;
+            cell.transform.localPosition = Vector3.zero;
             // The two-digit index keeps alphabetical name order in line with the index, so
             // "02_txt" comes before "10_image".
-            temp.name = data.images[i].index.ToString("d2") + "_image";
-            temp.GetComponent<WriteImage>().Init(ref data.images[i], i);
-            prefabList.Add(temp);
+            cell.name = data.images[i].index.ToString("d2") + "_image";
+            cell.GetComponent<WriteImage>().Init(ref data.images[i], i);
+            prefabList.Add(cell);
         }
 
         for (int i = 0; i < data.txts.Length; i++)
         {
-            temp = Instantiate(prefabTxt) as GameObject;
-            temp.transform.parent = tableRoot.transform;
-            temp.transform.localScale = Vector3.one;
-            temp.transform.localPosition = Vector3.zero;
-            temp.name = data.txts[i].index.ToString("d2") + "_txt";
-            temp.GetComponent<WriteTxt>().Init(data.txts[i]);
-            prefabList.Add(temp);
+            cell = Instantiate(prefabTxt) as GameObject;
+            cell.transform.parent = tableRoot.transform;
+            cell.transform.localScale = Vector3.one;
+            cell.transform.localPosition = Vector3.zero;
+            cell.name = data.txts[i].index.ToString("d2") + "_txt";
+            cell.GetComponent<WriteTxt>().Init(data.txts[i]);
+            prefabList.Add(cell);
         }
 
         // Starts the polling in Update and asks the table to lay out the cells after all of them
